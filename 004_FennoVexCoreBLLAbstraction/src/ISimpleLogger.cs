@@ -1,0 +1,10 @@
+namespace FennoVex.Core.BLL.Abstraction
+{
+    /// <summary>
+    /// Writes a message to output.
+    /// </summary>
+    public interface ISimpleLogger
+    {
+        void LogToOutput(string message);
+    }
+}

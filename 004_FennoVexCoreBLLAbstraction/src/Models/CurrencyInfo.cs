@@ -1,0 +1,26 @@
+namespace FennoVex.Core.BLL.Abstraction.Models
+{
+	/// <summary>
+	/// Equality is by CurrencyType alone; GetHashCode is not overridden to match.
+	/// </summary>
+	public class CurrencyInfo
+	{
+		public string LetterCode { get; set; }
+
+		public string NumericCode { get; set; }
+
+		public string Symbol { get; set; }
+
+		public Currency CurrencyType { get; set; }
+
+		public override bool Equals(object obj) 
+		{
+			if(obj==null)
+				return false;
+
+			// A non-null argument of another type makes the cast yield null and throws
+			// NullReferenceException.
+			return this.CurrencyType == (obj as CurrencyInfo).CurrencyType;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace FennoVex.Core.BLL.Abstraction.Services
+{
+    public interface IURLService
+    {
+        string UrlString { get; }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+
+namespace FennoVex.Core.MvvmCore
+{
+	/// <summary>
+	/// Several validators may sit on one property; Priority is stored here and its ordering use
+	/// lives in the code that reads the attribute.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Property, AllowMultiple = true, Inherited = false)]
+	public sealed class ValidatorAttribute : Attribute
+	{
+		public Type ValidatorType { get; set; }
+
+		public object Argument { get; set; }
+
+		public bool NeedsViewModel { get; set; }
+
+		public int Priority { get; set; }
+
+		public ValidatorAttribute(Type validatorType, object arg = null, bool needsViewModel = false, int priority = 0)
+		{
+			Priority = priority;
+			ValidatorType = validatorType;
+			Argument = arg;
+			NeedsViewModel = needsViewModel;
+		}
+	}
+}

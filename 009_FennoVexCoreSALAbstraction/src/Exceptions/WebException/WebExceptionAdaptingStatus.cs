@@ -1,0 +1,11 @@
+namespace FennoVex.Core.SAL.Abstraction.Exceptions.WebException
+{
+    /// <summary>
+    /// Default covers every case except a trust failure.
+    /// </summary>
+    public enum WebExceptionAdaptingStatus
+    {
+        Default,
+        TrustFailure,
+    }
+}

@@ -1,0 +1,9 @@
+namespace FennoVex.Core.SAL.Abstraction
+{
+    public class MyClass
+    {
+        public MyClass()
+        {
+        }
+    }
+}

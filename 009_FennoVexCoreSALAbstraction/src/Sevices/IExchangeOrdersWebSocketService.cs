@@ -1,0 +1,20 @@
+using FennoVex.ApiShared;
+using FennoVex.Core.SAL.Abstraction.Dto;
+using System;
+using System.Threading.Tasks;
+
+namespace FennoVex.Core.SAL.Abstraction.Sevices
+{
+    /// <summary>
+    /// Call InitWebSoсketAsync before subscribing; note the name contains a Cyrillic "с".
+    /// </summary>
+    public interface IExchangeOrdersWebSocketService : IWebSocketService<ExchangeOrderDtosEventArgs>
+    {
+        Task InitWebSoсketAsync(CurrencyCode cryptoCurrency, CurrencyCode fiatCurrency);
+
+        /// <summary>
+        /// Raised when the socket fails, separate from DataUpdated.
+        /// </summary>
+        event EventHandler<ExchangeOrderDtosEventArgs> OnExceptionWasThrown;
+    }
+}

@@ -1,0 +1,20 @@
+using Android.Util;
+using Android.Graphics;
+using FennoVex.Core.AL.Abstraction;
+
+namespace FennoVex.Droid.Services
+{
+    public class Base64ToBitmapConverter : IBase64ToImageConverter
+    {
+        /// <summary>
+        /// Returns an Android Bitmap as object; BitmapFactory returns null when the bytes are not a
+        /// decodable image.
+        /// </summary>
+        public object Format(string base64String)
+        {
+            var decodedString = Base64.Decode(base64String, Base64Flags.Default);
+            var bitmap = BitmapFactory.DecodeByteArray(decodedString, 0, decodedString.Length);
+            return bitmap;
+        }
+    }
+}
