@@ -63,7 +63,7 @@ namespace FennoVex.Core.BLL.Abstraction
         /// <summary>
         /// The token allows the wallet request to be cancelled.
         /// </summary>
-        Task<CryptoWallet> GetCryptoWalletAsync(Currency currentCurrency, CancellationToken ct);
+        Task<CryptoWallet> GetCryptoWalletAsync(Currency currentCurrency, CancellationToken ct = default);
 
         void SetPhoneNumber(string phoneNumber);
     }

@@ -207,5 +207,19 @@ namespace FennoVex.Core.BLL.Abstraction.Models
         ZAR, // Rand
         ZMW, // Zambian Kwacha
         ZWL, // Zimbabwe Dollar
+
+        // Other names the code uses for the currencies above.
+        Bitcoin = BTC,
+        Litecoin = LTC,
+        Rub = RUB,
+        Rubble = RUB,
+        RBL = RUB,
+
+        /// <summary>
+        /// Which side of a rate is shown: the crypto currency, the fiat one, or neither.
+        /// </summary>
+        Crypto = ZWL + 1,
+        Fiat,
+        Empty,
     }
 }

@@ -5,6 +5,6 @@ namespace FennoVex.Core.BLL.Abstraction.Models
     /// </summary>
     public enum ExchangeOrderTransactionStatus
     {
-        Success, Error
+        Success, Error, InProgress, Finished, Completed = Finished
     }
 }

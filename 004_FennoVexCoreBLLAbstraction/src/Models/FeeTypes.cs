@@ -6,6 +6,7 @@ namespace FennoVex.Core.BLL.Abstraction.Models
         /// Fix is 0 and is the default of an unset fee type.
         /// </summary>
         Fix,
-        Percent
+        Percent,
+        PERCENT = Percent
     }
 }

@@ -24,6 +24,10 @@ namespace FennoVex.Core.BLL.Abstraction.Models
         PaynetEasy = 0,
         RalnoTec = 1,
         FennoVex = 2,
+        PaynetEasyError = PaynetEasy,
+        FennoVexError = FennoVex,
+        Xpay = FennoVex,
+        Acquirer = FennoVex,
     }
 
     /// <summary>
@@ -95,5 +99,7 @@ namespace FennoVex.Core.BLL.Abstraction.Models
         /// </summary>
         VerificationIsNotComplitedErrorCode,
         EmptyPaymentGateway,
+        EmptyCurrencies,
+        TokenTooEarly,
     }
 }

@@ -8,6 +8,6 @@ namespace FennoVex.Core.BLL.Abstraction.Services
         /// <summary>
         /// Cancellation is passed first here, unlike most methods in this layer.
         /// </summary>
-        Task<bool> GetKYCStatusAsync(CancellationToken ct);
+        Task<bool> GetKYCStatusAsync(CancellationToken ct = default);
     }
 }

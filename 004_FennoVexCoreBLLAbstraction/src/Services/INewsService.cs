@@ -12,6 +12,6 @@ namespace FennoVex.Core.BLL.Abstraction.Services
         /// 30.
         /// </summary>
         Task<IEnumerable<News>> GetNewsListAsync(CancellationToken ct, int pageSize, int skip);
-        Task<News> GetNewsAsync(int newsId, CancellationToken ct);
+        Task<News> GetNewsAsync(int newsId, CancellationToken ct = default);
     }
 }

@@ -9,6 +9,6 @@ namespace FennoVex.Core.BLL.Abstraction.Services
         /// <summary>
         /// The code is per currency, so it has to be fetched again when the currency changes.
         /// </summary>
-        Task<string> GetPersonalCodeAsync(Currency currency, CancellationToken ct);
+        Task<string> GetPersonalCodeAsync(Currency currency, CancellationToken ct = default);
     }
 }

@@ -24,7 +24,8 @@ namespace FennoVex.Core.DAL.Implemantation.Database
 
         private void CreateTables()
         {
-            Database.CreateTableAsync<CountryEntity>();
+            // Waited for, so that the first query cannot run before the table exists.
+            Database.CreateTableAsync<CountryEntity>().Wait();
         }
     }
 }

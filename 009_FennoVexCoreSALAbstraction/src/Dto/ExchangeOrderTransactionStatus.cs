@@ -6,6 +6,7 @@ namespace FennoVex.Core.SAL.Abstraction.Dto
     public enum ExchangeOrderTransactionStatus
     {
         Success,
-        Error
+        Error,
+        InProgress
     }
 }

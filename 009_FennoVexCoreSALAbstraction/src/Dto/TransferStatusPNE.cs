@@ -9,6 +9,9 @@ namespace FennoVex.Core.SAL.Abstraction.Dto
         PROCESSING,
         REDIRECT_REQUEST,
         APPROVED,
-        DECLINED
+        DECLINED,
+        Approved = APPROVED,
+        Declined = DECLINED,
+        Redirect = REDIRECT_REQUEST
     }
 }

@@ -20,7 +20,7 @@ namespace FennoVex.Core.SAL.Abstraction.Rest
         /// <summary>
         /// Each request has a second overload that takes an auth token explicitly.
         /// </summary>
-        Task<T> GetRequestAsync<T>(string url, CancellationToken ct, string authToken);
+        Task<T> GetRequestAsync<T>(string url, CancellationToken ct = default, string authToken = null);
 
         /// <summary>
         /// Here data is the request body, which is serialized before it is sent.

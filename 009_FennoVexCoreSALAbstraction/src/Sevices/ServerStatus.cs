@@ -8,6 +8,10 @@ namespace FennoVex.Core.SAL.Abstraction.Sevices
         OK,
         RateDeviationExceeded,
         ReserveExceeded,
-        OutboundQueueOverloaded
+        OutboundQueueOverloaded,
+        CoreApiUnavailable,
+        BitcoinReserveActionRequired,
+        LitecoinReserveActionRequired,
+        NoError = OK
     }
 }

@@ -11,8 +11,8 @@ namespace FennoVex.Core.BLL.Abstraction.Services.Messages
         /// Paging uses skip then take, the reverse order of the news service parameters.
         /// </summary>
         Task<IEnumerable<InfoMessage>> GetMessagesAsync(int skip, int take, CancellationToken ct);
-        Task MarkAsReadAsync(string messageId, CancellationToken ct);
-        Task MarkAllAsReadAsync(CancellationToken ct);
-        Task<int> GetUnreadMessagesCountAsync(CancellationToken ct);
+        Task MarkAsReadAsync(string messageId, CancellationToken ct = default);
+        Task MarkAllAsReadAsync(CancellationToken ct = default);
+        Task<int> GetUnreadMessagesCountAsync(CancellationToken ct = default);
     }
 }

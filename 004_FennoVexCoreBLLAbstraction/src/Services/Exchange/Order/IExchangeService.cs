@@ -17,22 +17,22 @@ namespace FennoVex.Core.BLL.Abstraction.Services.Exchange.Order
         /// <summary>
         /// Unlike TestOrderAsync, create and edit also need a walletId.
         /// </summary>
-        Task CreateOrderAsync(decimal cryptoAmount, decimal rate, Currency cryptoCurrency, FeeModel feeModel, int walletId, CancellationToken ct, Currency fiatCurrency = Currency.RUB);
-        Task EditOrderAsync(int orderId, decimal cryptoAmount, decimal rate, Currency cryptoCurrency, FeeModel feeModel, int walletId, CancellationToken ct, Currency fiatCurrency = Currency.RUB);
-        Task RemoveOrderAsync(int orderId, CancellationToken ct);
+        Task CreateOrderAsync(decimal cryptoAmount, decimal rate, Currency cryptoCurrency, FeeModel feeModel, int walletId, CancellationToken ct = default, Currency fiatCurrency = Currency.RUB);
+        Task EditOrderAsync(int orderId, decimal cryptoAmount, decimal rate, Currency cryptoCurrency, FeeModel feeModel, int walletId, CancellationToken ct = default, Currency fiatCurrency = Currency.RUB);
+        Task RemoveOrderAsync(int orderId, CancellationToken ct = default);
         /// <summary>
         /// Buying takes a fiat amount, whereas creating takes a crypto amount and a rate.
         /// </summary>
-        Task BuyOrderAsync(int orderId, decimal fiatAmount, Currency fiatCurrency, FeeModel feeModel, CancellationToken ct);
+        Task BuyOrderAsync(int orderId, decimal fiatAmount, Currency fiatCurrency, FeeModel feeModel, CancellationToken ct = default);
         /// <summary>
         /// Start and Stop form a pair; results come through OrdersUpdated until Stop is called.
         /// </summary>
         Task StartUpdateOrdersAsync(Currency cryptoCurrency, Currency fiatCurrency);
         Task StopUpdateOrdersAsync();
         Task<string> GetExchangePassword(CancellationToken ct);
-        Task<Trading> GetExchangeTransaction(CancellationToken ct);
-        Task CancelExchangeTransaction(CancellationToken ct);
-        Task ConfirmManuallyBuying(CancellationToken ct);
+        Task<Trading> GetExchangeTransaction(CancellationToken ct = default);
+        Task CancelExchangeTransaction(CancellationToken ct = default);
+        Task ConfirmManuallyBuying(CancellationToken ct = default);
         event EventHandler<ExchangePurchaseOrderStatusEventArgs> PurchaseOrderStatusUpdated;
         event EventHandler<ExchangeOrderEventArgs> OrdersUpdated;
         /// <summary>

@@ -1,0 +1,7 @@
+namespace FennoVex.Core.AL.Abstraction.Dto
+{
+    public class FeaturesDto
+    {
+        public bool ExchangeAvailable { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using FennoVex.Core.DAL.Abstraction.Repositories;
+
+namespace FennoVex.Core.DAL.Abstraction.UnitOfWork
+{
+    public interface IUnitOfWork
+    {
+        ICountryRepository Country { get; }
+    }
+}
