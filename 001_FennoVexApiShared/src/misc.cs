@@ -115,6 +115,8 @@ namespace FennoVex.ApiShared
     {
         FundsFiat = 0
         ,Exchange = 1
+        ,Card = FundsFiat
+        ,BorrowCreation = Exchange
     }
     
     public enum TransferTypes
@@ -128,5 +130,26 @@ namespace FennoVex.ApiShared
         ,CreditCard = 6
 
         ,P2P = 7
+        ,AchToCoiniServTo3rdParty = 8
+        ,CreditCardNonReccurentFromFpp = 9
+
+        // Other names the code uses for the types above.
+        ,CurrencyAddress = Blockchain
+        ,ToExternalBlockchain = Blockchain
+        ,Email = InternalByEmail
+        ,SMS = InternalByPhone
+        ,Phone = InternalByPhone
+        ,PhoneNumber = InternalByPhone
+        ,ToInternalPhone = InternalByPhone
+        ,ToExternalPhone = InternalByPhone
+        ,Bank = Withdraw
+        ,WithdrawalToAccount = Withdraw
+        ,WithdrawalForFiat = Withdraw
+        ,BlockchainInbound = InboundExternal
+        ,ExchangeOrder = Exchange
+        ,ExchangeOrderCreation = Exchange
+        ,ToExchange = Exchange
+        ,WithdrawalForP2P = P2P
+        ,FppFundViaP2PWires = P2P
     }
 }

@@ -5,7 +5,6 @@ using FennoVex.Core.BLL.Abstraction.Models;
 using FennoVex.Core.AL.Abstraction;
 using System;
 using System.Threading.Tasks;
-using FennoVex.Core.EventMessages;
 using FennoVex.Core.SAL.Abstraction.Sevices;
 
 namespace FennoVex.Core.BLL.Implementation

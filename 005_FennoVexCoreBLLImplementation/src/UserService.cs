@@ -20,6 +20,7 @@ using FennoVex.Core.SAL.Abstraction.Sevices;
 using System.Threading;
 
 using FennoVex.Core.AL.Abstraction.Dto;
+using Currency = FennoVex.Core.BLL.Abstraction.Models.Currency;
 using System.Net;
 using FennoVex.Core.BLL.Implementation.Mappers;
 
@@ -27,7 +28,6 @@ using FennoVex.Core.BLL.Implementation.Mappers;
 
 #if DEBUG
 #endif
-using FennoVex.Core.EventMessages;
 
 namespace FennoVex.Core.BLL.Implementation
 {

@@ -1,5 +1,7 @@
 namespace FennoVex.Core.Common
 {
+    using System.Collections.Generic;
+
     /// <summary>
     /// Two-way conversion between a stored record and its app model.
     /// </summary>
@@ -8,5 +10,9 @@ namespace FennoVex.Core.Common
         TModel ToModel(TEntity entity);
 
         TEntity ToEntity(TModel model);
+
+        TModel Map(TEntity entity);
+
+        IEnumerable<TModel> ToModels(IEnumerable<TEntity> entities);
     }
 }

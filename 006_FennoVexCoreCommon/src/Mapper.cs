@@ -1,6 +1,8 @@
 namespace FennoVex.Core.Common
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
 
     /// <summary>
     /// Subclasses supply only the mapping; the public entry points reject null input before it
@@ -32,6 +34,19 @@ namespace FennoVex.Core.Common
             }
 
             return this.MapToEntity(model);
+        }
+
+        /// <summary>
+        /// Same as ToModel, in the shape Select takes.
+        /// </summary>
+        public TModel Map(TEntity entity)
+        {
+            return this.ToModel(entity);
+        }
+
+        public IEnumerable<TModel> ToModels(IEnumerable<TEntity> entities)
+        {
+            return entities.Select(this.ToModel).ToList();
         }
     }
 }

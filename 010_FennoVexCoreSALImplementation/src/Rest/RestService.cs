@@ -24,11 +24,9 @@ using System.Threading.Tasks;
 using System.Diagnostics;
 using System.Linq;
 using FennoVex.Core.BLL.Abstraction;
-using FennoVex.Core.BLL.Abstraction.Session.SignalR;
 using FennoVex.Core.Common;
 using FennoVex.Core.AL.Abstraction;
 using MvvmCross.Localization;
-using FennoVex.Core.BLL.Abstraction.Login.DTO;
 using System.Diagnostics;
 using System.Linq;
 

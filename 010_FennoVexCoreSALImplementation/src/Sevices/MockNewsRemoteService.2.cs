@@ -6,10 +6,8 @@ using System.Threading.Tasks;
 
 namespace FennoVex.Core.SAL.Implementation.Sevices
 {
-    public class MockNewsRemoteService : INewsRemoteService
+    public partial class MockNewsRemoteService : INewsRemoteService
     {
-        List<NewsDto> _newsList;
-
         public async Task<IEnumerable<NewsDto>> GetNewsListAsync(int take, int skip, CancellationToken ct)
         {
             return _newsList;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FennoVex.Core.Common.Globals;
 using FennoVex.Core.SAL.Abstraction.Dto;
 using FennoVex.Core.SAL.Abstraction.Sevices;
 

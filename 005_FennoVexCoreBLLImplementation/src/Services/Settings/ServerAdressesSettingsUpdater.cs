@@ -7,6 +7,7 @@ using FennoVex.Core.SAL.Abstraction.Sevices;
 using System;
 using System.Threading.Tasks;
 using ServerAdresses = FennoVex.Core.BLL.Abstraction.Models.ServerAdresses;
+using Currency = FennoVex.Core.BLL.Abstraction.Models.Currency;
 
 namespace FennoVex.Core.BLL.Implementation.Services.Settings
 {

@@ -1,3 +1,4 @@
+using FennoVex.ApiShared;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

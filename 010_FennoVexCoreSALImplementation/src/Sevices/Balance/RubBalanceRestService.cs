@@ -1,3 +1,4 @@
+using FennoVex.ApiShared;
 using System;
 using System.Linq;
 using System.Threading;
@@ -12,7 +13,6 @@ using FennoVex.Core.SAL.Abstraction.Rest;
 using FennoVex.Core.SAL.Implementation.Sevices.Reserve;
 
 using FennoVex.Core.SAL.Abstraction.Sevices;
-using FennoVex.Core.Common.SupportEntities;
 
 using FennoVex.Core.SAL.Abstraction.Sevices.Authorization;
 using FennoVex.Core.AL.Abstraction;

@@ -1,5 +1,4 @@
 using FennoVex.Core.SAL.Abstraction.Sevices.Authorization;
-using FennoVex.Core.SAL.Abstraction.Sevices.FundsSending;
 using FennoVex.Core.SAL.Abstraction.Rest;
 using System;
 using System.Threading.Tasks;

@@ -76,6 +76,15 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Messages
             var url = $"{_settingsProvider.ServersAdresses.Mailer}/{"v1/notifications"}/{"messages"}/{"setAsRead"}?setAllAsRead={setAllAsRead}";
             await _restService.PostRequestAsync(url, messageIds, ct, _tokenService.Token);
         }
+
+        /// <summary>
+        /// One page of the user's messages from the Mailer server.
+        /// </summary>
+        private Task<IEnumerable<MessageInfo>> GetNotificationMessagesAsync(int skip, int take, CancellationToken ct)
+        {
+            var url = $"{_settingsProvider.ServersAdresses.Mailer}/v1/notifications/messages?skip={skip}&take={take}";
+            return _restService.GetRequestAsync<IEnumerable<MessageInfo>>(url, ct, _tokenService.Token);
+        }
         
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using FennoVex.Core.SAL.Abstraction.Dto;
-using FennoVex.Core.SAL.Abstraction.Requests;
 using FennoVex.Core.SAL.Abstraction.Sevices;
 using FennoVex.Core.SAL.Abstraction.Sevices.Authorization;
 using FennoVex.Core.SAL.Implementation.Sevices.Reserve;
