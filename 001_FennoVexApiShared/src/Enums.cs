@@ -7,7 +7,9 @@ namespace FennoVex.ApiShared
 		/// </summary>
 		Unspecified,
 		Android,
-		iOS
+		iOS,
+		wp,
+		Web
 	}
 	
 	public enum ExternalAddressType
@@ -15,7 +17,8 @@ namespace FennoVex.ApiShared
 		/// <summary>
 		/// Starts at 1, so a default zero is not a valid type.
 		/// </summary>
-		Qiwi = 1
+		Qiwi = 1,
+		QIWI = Qiwi
 	}
 
 	public static class AuthChallenges

@@ -179,12 +179,13 @@ namespace Android.App
             _context ??= this;
         }
 
-        public Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer)
+        protected Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer)
         {
             _context ??= this;
         }
 
         public static Android.Content.Context Context => _context ??= new Application();
+
         public virtual void OnCreate() { }
         public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) { }
 

@@ -42,22 +42,16 @@ namespace Java.Lang
 {
     public class Object : Android.Runtime.IJavaObject
     {
-        public Object() { }
-        public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
-
         public IntPtr Handle => IntPtr.Zero;
         public void Dispose() { }
         public static explicit operator float(Object value) => default;
         public static implicit operator Object(Object[] value) => default;
     }
 
-    public class Throwable : System.Exception, Android.Runtime.IJavaObject
+    public class Throwable : System.Exception
     {
         public Throwable() { }
         public Throwable(string message) : base(message) { }
-
-        public IntPtr Handle => IntPtr.Zero;
-        public void Dispose() { }
     }
 
     public class Exception : Throwable
@@ -102,20 +96,12 @@ namespace Java.Lang
 
 namespace Java.IO
 {
-    public class IOException : Java.Lang.Exception
-    {
-        public IOException() { }
-        public IOException(string message) : base(message) { }
-    }
+    public class IOException : Java.Lang.Exception { }
 }
 
 namespace Java.Net
 {
-    public class SocketException : Java.IO.IOException
-    {
-        public SocketException() { }
-        public SocketException(string message) : base(message) { }
-    }
+    public class SocketException : Java.IO.IOException { }
 }
 
 namespace Java.Math

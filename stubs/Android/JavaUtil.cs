@@ -44,7 +44,6 @@ namespace Java.Util
             }
         }
 
-        public string Language => _language;
         public string Country => _country;
 
         /// <summary>Java's form: "en_US", or "en" when there is no country.</summary>
@@ -60,9 +59,7 @@ namespace Java.Util
         private readonly List<System.Threading.Timer> _timers = new List<System.Threading.Timer>();
         private bool _cancelled;
 
-        public Timer()
-        {
-        }
+        public Timer() { }
 
         /// <summary>
         /// Runs the task after <paramref name="delay"/> ms, then again <paramref name="period"/> ms
@@ -77,10 +74,12 @@ namespace Java.Util
                 throw new Java.Lang.IllegalArgumentException("Negative delay.");
             if (period <= 0)
                 throw new Java.Lang.IllegalArgumentException("Non-positive period.");
+
             lock (_locker)
             {
                 if (_cancelled)
                     throw new Java.Lang.IllegalStateException("Timer already cancelled.");
+
                 System.Threading.Timer timer = null;
                 timer = new System.Threading.Timer(_ =>
                 {
@@ -92,6 +91,7 @@ namespace Java.Util
                     }
 
                     task.Run();
+
                     lock (_locker)
                     {
                         if (_cancelled)
@@ -100,6 +100,7 @@ namespace Java.Util
                         timer.Change(wait, Timeout.Infinite);
                     }
                 }, null, Timeout.Infinite, Timeout.Infinite);
+
                 _timers.Add(timer);
                 timer.Change(delay, Timeout.Infinite);
             }

@@ -26,6 +26,7 @@ namespace Plugin.Clipboard
         {
             private readonly object _locker = new object();
             private string _text;
+
             public Task<string> GetTextAsync()
             {
                 lock (_locker)

@@ -55,6 +55,7 @@ namespace Android.Content
     internal sealed class FilePreferences : Java.Lang.Object, ISharedPreferences
     {
         private static readonly Dictionary<string, FilePreferences> _opened = new Dictionary<string, FilePreferences>();
+
         private readonly object _locker = new object();
         private readonly string _path;
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
@@ -70,6 +71,7 @@ namespace Android.Content
             var deviceDir = Environment.GetEnvironmentVariable("FENNOVEX_DEVICE_DIR");
             if (string.IsNullOrEmpty(deviceDir))
                 deviceDir = Path.Combine(Path.GetTempPath(), "fennovex-device");
+
             var path = Path.GetFullPath(Path.Combine(deviceDir, "shared_prefs", (name ?? "null") + ".json"));
             lock (_opened)
             {
@@ -102,6 +104,7 @@ namespace Android.Content
             {
                 if (!_values.TryGetValue(key, out var value))
                     return defValue;
+
                 if (value is T typed)
                     return typed;
                 throw new InvalidCastException($"The preference '{key}' holds a {value.GetType().Name}, not a {typeof(T).Name}.");
@@ -115,6 +118,7 @@ namespace Android.Content
             {
                 if (clear)
                     _values.Clear();
+
                 foreach (var edit in edits)
                 {
                     if (edit.Value == null)
@@ -122,6 +126,7 @@ namespace Android.Content
                     else
                         _values[edit.Key] = edit.Value;
                 }
+
                 Save();
             }
         }
@@ -130,6 +135,7 @@ namespace Android.Content
         {
             if (!File.Exists(_path))
                 return;
+
             var stored = JsonSerializer.Deserialize<Dictionary<string, StoredValue>>(File.ReadAllText(_path));
             foreach (var pair in stored ?? new Dictionary<string, StoredValue>())
             {
@@ -185,6 +191,7 @@ namespace Android.Content
 
             /// <summary>Writes at once, like <see cref="Commit"/>.</summary>
             public void Apply() => Commit();
+
             public ISharedPreferencesEditor Clear()
             {
                 lock (_edits)
@@ -209,6 +216,7 @@ namespace Android.Content
             public ISharedPreferencesEditor PutLong(string key, long value) => Put(key, value);
             public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
             public ISharedPreferencesEditor Remove(string key) => Put(key, null);
+
             private ISharedPreferencesEditor Put(string key, object value)
             {
                 lock (_edits)

@@ -7,6 +7,7 @@ namespace FennoVex.ApiShared.DTO
         /// </summary>
         Inbound
         , Outbound
+        , Deposit = Inbound
     }
 
 }

@@ -101,6 +101,7 @@ namespace MvvmCross.Droid.Support.V4
         public IMvxBindingContext BindingContext { get; set; }
         public virtual string UniqueImmutableCacheTag => Tag;
         public TViewModel ViewModel { get; set; }
+
         IMvxViewModel IMvxFragmentView.ViewModel
         {
             get => ViewModel;

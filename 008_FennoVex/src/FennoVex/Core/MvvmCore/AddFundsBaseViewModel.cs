@@ -17,15 +17,15 @@ using FennoVex.Core.BLL.Implementation.Services;
 using FennoVex.Core.Common;
 using FennoVex.ApiShared.DTO;
 using FennoVex.Core.BLL.Abstraction.Services;
+using FennoVex.Core.BLL.Abstraction.Services.Transfer;
 using FennoVex.Core.Common;
-using FennoVex.Core.Mvvm;
-using FennoVex.Core.Resources;
 using FennoVex.Core.SAL.Abstraction;
 using FennoVex.Core.SAL.Abstraction.Exceptions;
 using FennoVex.Core.SAL.Abstraction.Sevices;
 using FennoVex.Core.SAL.Implementation.Services;
 using MvvmCross.Core.Navigation;
 using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform;
 using MvvmCross.Platform.Logging;
 using MvvmCross.Plugins.Messenger;
 using MvvmCross.Platform.Platform;
@@ -124,6 +124,36 @@ namespace FennoVex.Core.MvvmCore
         };
 
         private Collection<CurrencyInfo> _availablePaymentCurrencies = null;
+
+        /// <summary>
+        /// Currency info, transfer service and message generator are kept by the subclasses; the
+        /// user service comes with the base parameters and the currency mapper from the container.
+        /// </summary>
+        protected AddFundsBaseViewModel(ConstructorParameters baseParameters,
+            IRemoteServicesFactoryProvider remoteServicesFactoryProvider,
+            IRatesService ratesService,
+            ICurrencyInfoService currencyInfoService,
+            IAvailablePaymentCurrencyCodesUpdater availablePaymentCurrencyCodesUpdater,
+            IMvxJsonConverter jsonConverter,
+            IPinOverlayService pinOverlayService,
+            ITransferService transferService,
+            ITransferMessagesGenerator transferMessageGenerator,
+            ITimerFactory timerFactory) : base(baseParameters)
+        {
+            _remoteServicesFactoryProvider = remoteServicesFactoryProvider ?? throw new ArgumentNullException(nameof(remoteServicesFactoryProvider));
+            RemoteServicesFactoryProvider = remoteServicesFactoryProvider;
+            _ratesService = ratesService ?? throw new ArgumentNullException(nameof(ratesService));
+            _availablePaymentCurrencyCodesUpdater = availablePaymentCurrencyCodesUpdater ?? throw new ArgumentNullException(nameof(availablePaymentCurrencyCodesUpdater));
+            _jsonConverter = jsonConverter ?? throw new ArgumentNullException(nameof(jsonConverter));
+            _pinOverlayService = pinOverlayService ?? throw new ArgumentNullException(nameof(pinOverlayService));
+            _timerFactory = timerFactory ?? throw new ArgumentNullException(nameof(timerFactory));
+            _userService = UserService;
+            _salCurrencyMapper = Mvx.Resolve<IMapper<ApiCurrencyCode, Currency?>>();
+
+            _locker = new object();
+            _rateTimerLocker = new object();
+            _balanceTimerLocker = new object();
+        }
 
         #region Public properties
         public TransactionInfo TransactionInfo { get; set; }
@@ -585,7 +615,7 @@ namespace FennoVex.Core.MvvmCore
 
         public virtual decimal GetMinPurchaseAmount()
         {
-            return Constants.MinFiatPurchaseSum;
+            return _settingsService.MinFiatPurchaseSum;
         }
 
         public virtual decimal GetMaxValue()
@@ -897,20 +927,20 @@ namespace FennoVex.Core.MvvmCore
         {
             get
             {
-                // A bank card screen with a percent fee always reports Rubble, whatever is stored
-                // in Constants.
+                // A bank card screen with a percent fee always reports Rubble, whatever the settings
+                // hold.
                 if (this is BankCardViewModel viewModel && viewModel.IsPercentFee)
                 {
                     return Currency.Rubble;
                 }
 
-                return Constants.CurrentPaymentCurrency;
+                return _settingsService.CurrentPaymentCurrency;
             }
             set
             {
-                // The selection is stored in the shared Constants, so it persists across screens
+                // The selection is stored in the settings service, so it persists across screens
                 // that read it.
-                Constants.CurrentPaymentCurrency = value;
+                _settingsService.CurrentPaymentCurrency = value;
                 SetPaymentCurrency();
 
                 RaisePropertyChanged(() => CurrentPaymentCurrency);

@@ -650,7 +650,7 @@ namespace FennoVex.Core.MvvmCore
                 paymentCurrenciesUpdater
             };
 
-            await AppSettings.UpdateSettingsAsync(this.CurrentCurrency, this.CurrentPaymentCurrency, _settingUpdatersList);
+            await _settingsService.UpdateSettingsAsync(this.CurrentCurrency, this.CurrentPaymentCurrency, _settingUpdatersList);
         }
 
         protected override void CheckRecencyTokenIsNotEmpty(string RecencyToken)
@@ -725,7 +725,7 @@ namespace FennoVex.Core.MvvmCore
             if (!IsAddFunds)
             {
                 // Withdraw is capped by both the configured maximum and the current balance.
-                value = Math.Min(AppSettings.MaxWithdrawSum, this.Balance);
+                value = Math.Min(_settingsService.MaxWithdrawSum, this.Balance);
             }
             else
             {
@@ -747,7 +747,7 @@ namespace FennoVex.Core.MvvmCore
             if (!IsAddFunds)
             {
                 // The withdraw minimum is the larger of the two configured minimums.
-                value = Math.Max(AppSettings.MinWithdrawSum, AppSettings.MinOutAmount);
+                value = Math.Max(_settingsService.MinWithdrawSum, _settingsService.MinOutAmount);
             }
             else if (CurrentCurrency != Currency.Rub)
             {
@@ -756,7 +756,7 @@ namespace FennoVex.Core.MvvmCore
             else
             {
                 // For RUB the add minimum is also raised to MinInAmount.
-                value = Math.Max(_paymentCurrencySettingsProxy.GetMinPaymentCurrencySum(CurrentPaymentCurrency, CurrentCurrency), AppSettings.MinInAmount);
+                value = Math.Max(_paymentCurrencySettingsProxy.GetMinPaymentCurrencySum(CurrentPaymentCurrency, CurrentCurrency), _settingsService.MinInAmount);
             }
 
             return value;
@@ -1177,7 +1177,7 @@ namespace FennoVex.Core.MvvmCore
                 // For any currency other than RUB, adding funds also requires the crypto amount to
                 // reach MinInAmount. For RUB that minimum is already folded into
                 // GetMinPurchaseAmount.
-                if (MoneySum < GetMinPurchaseAmount() || IsAddFunds && CurrentCurrency != Currency.Rub && FundsSum < AppSettings.MinInAmount)
+                if (MoneySum < GetMinPurchaseAmount() || IsAddFunds && CurrentCurrency != Currency.Rub && FundsSum < _settingsService.MinInAmount)
                 {
                     throw new GetMinimalTransactionValueException(TextSource.GetText("BelowMinimalAmount"));
                 }

@@ -10,12 +10,10 @@ using MvvmCross.Localization;
 using System.Reflection;
 using FennoVex.Core.MvvmCore.Services;
 using FennoVex.Core.Common;
-using global::MvvmCore.Forms;
 using System.Threading;
 using System.Threading.Tasks;
 using FennoVex.Core.BLL.Abstraction;
 using FennoVex.Core.BLL.Abstraction.Services;
-using FennoVex.Core.MvvmCore.Resources;
 using MvvmCross.Platform;
 using FennoVex.ApiShared;
 using FennoVex.Core.SAL.Abstraction.Rest;
@@ -25,16 +23,10 @@ using FennoVex.Core.BLL.Abstraction.Models;
 using FennoVex.Core.SAL.Abstraction.Sevices;
 using FennoVex.Core.SAL.Abstraction.Exceptions.Authorization;
 using FennoVex.Core.BLL.Abstraction.Services.UserDialogs;
-using FennoVex.Core.BLL.Abstraction.Services.Payment;
-using FennoVex.Core.DAL.Abstraction.Configuration;
 using FennoVex.Core.AL.Abstraction.ReportService;
 using FennoVex.Core.AL.Abstraction;
 using FennoVex.Core.BLL.Abstraction.Services.QiwiWallet;
-using FennoVex.ApiShared.AppModels.Info;
-using FennoVex.Core.BLL.Abstraction.Models.BusinessExceptions;
 using FennoVex.Core.SAL.Abstraction.Exceptions.Bitcoin;
-using FennoVex.Core.BLL.Abstraction.Services.AnalyticsBrokers;
-using FennoVex.Core.SAL.Abstraction.Exceptions.NetworkAuthorization;
 using FennoVex.Core.MvvmCore.ViewModels.Navigation;
 using FennoVex.Core.MvvmCore.ViewModels.Funds;
 using FennoVex.Core.MvvmCore.ViewModels.Exchange;
@@ -472,7 +464,7 @@ namespace FennoVex.Core.MvvmCore
         /// recorded by the previous call. The id is stored only after the handler has run, so
         /// inside the handlers LastServerAccessExceptionsGroupId still holds the earlier group.
         /// </summary>
-        protected void HandleServerAccessException(ServerAccessException ex, bool handleAlways)
+        protected void HandleServerAccessException(ServerAccessException ex, bool handleAlways = true)
         {
             if (handleAlways || !LastServerAccessExceptionsGroupId.Equals(ex.GroupId))
             {

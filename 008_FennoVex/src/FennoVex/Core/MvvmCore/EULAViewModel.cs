@@ -89,7 +89,7 @@ namespace FennoVex.Core.MvvmCore
         {
             get
             {
-                return TextSource.GetText("EULA", _generalApplicationLogic.PromoSiteUrl);
+                return TextSource.GetText("EULA", _settingsService.PromoSiteUrl);
             }
         }
     }

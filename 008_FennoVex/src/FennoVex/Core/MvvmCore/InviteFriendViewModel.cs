@@ -92,9 +92,9 @@ namespace FennoVex.Core.MvvmCore
                 IsLoading = true;
                 // Settings are refreshed first, because ReferralReward is read from them right
                 // after.
-                await SettingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency);
+                await _settingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency);
                 InviteCode = _referralService.ReferralCode;
-                RewardAmount = SettingsService.ReferralReward;
+                RewardAmount = _settingsService.ReferralReward;
             }
             catch (FennoVex.Core.SAL.Abstraction.Exceptions.ServiceUnavaliableException serviceException)
             {

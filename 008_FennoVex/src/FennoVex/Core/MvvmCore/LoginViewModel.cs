@@ -56,7 +56,7 @@ namespace FennoVex.Core.MvvmCore
             }
             catch (Exception e)
             {
-                ExceptionHandle(e, isVisibleToUser : true);
+                ExceptionHandle(e, handleAlways: true);
             }
             finally
             {

@@ -68,13 +68,13 @@ namespace FennoVex.Core.MvvmCore
                 IsLoadingTextVisible = false;
                 SetSmallSpinnersOn();
 
-                // Settings are updated before base.Initialize and before the zq checks that
+                // Settings are updated before base.Initialize and before the settings checks that
                 // follow, which read the updated values.
                 await UpdateSettings();
 
                 await base.Initialize();
 
-                if (!zq.PaymentTerminalIsEnabled)
+                if (!_settingsService.PaymentTerminalIsEnabled)
                 {
                     await UserDialogs.AlertAsync(new Acr.UserDialogs.AlertConfig { Message = TextSource.GetText("NotIsEnabled"), OkText = TextSource.Global.GetText("Ok") });
                     // When the terminal is disabled, the view closes before the code is fetched or
@@ -86,10 +86,10 @@ namespace FennoVex.Core.MvvmCore
                 // Each initialization starts with the rate shown in fiat.
                 _displayedRatePaymentCurrency = Currency.Fiat;
 
-                PaymentTerminalLocationUrl = zq.PaymentTerminalLocationUrl;
+                PaymentTerminalLocationUrl = _settingsService.PaymentTerminalLocationUrl;
                 // A max sum of 0 means no limit is shown. For example, a max of 500 appends
                 // HintMaxSum formatted with 500 to the base hint.
-                var sum = zq.PaymentTerminalMaxSum == 0 ? "" : string.Format(TextSource.GetText("HintMaxSum"), zq.PaymentTerminalMaxSum);
+                var sum = _settingsService.PaymentTerminalMaxSum == 0 ? "" : string.Format(TextSource.GetText("HintMaxSum"), _settingsService.PaymentTerminalMaxSum);
                 Hint = TextSource.GetText("Hint") + sum;
 
                 await InitCode();
@@ -141,7 +141,7 @@ namespace FennoVex.Core.MvvmCore
             _settingUpdatersList = new List<ISettingUpdater> { _commonSettingUpdater, _paymentTerminalSettingsUpdater, 
                 _availablePaymentCurrencyCodesUpdater};
 
-            await zq.UpdateSettingsAsync(CurrentCurrency, _settingUpdatersList);
+            await _settingsService.UpdateSettingsAsync(CurrentCurrency, _settingUpdatersList);
         }
 
         public override string MoneySumString

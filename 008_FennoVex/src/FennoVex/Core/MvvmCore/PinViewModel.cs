@@ -24,7 +24,6 @@ namespace FennoVex.Core.MvvmCore
     using MvvmCross.Plugins.Messenger;
     using MvvmCross.Plugins.Network.Rest;
     using FennoVex.Core.MvvmCore.Services;
-    using FennoVex.Core.SAL.Abstraction.Http;
 
     /// <summary>
     /// Drives one screen through three PIN flows (create, confirm, sign in) by swapping the action
@@ -134,7 +133,7 @@ namespace FennoVex.Core.MvvmCore
                                                                 _serverAdressesUpdatersList,
                                                             };
                      
-            await _generalApplicationLogic.UpdateSettingsAsync(this.CurrentAppCryptoCurrency, _settingUpdatersList);
+            await _settingsService.UpdateSettingsAsync(this.CurrentAppCryptoCurrency, _settingUpdatersList);
         }
 
        

@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using Google.i18n.PhoneNumbers;
 using MvvmCore.Helpers.PhoneNumber;
 using MvvmCore.ViewModels.Navigation;
 using MvvmCross.Core.ViewModels;
@@ -14,7 +13,6 @@ using FennoVex.Core.BLL.Abstraction.Services;
 using FennoVex.Core.BLL.Abstraction.Services.Countries;
 using FennoVex.Core.BLL.Implementation;
 using FennoVex.Core.Common;
-using FennoVex.Core.Common.Enums;
 using FennoVex.Core.SAL.Abstraction;
 using FennoVex.Core.SAL.Abstraction.Exceptions;
 using FennoVex.Core.SAL.Abstraction.Sevices;
@@ -37,8 +35,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Currency = FennoVex.Core.BLL.Abstraction.Models.Currency;
-using PhoneNumberUtil = MvvmCore.Helpers.PhoneNumber.PhoneNumberUtil;
-using PhoneNumberValidator = MvvmCore.Helpers.PhoneNumber.PhoneNumberValidator;
+using PhoneNumberUtil = PhoneNumbers.PhoneNumberUtil;
+using PhoneNumberValidator = FennoVex.Core.MvvmCore.PhoneNumberValidator;
 
 namespace FennoVex.Core.MvvmCore
 {
@@ -315,8 +313,8 @@ namespace FennoVex.Core.MvvmCore
                 InitializeRemoteServices();
                 _phoneNumberFormatter.Init();
 
-				await zq.UpdateSettingsAsync(CurrentAppCryptoCurrency);
-                MinimalValueForTransaction = zq.MinOutAmount;
+				await _settingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency);
+                MinimalValueForTransaction = _settingsService.MinOutAmount;
 
                 // These three requests start together and are awaited separately below. A failure
                 // in one still lets the results of the others be used.

@@ -16,7 +16,6 @@ namespace FennoVex.Core.MvvmCore
     using MvvmCross.Plugins.Messenger;
     using MvvmCross.Plugins.Network.Rest;
     using global::MvvmCore.ViewModels.Validation.Providers;
-    using global::MvvmCore.ViewModels.Validation.ValidationRules;
 
     /// <summary>
     /// Sign-up is allowed only when the async validation passes and the agreement is accepted; the

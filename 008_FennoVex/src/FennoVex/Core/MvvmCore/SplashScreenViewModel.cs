@@ -66,7 +66,7 @@ namespace FennoVex.Core.MvvmCore
         async void Initialize() {
             IsLoading = true;
             try {
-                await SettingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency);
+                await _settingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency);
             } catch (Exception ex) {
                 this.ExceptionHandle(ex);
             } finally {
@@ -224,7 +224,7 @@ namespace FennoVex.Core.MvvmCore
             var response = await _registrationService
             .RegisterFacebook(
                 token: token,
-                didUserAcceptEula: didUserAcceptEula,
+                newUserAllowed: didUserAcceptEula,
                 referralCode: referralCode);
 
             // The current user is set before the email-conflict alert, and registration continues

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 
 using FennoVex.ApiShared;
 using FennoVex.Core.BLL.Abstraction.Services;
-using MvvmCore.Helpers.Emails;
 using MvvmCross.Platform;
 using MvvmCross.Platform.Core;
 

@@ -17,12 +17,12 @@ namespace FennoVex.Core.MvvmCore
 
 		public int Priority { get; set; }
 
-		public ValidatorAttribute(Type validatorType, object arg = null, bool needsViewModel = false, int priority = 0)
+		public ValidatorAttribute(Type validatorType, object localizedError = null, bool delayed = false, int ordering = 0)
 		{
-			Priority = priority;
+			Priority = ordering;
 			ValidatorType = validatorType;
-			Argument = arg;
-			NeedsViewModel = needsViewModel;
+			Argument = localizedError;
+			NeedsViewModel = delayed;
 		}
 	}
 }

@@ -124,7 +124,7 @@ namespace MvvmCore.ViewModels.VerificationPhoneNumber
                 var phoneNumberE164Format = await FormatToE164Async(PhoneNumber);
                 // A new handler is added on each request, so repeated requests call OnSmsRetrieved
                 // several times per settings change.
-                Settings.SettingsChanged += (sender, e) =>
+                _settingsService.SettingsChanged += (sender, e) =>
                 {
                     OnSmsRetrieved();
                 };
@@ -185,7 +185,7 @@ namespace MvvmCore.ViewModels.VerificationPhoneNumber
 
         public void OnSmsRetrieved()
         {
-            SmsCode = Settings.VerificationSmsCode;
+            SmsCode = _settingsService.VerificationSmsCode;
         }
 
         protected async Task SetVerifiedPhoneNumber()

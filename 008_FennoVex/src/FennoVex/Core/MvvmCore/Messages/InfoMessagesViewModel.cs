@@ -80,7 +80,7 @@ namespace FennoVex.Core.MvvmCore.Messages
             InfoMessages = new InfoMessagesInfiniteScrollCollection(
                 _updateMessagesTimer,
                 _messagesService,
-                Constants.InfoMessagesCollectionUpdateInterval,
+                _settingsService.InfoMessagesCollectionUpdateInterval,
                 30);
             // The collection's own loading state drives the tail spinner, separate from IsLoading.
             InfoMessages.LoadingChanged += (bool isLoading) =>

@@ -19,7 +19,7 @@ namespace FennoVex.Core.MvvmCore.Messages
 
         public TransactionFinishedMessage(object sender,
                                     TransactionStatus status,
-                                    object args)
+                                    object args = null)
             : base(sender)
         {
             Status = status;

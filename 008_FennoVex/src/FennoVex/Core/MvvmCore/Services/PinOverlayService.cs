@@ -5,9 +5,7 @@ using System.Timers;
 using System.Threading.Tasks;
 using System.Threading;
 using FennoVex.Core.BLL.Abstraction;
-using FennoVex.Core.MvvmCore.DependencyInjection;
 using MvvmCross.Plugins.Messenger;
-using MvvmCore.ViewModels.LoginRegister;
 
 namespace FennoVex.Core.MvvmCore.Services
 {

@@ -15,10 +15,7 @@ using FennoVex.Core.BLL.Abstraction.Models;
 using FennoVex.Core.BLL.Abstraction.Services;
 using FennoVex.Core.BLL.Abstraction.Services.Exchange.Order;
 using FennoVex.Core.MvvmCore.Messages;
-using FennoVex.Core.MvvmCore.Presenters;
-using FennoVex.Core.MvvmCore.Presenters.Hints;
 using FennoVex.Core.MvvmCore.Services;
-using FennoVex.Core.MvvmCore.Utils;
 using FennoVex.Core.MvvmCore.ViewModels.Exchange.Order;
 using FennoVex.Core.MvvmCore.ViewModels.Navigation;
 using FennoVex.Core.MvvmCore.ViewModels.QiwiWallet;
@@ -239,7 +236,7 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange
                 _commonSettingUpdater
             };
 
-            await AppSettings.UpdateSettingsAsync(CurrentAppCryptoCurrency, updaters);
+            await _settingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency, updaters);
         }
 
         public void ShowCreateDialog(OrderNavigation nav)
@@ -270,7 +267,7 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange
             }
             catch (Exception ex)
             {
-                ExceptionHandle(ex, showMessage: false);
+                ExceptionHandle(ex, handleAlways: false);
             }
             finally
             {
@@ -309,7 +306,7 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange
                             if (args.Orders.Count > 1)
                             {
                                 Orders = new MvxObservableCollection<ExchangeOrderCellViewModel>(args?.Orders.Select(order => CreateCellViewModel(order))
-                                    .Where(order => order.IsUserOrder || order.TotalOrderPrice > AppSettings.MinOrderBuySum));
+                                    .Where(order => order.IsUserOrder || order.TotalOrderPrice > _settingsService.MinOrderBuySum));
                             }
                             else if (args.Orders.Count > 0)
                             {
@@ -526,7 +523,7 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange
             }
             catch (TransferInvalidRecipientException ex)
             {
-                ShowInfo($"{TextSource.GetText("ExchangeRateExceeded")} {AppSettings.MaxFXPeopleRate} {FiatCurrency}{GetCorrelationMessage(ex)}");
+                ShowInfo($"{TextSource.GetText("ExchangeRateExceeded")} {_settingsService.MaxFXPeopleRate} {FiatCurrency}{GetCorrelationMessage(ex)}");
             }
             catch (Exception ex)
             {
@@ -791,7 +788,7 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange
                 }
                 else
                 {
-                    if (order.TotalOrderPrice < AppSettings.MinOrderBuySum)
+                    if (order.TotalOrderPrice < _settingsService.MinOrderBuySum)
                     {
                         await _exchangeService.StopUpdateOrdersAsync();
                         await _exchangeService.StartUpdateOrdersAsync(CurrentAppCryptoCurrency, FiatCurrency);

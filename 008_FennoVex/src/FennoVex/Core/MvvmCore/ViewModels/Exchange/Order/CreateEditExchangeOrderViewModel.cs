@@ -110,7 +110,7 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange.Order
             _fiatCurrencyFormat = CurrencyFormat.KnownFormats[CurrencyCode.RUB];
 
             // The fiat maximum comes from a constant, not from the order or the balance.
-            MaxAmountFiatCurrency = Constants.MaxFXPeopleRate;
+            MaxAmountFiatCurrency = _settingsService.MaxFXPeopleRate;
 
             if (_isCreation)
             {

@@ -117,6 +117,11 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange.Order
         }
         #endregion
 
+        public async Task Init(OrderNavigation nav)
+        {
+
+        }
+
         public async Task Init(string parameter)
         {
             var nav = _jsonConverter.DeserializeObject<OrderNavigation>(parameter);

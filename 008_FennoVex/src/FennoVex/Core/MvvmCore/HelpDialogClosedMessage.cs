@@ -1,0 +1,14 @@
+using MvvmCross.Plugins.Messenger;
+
+namespace FennoVex.Core.MvvmCore
+{
+    /// <summary>
+    /// Published when the help dialog closes.
+    /// </summary>
+    public class HelpDialogClosedMessage : MvxMessage
+    {
+        public HelpDialogClosedMessage(object sender) : base(sender)
+        {
+        }
+    }
+}
