@@ -64,9 +64,9 @@ namespace FennoVex.Core.AL.Implementation
 
             foreach(string currency in CurrencyNameConstants.GetAll())
             {
-                // Removes every known currency name, together with an optional colon and spaces,
-                // case-insensitively and wherever it appears in the string.
-                Regex regex = new Regex($"{currency}\\s*[:]?\\s*", RegexOptions.IgnoreCase);
+                // Removes a known currency name leading the string, together with an optional
+                // colon and spaces, case-insensitively; the address after it stays whole.
+                Regex regex = new Regex($"^\\s*{currency}\\s*[:]?\\s*", RegexOptions.IgnoreCase);
 
                 qrString = regex.Replace(qrString, replaceWith);
             }

@@ -10,6 +10,7 @@ using Xunit;
 
 namespace FennoVex.Tests
 {
+    [Collection("App")]
     public class DalTests
     {
         [Fact]

@@ -42,8 +42,10 @@ namespace FennoVex.Core.AL.Implementation.TokenParser
         }
 
 		private string Parse(string token){
-            // The secret is required by the builder API, but signature checking is turned off.
+            // The secret and the algorithm are required by the builder API, but signature checking
+            // is turned off.
             return new JwtBuilder()
+                        .WithAlgorithm(new JWT.Algorithms.HMACSHA256Algorithm())
                         .WithSecret("secret key") // NOTE: needed to be passed to pass validation, not used
                         .DoNotVerifySignature()
                         .Decode(token);
