@@ -151,5 +151,10 @@ namespace FennoVex.ApiShared
         ,ToExchange = Exchange
         ,WithdrawalForP2P = P2P
         ,FppFundViaP2PWires = P2P
+
+        // Types the transaction list tells apart that the server does not send.
+        ,Check = 10
+        ,Receipt = 11
+        ,Transfer = 12
     }
 }

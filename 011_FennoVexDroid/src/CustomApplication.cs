@@ -1,6 +1,7 @@
 using System;
 
 using Android.App;
+using Android.Support.Multidex;
 
 namespace FennoVex.Droid
 {

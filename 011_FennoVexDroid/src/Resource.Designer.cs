@@ -1637,6 +1637,378 @@ namespace FennoVex.Droid {
 
             // aapt resource value: 0x7f08021a
             public const int wrap_content = 2131231258;
+
+            // aapt resource value: 0x7f080220
+            public const int add_funds_copy_account = 2131231264;
+
+            // aapt resource value: 0x7f080221
+            public const int amountPaidInput = 2131231265;
+
+            // aapt resource value: 0x7f080222
+            public const int amountPaidInputLayout = 2131231266;
+
+            // aapt resource value: 0x7f080223
+            public const int amountReceivedInput = 2131231267;
+
+            // aapt resource value: 0x7f080224
+            public const int amountReceivedInputLayout = 2131231268;
+
+            // aapt resource value: 0x7f080225
+            public const int attachments = 2131231269;
+
+            // aapt resource value: 0x7f080226
+            public const int bank_card_top_panel = 2131231270;
+
+            // aapt resource value: 0x7f080227
+            public const int bt_next = 2131231271;
+
+            // aapt resource value: 0x7f080228
+            public const int btc_value_wrapper = 2131231272;
+
+            // aapt resource value: 0x7f080229
+            public const int btcBtn = 2131231273;
+
+            // aapt resource value: 0x7f08022a
+            public const int btcSumWrapper = 2131231274;
+
+            // aapt resource value: 0x7f08022b
+            public const int btn0 = 2131231275;
+
+            // aapt resource value: 0x7f08022c
+            public const int btn1 = 2131231276;
+
+            // aapt resource value: 0x7f08022d
+            public const int btn2 = 2131231277;
+
+            // aapt resource value: 0x7f08022e
+            public const int btn3 = 2131231278;
+
+            // aapt resource value: 0x7f08022f
+            public const int btn4 = 2131231279;
+
+            // aapt resource value: 0x7f080230
+            public const int btn5 = 2131231280;
+
+            // aapt resource value: 0x7f080231
+            public const int btn6 = 2131231281;
+
+            // aapt resource value: 0x7f080232
+            public const int btn7 = 2131231282;
+
+            // aapt resource value: 0x7f080233
+            public const int btn8 = 2131231283;
+
+            // aapt resource value: 0x7f080234
+            public const int btn9 = 2131231284;
+
+            // aapt resource value: 0x7f080235
+            public const int btn_sign_up = 2131231285;
+
+            // aapt resource value: 0x7f080236
+            public const int btnFacebookCustom = 2131231286;
+
+            // aapt resource value: 0x7f080237
+            public const int btnRestorePassword = 2131231287;
+
+            // aapt resource value: 0x7f080238
+            public const int btnShowHideText = 2131231288;
+
+            // aapt resource value: 0x7f080239
+            public const int btnSignInWithFacebook = 2131231289;
+
+            // aapt resource value: 0x7f08023a
+            public const int buttonOpenMenu = 2131231290;
+
+            // aapt resource value: 0x7f08023b
+            public const int card_funds_wrapper = 2131231291;
+
+            // aapt resource value: 0x7f08023c
+            public const int card_holder_wrapper = 2131231292;
+
+            // aapt resource value: 0x7f08023d
+            public const int cardHolderInput = 2131231293;
+
+            // aapt resource value: 0x7f08023e
+            public const int cardHolderWrapper = 2131231294;
+
+            // aapt resource value: 0x7f08023f
+            public const int cardNumberInput = 2131231295;
+
+            // aapt resource value: 0x7f080240
+            public const int cardNumberWrapper = 2131231296;
+
+            // aapt resource value: 0x7f080241
+            public const int confirm_add_funds = 2131231297;
+
+            // aapt resource value: 0x7f080242
+            public const int constrBtcSumImg = 2131231298;
+
+            // aapt resource value: 0x7f080243
+            public const int containerTitle = 2131231299;
+
+            // aapt resource value: 0x7f080244
+            public const int content_frame = 2131231300;
+
+            // aapt resource value: 0x7f080245
+            public const int ContentPageFrame = 2131231301;
+
+            // aapt resource value: 0x7f080246
+            public const int copy_button_container = 2131231302;
+
+            // aapt resource value: 0x7f080247
+            public const int creditCardButton = 2131231303;
+
+            // aapt resource value: 0x7f080248
+            public const int creditCardHelpButton = 2131231304;
+
+            // aapt resource value: 0x7f080249
+            public const int creditCardInfoButton = 2131231305;
+
+            // aapt resource value: 0x7f08024a
+            public const int cvvWrapper = 2131231306;
+
+            // aapt resource value: 0x7f08024b
+            public const int emailField = 2131231307;
+
+            // aapt resource value: 0x7f08024c
+            public const int et_phone_number = 2131231308;
+
+            // aapt resource value: 0x7f08024d
+            public const int fennoVexValue = 2131231309;
+
+            // aapt resource value: 0x7f08024e
+            public const int fragment_content = 2131231310;
+
+            // aapt resource value: 0x7f08024f
+            public const int fullDescriptionTextView = 2131231311;
+
+            // aapt resource value: 0x7f080250
+            public const int funds_wrapper = 2131231312;
+
+            // aapt resource value: 0x7f080251
+            public const int fundsSumInput = 2131231313;
+
+            // aapt resource value: 0x7f080252
+            public const int fundsTypes = 2131231314;
+
+            // aapt resource value: 0x7f080253
+            public const int fxrBtn = 2131231315;
+
+            // aapt resource value: 0x7f080254
+            public const int fxRublesBtn = 2131231316;
+
+            // aapt resource value: 0x7f080255
+            public const int helpView = 2131231317;
+
+            // aapt resource value: 0x7f080256
+            public const int home_panel_container = 2131231318;
+
+            // aapt resource value: 0x7f080257
+            public const int id_root_layout = 2131231319;
+
+            // aapt resource value: 0x7f080258
+            public const int id_toolbar = 2131231320;
+
+            // aapt resource value: 0x7f080259
+            public const int imageArrow = 2131231321;
+
+            // aapt resource value: 0x7f08025a
+            public const int imageStatusIndicator = 2131231322;
+
+            // aapt resource value: 0x7f08025b
+            public const int imgState = 2131231323;
+
+            // aapt resource value: 0x7f08025c
+            public const int initProgress = 2131231324;
+
+            // aapt resource value: 0x7f08025d
+            public const int layout = 2131231325;
+
+            // aapt resource value: 0x7f08025e
+            public const int link_image_icon = 2131231326;
+
+            // aapt resource value: 0x7f08025f
+            public const int link_text = 2131231327;
+
+            // aapt resource value: 0x7f080260
+            public const int login_field = 2131231328;
+
+            // aapt resource value: 0x7f080261
+            public const int loginField = 2131231329;
+
+            // aapt resource value: 0x7f080262
+            public const int loginInput = 2131231330;
+
+            // aapt resource value: 0x7f080263
+            public const int logon_eye = 2131231331;
+
+            // aapt resource value: 0x7f080264
+            public const int logon_login_text_input_layout = 2131231332;
+
+            // aapt resource value: 0x7f080265
+            public const int logon_password_text_input_layout = 2131231333;
+
+            // aapt resource value: 0x7f080266
+            public const int ltcBtn = 2131231334;
+
+            // aapt resource value: 0x7f080267
+            public const int LVmessagesList = 2131231335;
+
+            // aapt resource value: 0x7f080268
+            public const int LVtransactionList = 2131231336;
+
+            // aapt resource value: 0x7f080269
+            public const int menu_panel_container = 2131231337;
+
+            // aapt resource value: 0x7f08026a
+            public const int menuFrame = 2131231338;
+
+            // aapt resource value: 0x7f08026b
+            public const int message_input = 2131231339;
+
+            // aapt resource value: 0x7f08026c
+            public const int message_label = 2131231340;
+
+            // aapt resource value: 0x7f08026d
+            public const int messageContainer = 2131231341;
+
+            // aapt resource value: 0x7f08026e
+            public const int newsBody = 2131231342;
+
+            // aapt resource value: 0x7f08026f
+            public const int newsImage = 2131231343;
+
+            // aapt resource value: 0x7f080270
+            public const int nextProgress = 2131231344;
+
+            // aapt resource value: 0x7f080271
+            public const int password_field = 2131231345;
+
+            // aapt resource value: 0x7f080272
+            public const int passwordField = 2131231346;
+
+            // aapt resource value: 0x7f080273
+            public const int passwordInput = 2131231347;
+
+            // aapt resource value: 0x7f080274
+            public const int paymentType = 2131231348;
+
+            // aapt resource value: 0x7f080275
+            public const int percentFundsSum = 2131231349;
+
+            // aapt resource value: 0x7f080276
+            public const int photo_video_web_view = 2131231350;
+
+            // aapt resource value: 0x7f080277
+            public const int qiwiTokenEditText = 2131231351;
+
+            // aapt resource value: 0x7f080278
+            public const int rateTextView = 2131231352;
+
+            // aapt resource value: 0x7f080279
+            public const int referral_code_field = 2131231353;
+
+            // aapt resource value: 0x7f08027a
+            public const int referral_code_layout = 2131231354;
+
+            // aapt resource value: 0x7f08027b
+            public const int registration_toolbar = 2131231355;
+
+            // aapt resource value: 0x7f08027c
+            public const int rightArrow = 2131231356;
+
+            // aapt resource value: 0x7f08027d
+            public const int RootNavigation = 2131231357;
+
+            // aapt resource value: 0x7f08027e
+            public const int ruleTwoTextView = 2131231358;
+
+            // aapt resource value: 0x7f08027f
+            public const int send_invite_button = 2131231359;
+
+            // aapt resource value: 0x7f080280
+            public const int spinner_counties = 2131231360;
+
+            // aapt resource value: 0x7f080281
+            public const int sumWrapper = 2131231361;
+
+            // aapt resource value: 0x7f080282
+            public const int textViewBody = 2131231362;
+
+            // aapt resource value: 0x7f080283
+            public const int textViewDate = 2131231363;
+
+            // aapt resource value: 0x7f080284
+            public const int textViewTitle = 2131231364;
+
+            // aapt resource value: 0x7f080285
+            public const int toolbar = 2131231365;
+
+            // aapt resource value: 0x7f080286
+            public const int transactionAccepted = 2131231366;
+
+            // aapt resource value: 0x7f080287
+            public const int transactionBalance = 2131231367;
+
+            // aapt resource value: 0x7f080288
+            public const int transactionNumber = 2131231368;
+
+            // aapt resource value: 0x7f080289
+            public const int transactionPendingCaption = 2131231369;
+
+            // aapt resource value: 0x7f08028a
+            public const int transactionPendingTimer = 2131231370;
+
+            // aapt resource value: 0x7f08028b
+            public const int transactionStatusContainer = 2131231371;
+
+            // aapt resource value: 0x7f08028c
+            public const int transactionStatusTextStatus = 2131231372;
+
+            // aapt resource value: 0x7f08028d
+            public const int transactionTypeDescription = 2131231373;
+
+            // aapt resource value: 0x7f08028e
+            public const int transferButton = 2131231374;
+
+            // aapt resource value: 0x7f08028f
+            public const int transferHelpButton = 2131231375;
+
+            // aapt resource value: 0x7f080290
+            public const int transferInfoButton = 2131231376;
+
+            // aapt resource value: 0x7f080291
+            public const int tv_number_label = 2131231377;
+
+            // aapt resource value: 0x7f080292
+            public const int tvCopyAddress = 2131231378;
+
+            // aapt resource value: 0x7f080293
+            public const int tvPhoneAsserted = 2131231379;
+
+            // aapt resource value: 0x7f080294
+            public const int usdtBtn = 2131231380;
+
+            // aapt resource value: 0x7f080295
+            public const int UserEmail = 2131231381;
+
+            // aapt resource value: 0x7f080296
+            public const int userEmailLayout = 2131231382;
+
+            // aapt resource value: 0x7f080297
+            public const int validTillInput = 2131231383;
+
+            // aapt resource value: 0x7f080298
+            public const int validTillWrapper = 2131231384;
+
+            // aapt resource value: 0x7f080299
+            public const int vTexInL_phone_validator = 2131231385;
+
+            // aapt resource value: 0x7f08029a
+            public const int WarningToolbar = 2131231386;
+
+            // aapt resource value: 0x7f08029b
+            public const int wvTransaction = 2131231387;
             
             static Id() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -2111,11 +2483,324 @@ namespace FennoVex.Droid {
 
             // aapt resource value: 0x7f0a008a
             public const int zxingscannerfragmentlayout = 2131361930;
+            // aapt resource value: 0x7f0a008b
+            public const int activity_bank_card = 2131361931;
+
+            // aapt resource value: 0x7f0a008c
+            public const int activity_sign_up = 2131361932;
+
+            // aapt resource value: 0x7f0a008d
+            public const int actv_referral_description = 2131361933;
+
+            // aapt resource value: 0x7f0a008e
+            public const int buy_order_screen = 2131361934;
+
+            // aapt resource value: 0x7f0a008f
+            public const int exchange_screen = 2131361935;
+
+            // aapt resource value: 0x7f0a0090
+            public const int fragment_crypto_reception = 2131361936;
+
+            // aapt resource value: 0x7f0a0091
+            public const int fragment_kyc = 2131361937;
+
+            // aapt resource value: 0x7f0a0092
+            public const int fragment_success_transfer = 2131361938;
+
+            // aapt resource value: 0x7f0a0093
+            public const int fragment_web_help = 2131361939;
+
+            // aapt resource value: 0x7f0a0094
+            public const int frm_activity_frame = 2131361940;
+
+            // aapt resource value: 0x7f0a0095
+            public const int help_detailed_fragment = 2131361941;
+
+            // aapt resource value: 0x7f0a0096
+            public const int help_reference_fragment = 2131361942;
+
+            // aapt resource value: 0x7f0a0097
+            public const int info_messages_fragment = 2131361943;
+
+            // aapt resource value: 0x7f0a0098
+            public const int LivechatLayout = 2131361944;
+
+            // aapt resource value: 0x7f0a0099
+            public const int MainLayout = 2131361945;
+
+            // aapt resource value: 0x7f0a009a
+            public const int MenuLayout = 2131361946;
+
+            // aapt resource value: 0x7f0a009b
+            public const int NewsDetailedLayout = 2131361947;
+
+            // aapt resource value: 0x7f0a009c
+            public const int order_details_screen = 2131361948;
+
+            // aapt resource value: 0x7f0a009d
+            public const int qiwi_wallet_screen = 2131361949;
+
+            // aapt resource value: 0x7f0a009e
+            public const int splash_screen = 2131361950;
+
+            // aapt resource value: 0x7f0a009f
+            public const int transactions_layout = 2131361951;
+
+            // aapt resource value: 0x7f0a00a0
+            public const int wrong_transaction_screen = 2131361952;
+
             static Layout() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();
             }
             
             private Layout() {
+            }
+        }
+        #endregion
+
+        #region attribute resources
+        public class Attribute {
+            // aapt resource value: 0x7f010000
+            public const int state_filled = 2130771968;
+
+            // aapt resource value: 0x7f010001
+            public const int state_wrong = 2130771969;
+
+            static Attribute() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Attribute() {
+            }
+        }
+        #endregion
+
+        #region color resources
+        public class Color {
+            // aapt resource value: 0x7f050000
+            public const int accent = 2131034112;
+
+            // aapt resource value: 0x7f050001
+            public const int background_top = 2131034113;
+
+            // aapt resource value: 0x7f050002
+            public const int btn_color_default = 2131034114;
+
+            // aapt resource value: 0x7f050003
+            public const int btn_text_color_selector = 2131034115;
+
+            // aapt resource value: 0x7f050004
+            public const int btn_textcolor = 2131034116;
+
+            // aapt resource value: 0x7f050005
+            public const int colorAccent = 2131034117;
+
+            // aapt resource value: 0x7f050006
+            public const int colorBgFile = 2131034118;
+
+            // aapt resource value: 0x7f050007
+            public const int colorSafeText = 2131034119;
+
+            // aapt resource value: 0x7f050008
+            public const int etCursor = 2131034120;
+
+            // aapt resource value: 0x7f050009
+            public const int FennoVexGreen = 2131034121;
+
+            // aapt resource value: 0x7f05000a
+            public const int FennoVexGreenDim = 2131034122;
+
+            // aapt resource value: 0x7f05000b
+            public const int fxDarkBlue = 2131034123;
+
+            // aapt resource value: 0x7f05000c
+            public const int fxWhite = 2131034124;
+
+            // aapt resource value: 0x7f05000d
+            public const int main_blue = 2131034125;
+
+            // aapt resource value: 0x7f05000e
+            public const int primaryGreen = 2131034126;
+
+            // aapt resource value: 0x7f05000f
+            public const int smallTextColor = 2131034127;
+
+            // aapt resource value: 0x7f050010
+            public const int txt_color_error = 2131034128;
+
+            static Color() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Color() {
+            }
+        }
+        #endregion
+
+        #region drawable resources
+        public class Drawable {
+            // aapt resource value: 0x7f070000
+            public const int arrow = 2131165184;
+
+            // aapt resource value: 0x7f070001
+            public const int arrow_home = 2131165185;
+
+            // aapt resource value: 0x7f070002
+            public const int back = 2131165186;
+
+            // aapt resource value: 0x7f070003
+            public const int bank_card = 2131165187;
+
+            // aapt resource value: 0x7f070004
+            public const int bg_straight_border_gray_rounded_2dp = 2131165188;
+
+            // aapt resource value: 0x7f070005
+            public const int bg_straight_border_white_rounded = 2131165189;
+
+            // aapt resource value: 0x7f070006
+            public const int bitcoin_btc_1 = 2131165190;
+
+            // aapt resource value: 0x7f070007
+            public const int bitcoin_btc_2 = 2131165191;
+
+            // aapt resource value: 0x7f070008
+            public const int card_logo = 2131165192;
+
+            // aapt resource value: 0x7f070009
+            public const int cash_in = 2131165193;
+
+            // aapt resource value: 0x7f07000a
+            public const int cash_out = 2131165194;
+
+            // aapt resource value: 0x7f07000b
+            public const int change_account = 2131165195;
+
+            // aapt resource value: 0x7f07000c
+            public const int fx_btn_2 = 2131165196;
+
+            // aapt resource value: 0x7f07000d
+            public const int fx_btn_4 = 2131165197;
+
+            // aapt resource value: 0x7f07000e
+            public const int FxMarket = 2131165198;
+
+            // aapt resource value: 0x7f07000f
+            public const int header_back = 2131165199;
+
+            // aapt resource value: 0x7f070010
+            public const int ic_arrow_white = 2131165200;
+
+            // aapt resource value: 0x7f070011
+            public const int ic_back = 2131165201;
+
+            // aapt resource value: 0x7f070012
+            public const int ic_CloseButton = 2131165202;
+
+            // aapt resource value: 0x7f070013
+            public const int left_arrow = 2131165203;
+
+            // aapt resource value: 0x7f070014
+            public const int left_drawer_icon = 2131165204;
+
+            // aapt resource value: 0x7f070015
+            public const int litecoin_ltc_1 = 2131165205;
+
+            // aapt resource value: 0x7f070016
+            public const int litecoin_ltc_2 = 2131165206;
+
+            // aapt resource value: 0x7f070017
+            public const int logout = 2131165207;
+
+            // aapt resource value: 0x7f070018
+            public const int mainActiveBTCRoundColor = 2131165208;
+
+            // aapt resource value: 0x7f070019
+            public const int mainActiveFXRUBRoundColor = 2131165209;
+
+            // aapt resource value: 0x7f07001a
+            public const int mainActiveLTCRoundColor = 2131165210;
+
+            // aapt resource value: 0x7f07001b
+            public const int mainNonActiveBTCRoundColor = 2131165211;
+
+            // aapt resource value: 0x7f07001c
+            public const int mainNonActiveFXRUBRoundColor = 2131165212;
+
+            // aapt resource value: 0x7f07001d
+            public const int mainNonActiveLTCRoundColor = 2131165213;
+
+            // aapt resource value: 0x7f07001e
+            public const int payments = 2131165214;
+
+            // aapt resource value: 0x7f07001f
+            public const int person_logo = 2131165215;
+
+            // aapt resource value: 0x7f070020
+            public const int qr = 2131165216;
+
+            // aapt resource value: 0x7f070021
+            public const int statement = 2131165217;
+
+            static Drawable() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Drawable() {
+            }
+        }
+        #endregion
+
+        #region mipmap resources
+        public class Mipmap {
+            // aapt resource value: 0x7f0b0000
+            public const int accepted = 2131427328;
+
+            // aapt resource value: 0x7f0b0001
+            public const int accepted_locally = 2131427329;
+
+            // aapt resource value: 0x7f0b0002
+            public const int btc_green_sum = 2131427330;
+
+            // aapt resource value: 0x7f0b0003
+            public const int btc_white_sum = 2131427331;
+
+            // aapt resource value: 0x7f0b0004
+            public const int collapce_button_arrow_down_iOS_exhibition = 2131427332;
+
+            // aapt resource value: 0x7f0b0005
+            public const int collapce_button_arrow_up_iOS_exhibition = 2131427333;
+
+            // aapt resource value: 0x7f0b0006
+            public const int not_processed = 2131427334;
+
+            // aapt resource value: 0x7f0b0007
+            public const int notaccepted_from_nework = 2131427335;
+
+            // aapt resource value: 0x7f0b0008
+            public const int received = 2131427336;
+
+            // aapt resource value: 0x7f0b0009
+            public const int storage_icon = 2131427337;
+
+            static Mipmap() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Mipmap() {
+            }
+        }
+        #endregion
+
+        #region style resources
+        public class Style {
+            // aapt resource value: 0x7f0d0000
+            public const int Dialog = 2131558400;
+
+            static Style() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Style() {
             }
         }
         #endregion

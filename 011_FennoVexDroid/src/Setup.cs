@@ -25,7 +25,6 @@ using FennoVex.Core.BLL.Abstraction;
 using FennoVex.Core.BLL.Abstraction.Services.UserDialogs;
 using FennoVex.Core.MvvmCore;
 using FennoVex.Core.MvvmCore.Services;
-using FennoVex.Droid.Exceptions;
 using FennoVex.Droid.FCM;
 using FennoVex.Droid.Providers;
 using FennoVex.Droid.Services;
@@ -206,7 +205,7 @@ namespace FennoVex.Droid
 			Mvx.ConstructAndRegisterSingleton<IBuildConfiguration, ProdBuildConfiguration>();
 
 			Mvx.RegisterType<IPinOverlayServiceConfig, ProductionPinOverlayServiceConfig>();
-			Mvx.RegisterType<IAnalyticsLogger, SocialNetworkService>();
+			Mvx.RegisterType<IAnalyticsLogger, DevSocialNetworkService>();
 		}
 
 		private void InitializeAppCenterServices()
@@ -236,7 +235,7 @@ namespace FennoVex.Droid
 			Mvx.LazyConstructAndRegisterSingleton<IVerificationMessageRetriever, VerificationSmsRetriever>();
 			Mvx.RegisterType<IHashService, HashService>();
 			Mvx.RegisterType<ISimpleLogger, SimpleLogger>();
-			Mvx.RegisterType<ISocialNetworkService, SocialNetworkService>();
+			Mvx.RegisterType<ISocialNetworkService, DevSocialNetworkService>();
 			Mvx.RegisterType<IPictureChoosingService, PictureChoosingService>();
 			// Registered here but filled with root certificates only in InitializeLastChance.
 			Mvx.RegisterSingleton<ICertificateValidationService>(() => { return new CertificateValidationService(); });

@@ -82,7 +82,10 @@ namespace Android.Content
         public ClipData PrimaryClip { get; set; }
     }
 
-    public class DialogClickEventArgs : EventArgs { }
+    public class DialogClickEventArgs : EventArgs
+    {
+        public int Which => default;
+    }
 }
 
 namespace Android.Content.PM

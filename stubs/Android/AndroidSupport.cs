@@ -40,6 +40,7 @@ namespace Android.Support.V4.App
         public DialogFragment() { }
         protected DialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
+        public virtual void Dismiss() { }
         public virtual void Show(FragmentManager manager, string tag) { }
     }
 
@@ -122,6 +123,7 @@ namespace Android.Support.V7.App
 
         public class Builder : Java.Lang.Object
         {
+            public Builder(Context context) { }
             public Builder(Context context, int themeResId) { }
 
             public AlertDialog Create() => default;
@@ -130,6 +132,9 @@ namespace Android.Support.V7.App
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
             public Builder SetTitle(string title) => this;
+            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) => this;
+            public Builder SetView(Android.Views.View view) => this;
+            public AlertDialog Show() => default;
         }
     }
 

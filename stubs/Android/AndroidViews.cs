@@ -36,6 +36,7 @@ namespace Android.Views
         public int PaddingTop => default;
         public TextAlignment TextAlignment { get; set; }
         public float TranslationX { get; set; }
+        public bool Selected { get; set; }
         public ViewTreeObserver ViewTreeObserver => default;
         public ViewStates Visibility { get; set; }
         public int Width => default;

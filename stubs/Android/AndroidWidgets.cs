@@ -86,6 +86,7 @@ namespace Android.Widget
         public IEditable EditableText => default;
         public TextUtils.TruncateAt Ellipsize { get; set; }
         public GravityFlags Gravity { get; set; }
+        public string Hint { get; set; }
         public ImeAction ImeOptions { get; set; }
         public InputTypes InputType { get; set; }
         public IKeyListener KeyListener { get; set; }
@@ -124,6 +125,18 @@ namespace Android.Widget
         public class EditorActionEventArgs : EventArgs { }
     }
 
+    public enum ToastLength
+    {
+        Short = 0,
+        Long = 1,
+    }
+
+    public class Toast : Java.Lang.Object
+    {
+        public static Toast MakeText(Context context, string text, ToastLength duration) => default;
+        public void Show() { }
+    }
+
     public class EditText : TextView
     {
         public EditText(Context context) : base(context) { }
@@ -150,6 +163,7 @@ namespace Android.Widget
         public void SetColorFilter(ColorFilter cf) { }
         public void SetColorFilter(Color color, PorterDuff.Mode mode) { }
         public virtual void SetImageBitmap(Bitmap bm) { }
+        public void SetImageLevel(int level) { }
         public virtual void SetImageResource(int resId) { }
     }
 

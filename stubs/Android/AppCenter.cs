@@ -17,5 +17,8 @@ namespace Microsoft.AppCenter.Analytics
 
 namespace Microsoft.AppCenter.Crashes
 {
-    public static class Crashes { }
+    public static class Crashes
+    {
+        public static void TrackError(Exception exception, System.Collections.Generic.IDictionary<string, string> properties = null) { }
+    }
 }

@@ -8,6 +8,8 @@ namespace FennoVex.ApiShared.DTO
         Inbound
         , Outbound
         , Deposit = Inbound
+        , Credit = Inbound
+        , Debit = Outbound
     }
 
 }

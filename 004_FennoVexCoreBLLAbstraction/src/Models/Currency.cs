@@ -221,5 +221,11 @@ namespace FennoVex.Core.BLL.Abstraction.Models
         Crypto = ZWL + 1,
         Fiat,
         Empty,
+
+        // Coins the currency buttons name; pinned after Empty so no earlier value moves.
+        Tether = Empty + 1,
+        FennoVex = Empty + 2,
+        Ethereum = Empty + 3,
+        FxRubles = FennoVex,
     }
 }

@@ -8,7 +8,7 @@ using Android.Widget;
 
 using FennoVex.Core.BLL.Abstraction.Models;
 using FennoVex.Core.MvvmCore;
-using FennoVex.Core.MvvmCore.ViewModels.VerificationPhoneNumber;
+using MvvmCore.ViewModels.VerificationPhoneNumber;
 using FennoVex.Droid.Services;
 using FennoVex.Droid.Services.AutoSmsParser;
 using FennoVex.Droid.Views;
@@ -17,8 +17,10 @@ using FennoVex.Droid.Views.Phone;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Droid.Shared.Attributes;
 using MvvmCross.Platform;
+using MvvmCross.Binding.Droid.BindingContext;
 
 using Toolbar = Android.Support.V7.Widget.Toolbar;
+using Utils = FennoVex.Droid.Services.Utils;
 
 namespace FennoVex.Droid.Fragments {
     /// <summary>

@@ -267,25 +267,25 @@ namespace FennoVex.Droid.Fragments
             // through nameof.
             this.AddBindings(new Dictionary<object, string>
             {
-                {cardNumberWrapper, $"{nameof(cardNumberWrapper.IsValid)} {nameof(cardNumberWrapper.Errors)}[\"{nameof(ViewModel.CardNumber)}\"]"},
-                {cardHolderWrapper, $"{nameof(cardHolderWrapper.IsValid)} {nameof(cardHolderWrapper.Errors)}[\"{nameof(ViewModel.CardHolder)}\"]"},
-                {validTillWrapper, $"{nameof(validTillWrapper.IsValid)} {nameof(validTillWrapper.Errors)}[\"{nameof(ViewModel.ValidTill)}\"]"},
-                {this, $"{nameof(IsValidTillValid)} {nameof(validTillWrapper.Errors)}[\"{nameof(ViewModel.ValidTill)}\"]"},
-                {cvvWrapper, $"{nameof(cvvWrapper.IsValid)} {nameof(cvvWrapper.Errors)}[\"{nameof(ViewModel.Cvv)}\"]"},
-                {sumWrapper, $"{nameof(sumWrapper.IsValid)} {nameof(sumWrapper.Errors)}[\"{nameof(ViewModel.MoneySumString)}\"]"},
-                {btcSumWrapper, $"{nameof(btcSumWrapper.IsValid)} {nameof(btcSumWrapper.Errors)}[\"{nameof(ViewModel.FundsSumString)}\"]"}
+                {cardNumberWrapper, $"{nameof(cardNumberWrapper.IsValid)} {nameof(ViewModel.Errors)}[\"{nameof(ViewModel.CardNumber)}\"]"},
+                {cardHolderWrapper, $"{nameof(cardHolderWrapper.IsValid)} {nameof(ViewModel.Errors)}[\"{nameof(ViewModel.CardHolder)}\"]"},
+                {validTillWrapper, $"{nameof(validTillWrapper.IsValid)} {nameof(ViewModel.Errors)}[\"{nameof(ViewModel.ValidTill)}\"]"},
+                {this, $"{nameof(IsValidTillValid)} {nameof(ViewModel.Errors)}[\"{nameof(ViewModel.ValidTill)}\"]"},
+                {cvvWrapper, $"{nameof(cvvWrapper.IsValid)} {nameof(ViewModel.Errors)}[\"{nameof(ViewModel.Cvv)}\"]"},
+                {sumWrapper, $"{nameof(sumWrapper.IsValid)} {nameof(ViewModel.Errors)}[\"{nameof(ViewModel.MoneySumString)}\"]"},
+                {btcSumWrapper, $"{nameof(btcSumWrapper.IsValid)} {nameof(ViewModel.Errors)}[\"{nameof(ViewModel.FundsSumString)}\"]"}
             });
 
             // A second set of bindings feeds the error text itself, keyed the same way as the
             // validity bindings.
             this.AddBindings(new Dictionary<object, string>
             {
-                {cardNumberWrapper, $"{nameof(cardNumberWrapper.Message)} {nameof(cardNumberWrapper.ErrorMessages)}[\"{nameof(ViewModel.CardNumber)}\"]"},
-                {cardHolderWrapper, $"{nameof(cardHolderWrapper.Message)} {nameof(cardHolderWrapper.ErrorMessages)}[\"{nameof(ViewModel.CardHolder)}\"]"},
-                {validTillWrapper, $"{nameof(validTillWrapper.Message)} {nameof(validTillWrapper.ErrorMessages)}[\"{nameof(ViewModel.ValidTill)}\"]"},
-                {cvvWrapper, $"{nameof(cvvWrapper.Message)} {nameof(cvvWrapper.ErrorMessages)}[\"{nameof(ViewModel.Cvv)}\"]"},
-                {sumWrapper, $"{nameof(sumWrapper.Message)} {nameof(sumWrapper.ErrorMessages)}[\"{nameof(ViewModel.MoneySumString)}\"]"},
-                {btcSumWrapper, $"{nameof(btcSumWrapper.Message)} {nameof(btcSumWrapper.ErrorMessages)}[\"{nameof(ViewModel.FundsSumString)}\"]"}
+                {cardNumberWrapper, $"{nameof(cardNumberWrapper.Message)} {nameof(ViewModel.ErrorMessages)}[\"{nameof(ViewModel.CardNumber)}\"]"},
+                {cardHolderWrapper, $"{nameof(cardHolderWrapper.Message)} {nameof(ViewModel.ErrorMessages)}[\"{nameof(ViewModel.CardHolder)}\"]"},
+                {validTillWrapper, $"{nameof(validTillWrapper.Message)} {nameof(ViewModel.ErrorMessages)}[\"{nameof(ViewModel.ValidTill)}\"]"},
+                {cvvWrapper, $"{nameof(cvvWrapper.Message)} {nameof(ViewModel.ErrorMessages)}[\"{nameof(ViewModel.Cvv)}\"]"},
+                {sumWrapper, $"{nameof(sumWrapper.Message)} {nameof(ViewModel.ErrorMessages)}[\"{nameof(ViewModel.MoneySumString)}\"]"},
+                {btcSumWrapper, $"{nameof(btcSumWrapper.Message)} {nameof(ViewModel.ErrorMessages)}[\"{nameof(ViewModel.FundsSumString)}\"]"}
             });
 
             var inputFields = new Dictionary<EditText, ValidatableTextInputLayout>

@@ -9,15 +9,9 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using Android.Graphics.Drawables;
 using FennoVex.Core.MvvmCore;
-using FennoVex.Core.MvvmCore.Constants;
-using FennoVex.Core.MvvmCore.Extensions;
 using MvvmCross.Binding.BindingContext;
 
-using FennoVex.Droid.Helpers;
-using FennoVex.Core.SAL.Abstraction.Services.File;
 using MvvmCross.Platform;
-using FennoVex.Core.BLL.Abstraction.Managers.Files;
-using FennoVex.Droid.Managers.Files;
 using MvvmCross.Binding;
 
 namespace FennoVex.Droid.Fragments
@@ -26,7 +20,7 @@ namespace FennoVex.Droid.Fragments
     /// Non-generic root so code can hold any screen fragment and reach its view model as
     /// BaseViewModel.
     /// </summary>
-    public abstract class BaseFragment : MvvmCross.Droid.Support.V4.MvxFragment
+    public abstract partial class BaseFragment : MvvmCross.Droid.Support.V4.MvxFragment
     {
         public BaseViewModel ViewModel
         {

@@ -9,7 +9,7 @@ using MvvmCross.Droid.Shared.Fragments;
 using MvvmCross.Droid.Support.V4;
 
 namespace FennoVex.Droid.Fragments {
-    public abstract class BaseFragment : MvxFragment {
+    public abstract partial class BaseFragment : MvxFragment {
         protected bool IsLandscape {
             get {
                 // Rotation is measured from the device's natural orientation, so on devices whose

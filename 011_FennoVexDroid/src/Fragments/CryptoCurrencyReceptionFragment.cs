@@ -12,8 +12,10 @@ using FennoVex.Droid.Stuff;
 using FennoVex.Droid.Views;
 
 using MvvmCross.Droid.Shared.Attributes;
+using MvvmCross.Binding.Droid.BindingContext;
 
 using Toolbar = Android.Support.V7.Widget.Toolbar;
+using Utils = FennoVex.Droid.Services.Utils;
 
 namespace FennoVex.Droid.Fragments {
     /// <summary>

@@ -10,6 +10,7 @@ using FennoVex.Core.MvvmCore;
 using FennoVex.Droid.Views;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Droid.Shared.Attributes;
+using MvvmCross.Binding.Droid.BindingContext;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 namespace FennoVex.Droid.Fragments

@@ -11,6 +11,7 @@ using FennoVex.Core.MvvmCore.Messages;
 using FennoVex.Droid.Views;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Droid.Shared.Attributes;
+using MvvmCross.Binding.Droid.BindingContext;
 using ListView = FennoVex.Droid.Controls.MessageList.ListView;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 

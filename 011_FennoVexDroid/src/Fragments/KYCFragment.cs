@@ -17,6 +17,7 @@ using System.IO;
 using Android.Content;
 using Android.Net;
 using MvvmCross.Droid.Shared.Attributes;
+using MvvmCross.Binding.Droid.BindingContext;
 using FennoVex.Core.MvvmCore;
 
 namespace FennoVex.Droid.Fragments

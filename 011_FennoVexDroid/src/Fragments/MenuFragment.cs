@@ -14,6 +14,7 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Shared.Attributes;
 using MvvmCross.Platform;
+using Utils = FennoVex.Droid.Services.Utils;
 
 namespace FennoVex.Droid.Fragments {
     /// <summary>

@@ -15,11 +15,9 @@ using Android.Text.Method;
 using Android.Graphics.Drawables;
 using Android.Content.Res;
 using FennoVex.Droid.Views;
-using FennoVex.Core.RestModels.Responses.AddFunds;
 using Android.Graphics;
 using Android.Support.V4.Content;
 using Android.Support.V4.App;
-using FennoVex.Droid.Extensions;
 using Android.Text;
 using System.Globalization;
 using Android.Views.InputMethods;
@@ -27,6 +25,7 @@ using MvvmCross.Droid.Shared.Attributes;
 using MvvmCross.Droid.Views;
 using System.Collections.Generic;
 using MvvmCross.Core.ViewModels;
+using MvvmCross.Binding.Droid.BindingContext;
 using FennoVex.Droid.Services;
 
 namespace FennoVex.Droid.Fragments

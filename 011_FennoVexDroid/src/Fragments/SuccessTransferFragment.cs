@@ -2,9 +2,10 @@ using Android.OS;
 using Android.Views;
 
 using FennoVex.Core.MvvmCore;
-using FennoVex.Core.MvvmCore.ViewModels.Funds;
+using MvvmCore.ViewModels.Funds;
 
 using MvvmCross.Droid.Shared.Attributes;
+using MvvmCross.Binding.Droid.BindingContext;
 
 namespace FennoVex.Droid.Fragments {
     [MvxFragment(typeof(RootViewModel), Resource.Id.fragment_content, true)]

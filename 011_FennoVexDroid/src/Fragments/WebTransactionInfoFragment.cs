@@ -6,10 +6,11 @@ using Android.Views;
 using Android.Webkit;
 
 using FennoVex.Core.MvvmCore;
-using FennoVex.Core.MvvmCore.ViewModels;
+using MvvmCore.ViewModels;
 using FennoVex.Droid.Views;
 
 using MvvmCross.Droid.Shared.Attributes;
+using MvvmCross.Binding.Droid.BindingContext;
 
 namespace FennoVex.Droid.Fragments {
     /// <summary>

@@ -5,7 +5,6 @@ using MvvmCross.Platform.WeakSubscription;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using FennoVex.Core.AL.Abstraction.Driver;
 using MvvmCross.Plugins.Json;
 
 namespace FennoVex.Droid.Providers

@@ -9,7 +9,6 @@ using Android.OS;
 using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Widget;
-using FennoVex.Core.MvvmCore.UIEvents;
 using FennoVex.Droid.Fragments;
 using Java.Interop;
 using MvvmCross.Core.ViewModels;

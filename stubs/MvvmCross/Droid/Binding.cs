@@ -26,6 +26,18 @@ namespace MvvmCross.Binding.Droid.BindingContext
     }
 }
 
+namespace MvvmCross.Binding
+{
+    public enum MvxBindingMode
+    {
+        Default = 0,
+        TwoWay = 1,
+        OneWay = 2,
+        OneTime = 3,
+        OneWayToSource = 4,
+    }
+}
+
 namespace MvvmCross.Binding.Bindings.Target
 {
     public abstract class MvxTargetBinding : IMvxTargetBinding
@@ -34,8 +46,11 @@ namespace MvvmCross.Binding.Bindings.Target
 
         protected object Target => default;
         public abstract Type TargetType { get; }
+        public virtual MvxBindingMode DefaultMode => MvxBindingMode.OneWay;
         public abstract void SetValue(object value);
+        public virtual void SubscribeToEvents() { }
         protected void FireValueChanged(object newValue) { }
+        protected virtual void Dispose(bool isDisposing) { }
     }
 }
 

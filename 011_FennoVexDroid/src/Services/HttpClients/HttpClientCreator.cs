@@ -1,7 +1,6 @@
 using FennoVex.Core.AL.Abstraction;
 using FennoVex.Core.SAL.Abstraction;
 using FennoVex.Core.SAL.Implementation;
-using FennoVex.Core.SAL.Implementation.HttpClient;
 using FennoVex.Core.SAL.Implementation;
 using FennoVex.Droid.Services.Certificate;
 using ModernHttpClient;

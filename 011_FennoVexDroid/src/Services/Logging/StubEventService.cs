@@ -1,6 +1,4 @@
 using FennoVex.Core.AL.Abstraction;
-using FennoVex.Core.AL.Abstraction.Account;
-using FennoVex.Core.AL.Abstraction.ReportDto;
 using FennoVex.Core.AL.Abstraction.ReportService;
 using System;
 

@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using FennoVex.Core.MvvmCore.UIEvents.Messages;
 using FennoVex.Droid.Fragments;
 using FennoVex.Droid.Views;
 using MvvmCore.ViewModels.VerificationPhoneNumber;

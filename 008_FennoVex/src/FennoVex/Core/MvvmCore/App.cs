@@ -181,7 +181,6 @@ namespace FennoVex.Core.MvvmCore
             Mvx.LazyConstructAndRegisterSingleton<IRegistrationService, RegistrationService>();
             Mvx.LazyConstructAndRegisterSingleton<IUserService, UserService>();
             Mvx.LazyConstructAndRegisterSingleton<IFeeService, FeeService>();
-            Mvx.LazyConstructAndRegisterSingleton<ILanguageStringService, LanguageStringService>();
             Mvx.LazyConstructAndRegisterSingleton<ICurrencyNamesService, CurrencyNamesService>();
             Mvx.LazyConstructAndRegisterSingleton<INotificationService, NotificationService>();
             Mvx.LazyConstructAndRegisterSingleton<ITransferService, TransferService>();

@@ -18,7 +18,8 @@ namespace FennoVex.Core.MvvmCore
 
         public enum HelpPage
         {
-            Cvv, ValidTill
+            Cvv, ValidTill,
+            AddFundsHelp1 = 2, AddFundsHelp2 = 3
         }
 
         public class Nav

@@ -17,6 +17,19 @@ namespace FennoVex.Core.MvvmCore
         Exit,
         Livechat,
         KYC,
-        QiwiWallet
+        QiwiWallet,
+
+        // Icons the menu image binding knows for items no menu lists now.
+        CardToCard = 13,
+        CashIn = 14,
+        CreditCardMgmt = 15,
+        PaymentInvoice = 16,
+        QrCode = 17,
+        AllPayments = 18,
+        Statement = 19,
+        CashOut = 20,
+        ChangeAccount = 21,
+        AppStore = 22,
+        LoginOut = 23
     }
 }

@@ -504,7 +504,9 @@ namespace FennoVex.Core.MvvmCore
         {
             Empty,
             Filled,
-            Wrong
+            Wrong,
+            FILLED = Filled,
+            WRONG = Wrong
         }
 
 

@@ -13,7 +13,7 @@ namespace FennoVex.Core.MvvmCore
         /// Groups the whole part by thousands with spaces, e.g. "1234567.5" gives "1 234 567.5";
         /// the fraction stays as it is.
         /// </summary>
-        public static string SplitMoneySumIntoGroups(string sum)
+        public static string SplitMoneySumIntoGroups(this string sum)
         {
             if (string.IsNullOrEmpty(sum))
             {
@@ -41,7 +41,7 @@ namespace FennoVex.Core.MvvmCore
         /// <summary>
         /// Undoes SplitMoneySumIntoGroups.
         /// </summary>
-        public static string RemoveMoneySumSplittingIntoGroups(string sum)
+        public static string RemoveMoneySumSplittingIntoGroups(this string sum)
         {
             return sum?.Replace(" ", string.Empty);
         }

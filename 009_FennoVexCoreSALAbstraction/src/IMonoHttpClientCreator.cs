@@ -1,0 +1,9 @@
+namespace FennoVex.Core.SAL.Abstraction
+{
+    /// <summary>
+    /// Creates clients on the managed HttpClientHandler.
+    /// </summary>
+    public interface IMonoHttpClientCreator : IHttpClientCreator
+    {
+    }
+}
