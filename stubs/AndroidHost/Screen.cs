@@ -444,9 +444,9 @@ namespace AndroidHost
                 }
                 else if (value != null && !(value is IEnumerable))
                 {
-                    foreach (var inner in Readable(value).Where(p => p.PropertyType == typeof(string)))
+                    foreach (var inner in Readable(value).Where(p => IsSimple(p.PropertyType)))
                     {
-                        yield return Read(inner, value) as string;
+                        yield return System.Convert.ToString(Read(inner, value), CultureInfo.InvariantCulture);
                     }
                 }
             }
