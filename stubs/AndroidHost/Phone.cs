@@ -45,6 +45,14 @@ namespace AndroidHost
         public Screen Screen { get; }
 
         /// <summary>
+        /// Closes the app: every screen goes to the back and away.
+        /// </summary>
+        public void Stop()
+        {
+            Screen.CloseAll();
+        }
+
+        /// <summary>
         /// Starts the app. The server is rootUrl, else the setting FENNOVEX_ROOT_URL, else the local
         /// backend; what the phone keeps between starts lives in deviceDirectory, else the setting
         /// FENNOVEX_DEVICE_DIR, else a folder under the system's temp folder.
@@ -90,7 +98,10 @@ namespace AndroidHost
 
             // Setup.InitializeLastChance: returning from the background goes through the PIN
             // overlay.
+            // The listener is one per process; a new start in the same process replaces the
+            // previous start's handler, as a new process would.
             var pinOverlay = Mvx.Resolve<IPinOverlayService>();
+            CustomApplication.Instance.WasInBackgroundListener.OnReturnFromBackground = null;
             CustomApplication.Instance.WasInBackgroundListener.OnReturnFromBackground += pinOverlay.OnReturnFromBackground;
             screen.ReturnedFromBackground = millis => CustomApplication.Instance.WasInBackgroundListener.OnReturnFromBackground?.Invoke(millis);
 

@@ -168,6 +168,23 @@ namespace AndroidHost
         #endregion
 
         /// <summary>
+        /// Every screen goes to the back and away, as when the app is closed.
+        /// </summary>
+        public void CloseAll()
+        {
+            List<IMvxViewModel> closed;
+            lock (_sync)
+            {
+                closed = _stack.ToList();
+                _stack.Clear();
+            }
+            foreach (var viewModel in closed)
+            {
+                Hide(viewModel);
+            }
+        }
+
+        /// <summary>
         /// Prints a line on the screen.
         /// </summary>
         public void Say(string line)

@@ -46,6 +46,7 @@ namespace FennoVex.Tests
         /// </summary>
         public void StartPhone()
         {
+            Phone?.Stop();
             Phone = Phone.Start(Program.BaseUrl(Server), DeviceDirectory, TextWriter.Null);
         }
 
@@ -85,6 +86,7 @@ namespace FennoVex.Tests
 
         public async ValueTask DisposeAsync()
         {
+            Phone?.Stop();
             await Server.StopAsync();
             await Server.DisposeAsync();
         }
