@@ -1,5 +1,6 @@
 // Stands in for the Xamarin.Facebook bindings (core, app events, login and its button), as the
-// splash screen, the activities and DevSocialNetworkService call them. Plain: nobody logs in.
+// splash screen, the activities and DevSocialNetworkService call them. Plain: nobody logs in, and
+// logging out of the one LoginManager does nothing.
 using System.Collections.Generic;
 using Android.Content;
 using Android.Runtime;
@@ -48,7 +49,7 @@ namespace Xamarin.Facebook.Login
 {
     public class LoginManager : Java.Lang.Object
     {
-        public static LoginManager Instance => default;
+        public static LoginManager Instance { get; } = new LoginManager();
         public virtual void LogOut() { }
     }
 

@@ -1,6 +1,6 @@
 // Stands in for the parts of the phone that the app's Droid classes need the device for: the
-// Android key store (kept as a file in the device folder), App Center's crash reports (printed)
-// and Firebase's push token (the device has none).
+// Android key store (kept as a file in the device folder), App Center's crash reports (printed),
+// Firebase's push token (the device has none) and the picture gallery (a file named at the console).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using FennoVex.Core.AL.Abstraction;
 using FennoVex.Core.AL.Abstraction.ReportService;
 using FennoVex.Core.MvvmCore;
+using MvvmCross.Plugins.PictureChooser;
 using Newtonsoft.Json;
 
 namespace AndroidHost
@@ -87,5 +88,36 @@ namespace AndroidHost
         public Task RefreshTokenAsync() => Task.CompletedTask;
 
         public Task DeactivateTokenAsync() => Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// The picture gallery the PictureChooser plugin opens: the picture is the file whose path is
+    /// typed next; "cancel" or an empty line leaves the gallery without one.
+    /// </summary>
+    public class DeviceGallery : IMvxPictureChooserTask
+    {
+        private readonly Screen _screen;
+
+        public DeviceGallery(Screen screen)
+        {
+            _screen = screen;
+        }
+
+        public void ChoosePictureFromLibrary(int maxPixelDimension, int percentQuality, Action<Stream> pictureAvailable, Action assumeCancelled)
+        {
+            _screen.AskAsync("[gallery] picture file:").ContinueWith(t =>
+            {
+                var path = t.Result.Trim();
+                if (path.Length == 0 || path.Equals("cancel", StringComparison.OrdinalIgnoreCase) || !File.Exists(path))
+                {
+                    assumeCancelled();
+                    return;
+                }
+                using (var stream = File.OpenRead(path))
+                {
+                    pictureAvailable(stream);
+                }
+            });
+        }
     }
 }

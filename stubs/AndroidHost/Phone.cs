@@ -1,7 +1,7 @@
 // Stands in for the phone itself: it starts the app the way Android does (the application object,
 // the plug-ins, Setup.CreateApp's registrations in their order, App.Initialize, the app start),
 // using the app's own Droid classes wherever the Android stand-in lets them run, and the device
-// stand-ins of Device.cs for the key store, App Center and Firebase.
+// stand-ins of Device.cs for the key store, App Center, Firebase and the picture gallery.
 using System;
 using System.Globalization;
 using System.IO;
@@ -86,6 +86,7 @@ namespace AndroidHost
 
             var screen = new Screen(output);
             Mvx.RegisterSingleton<IMvxViewDispatcher>(screen);
+            Mvx.RegisterSingleton<MvvmCross.Plugins.PictureChooser.IMvxPictureChooserTask>(new DeviceGallery(screen));
             Mvx.RegisterSingleton<IMvxMainThreadDispatcher>(screen);
             Mvx.RegisterType<IMvxViewModelLoader, MvxDefaultViewModelLoader>();
             UserDialogs.Instance = new ConsoleUserDialogs(screen);

@@ -1,6 +1,7 @@
 // Stands in for the phone's screen: Android's views and presenter. It shows each view model the app
 // asks for on the console (its type, public properties with values, command names) and carries out
-// typed lines: set Prop value, do Command [arg], back, away seconds, show, quit.
+// typed lines: set Prop value, do Command [arg], back, away seconds, facebook, show, quit. A web
+// view shows the address it loads.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -144,6 +145,10 @@ namespace AndroidHost
                 {
                     Reveal(revealed, false);
                 }
+                // The closed screen's view stops and is destroyed, and lets its view model go.
+                Call(close.ViewModelToClose, "OnStop");
+                Call(close.ViewModelToClose, "OnMoveFromThisViewModel");
+                Call(close.ViewModelToClose, "ReleaseResources");
                 return true;
             }
             return false;
@@ -264,8 +269,13 @@ namespace AndroidHost
                     case "away":
                         GoAway(long.Parse(words[1], CultureInfo.InvariantCulture) * 1000);
                         break;
+                    case "facebook":
+                        // The Facebook SDK's login screen: the access token typed next goes to the
+                        // screen's SocialSignUpCommand, as the splash view's login callback does.
+                        AskAsync("[facebook] access token:").ContinueWith(t => Execute("do SocialSignUpCommand " + t.Result.Trim()));
+                        break;
                     default:
-                        Say("[?] set Prop value | do Command [arg] | back | away seconds | show | quit");
+                        Say("[?] set Prop value | do Command [arg] | back | away seconds | facebook | show | quit");
                         break;
                 }
             }
@@ -490,13 +500,47 @@ namespace AndroidHost
             {
                 if (part is INotifyPropertyChanged notifying && first)
                 {
-                    notifying.PropertyChanged += (s, e) => Touch();
+                    notifying.PropertyChanged += (s, e) =>
+                    {
+                        Touch();
+                        if (e.PropertyName == "Url")
+                        {
+                            ShowWebPage(part);
+                        }
+                    };
+                    ShowWebPage(part);
+                    OfferViewDialogs(part);
                 }
                 if (first || part != viewModel)
                 {
                     Call(part, "OnViewInitialized");
                 }
                 Call(part, "OnReturnedFromBackground");
+            }
+        }
+
+        /// <summary>
+        /// A web view: the address it loads, with the authorization header the app hands it.
+        /// </summary>
+        private void ShowWebPage(object viewModel)
+        {
+            var type = viewModel.GetType();
+            if (type.GetProperty("Url") is PropertyInfo address && Read(address, viewModel) is string url)
+            {
+                var auth = type.GetProperty("AuthToken") is PropertyInfo header ? Read(header, viewModel) as string : null;
+                Say($"[web view] {url}" + (auth == null ? "" : $" (Authorization: {auth})"));
+            }
+        }
+
+        /// <summary>
+        /// A dialog the view builds itself from a confirm config (two buttons, one action each).
+        /// </summary>
+        private void OfferViewDialogs(object viewModel)
+        {
+            foreach (var e in viewModel.GetType().GetEvents().Where(e => e.EventHandlerType == typeof(Action<Action, Action, Acr.UserDialogs.ConfirmConfig>)))
+            {
+                e.AddEventHandler(viewModel, new Action<Action, Action, Acr.UserDialogs.ConfirmConfig>((ok, cancel, config) =>
+                    Acr.UserDialogs.UserDialogs.Instance.ConfirmAsync(config).ContinueWith(t => (t.Result ? ok : cancel)?.Invoke())));
             }
         }
 

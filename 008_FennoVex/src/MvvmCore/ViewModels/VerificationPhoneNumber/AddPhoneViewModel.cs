@@ -319,13 +319,13 @@ namespace MvvmCore.ViewModels.VerificationPhoneNumber
             }
             catch (PhoneNumberVerificationCodeAttemptsExceededException ex)
             {
+                IsLoading = false;
                 ExceptionHandle(ex);
                 CancelEnteringSmsCode();
             }
             catch (Exception ex)
             {
-                // IsLoading is left true on this path.
-                IsLoading = true;
+                IsLoading = false;
                 ExceptionHandle(ex);
             }
         }
