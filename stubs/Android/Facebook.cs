@@ -40,7 +40,7 @@ namespace Xamarin.Facebook.AppEvents
 {
     public class AppEventsLogger : Java.Lang.Object
     {
-        public static AppEventsLogger NewLogger(Context context) => default;
+        public static AppEventsLogger NewLogger(Context context) => new AppEventsLogger();
     }
 }
 

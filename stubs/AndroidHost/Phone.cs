@@ -103,6 +103,19 @@ namespace AndroidHost
             var pinOverlay = Mvx.Resolve<IPinOverlayService>();
             CustomApplication.Instance.WasInBackgroundListener.OnReturnFromBackground = null;
             CustomApplication.Instance.WasInBackgroundListener.OnReturnFromBackground += pinOverlay.OnReturnFromBackground;
+            // Web3DSecureFragment: its web view reports where it goes to the page's client.
+            screen.WebViewClients = viewModel => viewModel is Web3DSecureViewModel page ? Mvx.Resolve<IWeb3DsViewClientCreator>().Create(page) : null;
+            // BankCardFragment hands its view model the analytics logger, started with the
+            // application context.
+            screen.ViewCreated = viewModel =>
+            {
+                if (viewModel is BankCardViewModel card)
+                {
+                    var logger = Mvx.Resolve<IAnalyticsLogger>();
+                    logger.Init(CustomApplication.Instance);
+                    card.SetFacebookAnalyticsLoggerCommand.Execute(logger);
+                }
+            };
             screen.ReturnedFromBackground = millis => CustomApplication.Instance.WasInBackgroundListener.OnReturnFromBackground?.Invoke(millis);
 
             Mvx.Resolve<IMvxAppStart>().Start();

@@ -1,6 +1,6 @@
 // Stands in for the phone's screen: Android's views and presenter. It shows each view model the app
 // asks for on the console (its type, public properties with values, command names) and carries out
-// typed lines: set Prop value, do Command [arg], back, away seconds, show, quit.
+// typed lines: set Prop value, do Command [arg], open url, back, away seconds, show, quit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,7 +8,9 @@ using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -46,6 +48,16 @@ namespace AndroidHost
         /// callbacks report it.
         /// </summary>
         public Action<long> ReturnedFromBackground { get; set; }
+
+        /// <summary>
+        /// The web view client a screen's view gives its web view, or null for a screen without one.
+        /// </summary>
+        public Func<IMvxViewModel, Android.Webkit.WebViewClient> WebViewClients { get; set; }
+
+        /// <summary>
+        /// What a screen's view does with its view model when it is created, beyond bindings.
+        /// </summary>
+        public Action<IMvxViewModel> ViewCreated { get; set; }
 
         /// <summary>
         /// The view model on top, or null before the first screen.
@@ -140,6 +152,7 @@ namespace AndroidHost
                     Touch();
                 }
                 Say($"[closed] {close.ViewModelToClose.GetType().Name}");
+                Call(close.ViewModelToClose, "OnMoveFromThisViewModel");
                 if (revealed != null)
                 {
                     Reveal(revealed, false);
@@ -254,6 +267,9 @@ namespace AndroidHost
                     case "do":
                         Do(words[1], words.Length > 2 ? words[2] : null);
                         break;
+                    case "open":
+                        Open(words[1]);
+                        break;
                     case "back":
                         var top = Current;
                         if (top != null)
@@ -265,7 +281,7 @@ namespace AndroidHost
                         GoAway(long.Parse(words[1], CultureInfo.InvariantCulture) * 1000);
                         break;
                     default:
-                        Say("[?] set Prop value | do Command [arg] | back | away seconds | show | quit");
+                        Say("[?] set Prop value | do Command [arg] | open url | back | away seconds | show | quit");
                         break;
                 }
             }
@@ -383,6 +399,38 @@ namespace AndroidHost
             command.Execute(parameter);
         }
 
+        /// <summary>
+        /// The top screen's web view goes to the address, as when its user taps a link: each
+        /// request, redirects too, goes past the screen's web view client; the page's text and
+        /// links are printed.
+        /// </summary>
+        private void Open(string url)
+        {
+            var client = WebViewClients?.Invoke(Current);
+            using (var http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
+            {
+                for (int redirects = 0; redirects < 10; redirects++)
+                {
+                    Say($"[web] {url}");
+#pragma warning disable CS0618 // the Android stand-in reports an SDK before Lollipop: the string overload is the one called
+                    client?.ShouldInterceptRequest(null, url);
+#pragma warning restore CS0618
+                    var response = http.GetAsync(url).Result;
+                    var page = response.Content.ReadAsStringAsync().Result;
+                    if (response.Headers.Location == null)
+                    {
+                        Say("[web] " + Regex.Replace(Regex.Replace(page, "<head>.*</head>|<[^>]+>", " ", RegexOptions.Singleline), @"\s+", " ").Trim());
+                        foreach (Match link in Regex.Matches(page, "href=\"([^\"]+)\""))
+                        {
+                            Say($"[link] {new Uri(new Uri(url), System.Net.WebUtility.HtmlDecode(link.Groups[1].Value))}");
+                        }
+                        return;
+                    }
+                    url = new Uri(new Uri(url), response.Headers.Location).ToString();
+                }
+            }
+        }
+
         private void GoAway(long millis)
         {
             var top = Current;
@@ -491,6 +539,7 @@ namespace AndroidHost
                 if (part is INotifyPropertyChanged notifying && first)
                 {
                     notifying.PropertyChanged += (s, e) => Touch();
+                    ViewCreated?.Invoke(part);
                 }
                 if (first || part != viewModel)
                 {

@@ -33,8 +33,8 @@ namespace FennoVex.Core.BLL.Implementation.Timers
         }
 
         /// <summary>
-        /// The first iteration runs one interval after the start; a lifetime of Timeout.Infinite
-        /// never ends.
+        /// The first iteration runs at the start, the next ones an interval apart; a lifetime of
+        /// Timeout.Infinite never ends.
         /// </summary>
         public void Start(int interval, int lifeTimeout)
         {
@@ -69,15 +69,6 @@ namespace FennoVex.Core.BLL.Implementation.Timers
         {
             while (!ct.IsCancellationRequested)
             {
-                try
-                {
-                    await Task.Delay(interval, ct);
-                }
-                catch (TaskCanceledException)
-                {
-                    return;
-                }
-
                 if (DateTime.UtcNow >= endsOn)
                 {
                     Stop();
@@ -96,6 +87,15 @@ namespace FennoVex.Core.BLL.Implementation.Timers
                 catch (Exception e)
                 {
                     ErrorThrown?.Invoke(this, new TimerErrorEventArgs(e));
+                }
+
+                try
+                {
+                    await Task.Delay(interval, ct);
+                }
+                catch (TaskCanceledException)
+                {
+                    return;
                 }
             }
         }
