@@ -98,13 +98,29 @@ namespace AndroidHost
 
         public bool ShowViewModel(MvxViewModelRequest request)
         {
+            // As the app's RootView pops its back stack to a fragment that is shown again, such a
+            // screen already in the stack goes away with the screens above it; their views release
+            // them.
+            List<IMvxViewModel> popped;
+            lock (_sync)
+            {
+                var index = Views.IsFragment(request.ViewModelType) ? _stack.FindIndex(v => v.GetType() == request.ViewModelType) : -1;
+                popped = index < 0 ? new List<IMvxViewModel>() : _stack.GetRange(index, _stack.Count - index);
+                _stack.RemoveRange(index < 0 ? _stack.Count : index, popped.Count);
+            }
+            foreach (var gone in popped)
+            {
+                Hide(gone);
+                Call(gone, "ReleaseResources");
+            }
             var viewModel = Mvx.Resolve<IMvxViewModelLoader>().LoadViewModel(request, null);
+            Views.Attach(viewModel, this);
             lock (_sync)
             {
                 string mode = null;
                 request.PresentationValues?.TryGetValue("NavigationMode", out mode);
                 var top = _stack.LastOrDefault();
-                if (top != null)
+                if (top != null && !Views.IsDialog(request.ViewModelType))
                 {
                     Hide(top);
                 }
@@ -133,7 +149,7 @@ namespace AndroidHost
                         return false;
                     }
                     Hide(close.ViewModelToClose);
-                    if (wasTop)
+                    if (wasTop && !Views.IsDialog(close.ViewModelToClose.GetType()))
                     {
                         revealed = _stack.LastOrDefault();
                     }

@@ -128,7 +128,7 @@ public sealed class HubPusher : IHostedService, IDisposable
         _ = _hub.Clients.Group(ExchangeHub.UserGroup(buyerId)).SendAsync("orderUpdate", new { orderId, status });
 }
 
-/// <summary>Lets only holders of a valid token reach the hub (header or access_token query).</summary>
+/// <summary>Lets only holders of a valid token reach the hub (header or access_token query), while the server runs.</summary>
 public static class HubAuth
 {
     public static void Use(WebApplication app)
@@ -137,6 +137,12 @@ public static class HubAuth
         {
             if (ctx.Request.Path.StartsWithSegments("/exchangehub"))
             {
+                // A stopping server takes no new connections; clients reconnect when it closes theirs.
+                if (app.Lifetime.ApplicationStopping.IsCancellationRequested)
+                {
+                    ctx.Response.StatusCode = 503;
+                    return;
+                }
                 var user = ctx.OptionalUser();
                 if (user == null)
                 {

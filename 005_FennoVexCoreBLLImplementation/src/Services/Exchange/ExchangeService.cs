@@ -40,14 +40,14 @@ namespace FennoVex.Core.BLL.Implementation.Services.Exchange
         #region Public methods
 
         /// <summary>
-        /// The fiat currency defaults to UAH for test, create and edit, but buying takes the fiat
-        /// currency explicitly.
+        /// The fiat currency defaults to RUB for test, create and edit, as in the interface, but
+        /// buying takes the fiat currency explicitly.
         /// </summary>
-        public async Task<AdvanceCalculationData> TestOrderAsync(int orderId, decimal cryptoAmount, decimal rate, Abstraction.Models.Currency cryptoCurrency, FeeModel feeModel, CancellationToken ct, Abstraction.Models.Currency fiatCurrency = Abstraction.Models.Currency.UAH)
+        public async Task<AdvanceCalculationData> TestOrderAsync(int orderId, decimal cryptoAmount, decimal rate, Abstraction.Models.Currency cryptoCurrency, FeeModel feeModel, CancellationToken ct, Abstraction.Models.Currency fiatCurrency = Abstraction.Models.Currency.RUB)
             => await _exchangeRemoteService.TestOrderAsync(orderId, cryptoAmount, rate, _salFeeMapper.ToEntity(feeModel), _salMapper.ToEntity(cryptoCurrency), _salMapper.ToEntity(fiatCurrency), ct);
 
         public async Task CreateOrderAsync(decimal cryptoAmount, decimal rate, Abstraction.Models.Currency cryptoCurrency, FeeModel feeModel,
-            int walletId, CancellationToken ct, Abstraction.Models.Currency fiatCurrency = Abstraction.Models.Currency.UAH)
+            int walletId, CancellationToken ct, Abstraction.Models.Currency fiatCurrency = Abstraction.Models.Currency.RUB)
         => await _exchangeRemoteService.CreateOrderAsync(cryptoAmount, rate, _salFeeMapper.ToEntity(feeModel), _salMapper.ToEntity(cryptoCurrency), _salMapper.ToEntity(fiatCurrency), walletId, ct);
 
         public async Task RemoveOrderAsync(int orderId, CancellationToken ct)
@@ -56,7 +56,7 @@ namespace FennoVex.Core.BLL.Implementation.Services.Exchange
         public async Task BuyOrderAsync(int orderId, decimal fiatAmount, Abstraction.Models.Currency fiatCurrency, FeeModel feeModel, CancellationToken ct)
         => await _exchangeRemoteService.BuyOrderAsync(orderId, fiatAmount, _salFeeMapper.ToEntity(feeModel), _salMapper.ToEntity(fiatCurrency), ct);
 
-        public async Task EditOrderAsync(int orderId, decimal cryptoAmount, decimal rate, Abstraction.Models.Currency cryptoCurrency, FeeModel feeModel, int walletId, CancellationToken ct, Abstraction.Models.Currency fiatCurrency = Abstraction.Models.Currency.UAH)
+        public async Task EditOrderAsync(int orderId, decimal cryptoAmount, decimal rate, Abstraction.Models.Currency cryptoCurrency, FeeModel feeModel, int walletId, CancellationToken ct, Abstraction.Models.Currency fiatCurrency = Abstraction.Models.Currency.RUB)
         => await _exchangeRemoteService.EditOrderAsync(orderId, cryptoAmount, rate, _salMapper.ToEntity(cryptoCurrency), _salMapper.ToEntity(fiatCurrency), _salFeeMapper.ToEntity(feeModel), walletId, ct);
 
         /// <summary>
@@ -126,13 +126,15 @@ namespace FennoVex.Core.BLL.Implementation.Services.Exchange
 
             if (args.Status != null)
             {
-                // Any status other than InProgress, including values added later, is reported as
-                // Finished.
+                // An error is reported as Error; any other status except InProgress, including
+                // values added later, is reported as Finished.
                 var orderEventArgs = new ExchangePurchaseOrderStatusEventArgs
                 {
                     OrderId = args.OrderId,
                     Status = args.Status == SAL.Abstraction.Dto.ExchangeOrderTransactionStatus.InProgress ?
                               Abstraction.Models.ExchangeOrderTransactionStatus.InProgress :
+                              args.Status == SAL.Abstraction.Dto.ExchangeOrderTransactionStatus.Error ?
+                              Abstraction.Models.ExchangeOrderTransactionStatus.Error :
                               Abstraction.Models.ExchangeOrderTransactionStatus.Finished,
                 };
 

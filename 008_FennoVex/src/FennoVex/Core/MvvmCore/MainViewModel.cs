@@ -8,6 +8,7 @@ using FennoVex.ApiShared;
 using FennoVex.ApiShared.DTO;
 using FennoVex.Core.BLL.Abstraction.Models;
 using FennoVex.Core.BLL.Abstraction.Services;
+using FennoVex.Core.BLL.Abstraction.Services.Settings;
 using FennoVex.Core.BLL.Abstraction.Timers;
 using FennoVex.Core.Common;
 using FennoVex.Core.MvvmCore.ViewModels.Navigation;
@@ -31,6 +32,7 @@ namespace FennoVex.Core.MvvmCore
         private readonly INewsService _newsService;
         private readonly IMapper<CurrencyCode, Currency?> _salCurrencyMapper;
         private readonly ITimer _updateTimer;
+        private readonly IFeaturesSettingsUpdater _featuresSettingsUpdater;
 
         private IEnumerable<Money> _balances = Enumerable.Empty<Money>();
         private decimal? _rate;
@@ -41,13 +43,15 @@ namespace FennoVex.Core.MvvmCore
             IRatesService ratesService,
             INewsService newsService,
             IMapper<CurrencyCode, Currency?> salCurrencyMapper,
-            ITimerFactory timerFactory) : base(baseParameters)
+            ITimerFactory timerFactory,
+            IFeaturesSettingsUpdater featuresSettingsUpdater) : base(baseParameters)
         {
             _balanceListRemoteService = balanceListRemoteService ?? throw new ArgumentNullException(nameof(balanceListRemoteService));
             _ratesService = ratesService ?? throw new ArgumentNullException(nameof(ratesService));
             _newsService = newsService ?? throw new ArgumentNullException(nameof(newsService));
             _salCurrencyMapper = salCurrencyMapper ?? throw new ArgumentNullException(nameof(salCurrencyMapper));
             _updateTimer = timerFactory.CreateTimer(UpdateBalancesAndRateAsync);
+            _featuresSettingsUpdater = featuresSettingsUpdater;
 
             ChangeCurrencyCommand = new MvxCommand<Currency>(ChangeCurrency);
             ShowNewsCommand = new MvxCommand<NewsCellViewModel>(cell => ShowViewModel<NewsDetailedViewModel>(new NewsDetailedNavigation { NewsId = cell.News.NewsId }));
@@ -59,6 +63,8 @@ namespace FennoVex.Core.MvvmCore
             IsLoading = true;
             try
             {
+                await _settingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency, new[] { _featuresSettingsUpdater });
+                RaisePropertyChanged(() => IsExchangeEnabled);
                 await UpdateBalancesAndRateAsync(CancellationToken.None);
                 var news = await _newsService.GetNewsListAsync(CancellationToken.None, Constants.ItemsNews_Take, 0);
                 News = new MvxObservableCollection<NewsCellViewModel>(news.Select(n => new NewsCellViewModel { News = n }));

@@ -236,7 +236,7 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange
                 _commonSettingUpdater
             };
 
-            await _settingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency, updaters);
+            await _settingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency, FiatCurrency, updaters);
         }
 
         public void ShowCreateDialog(OrderNavigation nav)
