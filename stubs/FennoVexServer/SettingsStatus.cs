@@ -237,6 +237,19 @@ public static class SettingsEndpoints
                     : Wire.Html("Transaction " + txId, $"<p>{t.Amount.ToString(Wire.Inv)} {Currencies.Letter(t.Currency)} to {Wire.Enc(t.Recipient)}, {t.TotalConfirmations} confirmations ({t.Status}).</p>");
             }
         });
+
+        // The outside blockchain paying a deposit address (how coins reach a wallet by hand).
+        app.MapPost("/explorer/send", (HttpContext ctx, string address, decimal amount) =>
+        {
+            var state = ctx.State();
+            lock (state.Sync)
+            {
+                var owner = state.CryptoAddresses.FirstOrDefault(p => p.Value == address).Key;
+                var t = state.Deposit(owner.UserId, owner.Currency, amount);
+                t.TransactionPageUrl = $"{ctx.Base()}/explorer/tx/{t.TxId}";
+                return Results.Json(state.View(t));
+            }
+        });
     }
 
     /// <summary>Runs a read under the lock and answers it as JSON.</summary>

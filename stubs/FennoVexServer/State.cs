@@ -257,13 +257,15 @@ public sealed partial class ServerState
         return result;
     }
 
-    /// <summary>Records a history row: gives it an id and time and notes the balance after it.</summary>
+    /// <summary>Records a history row: gives it an id, a key and time and notes the balance after it.</summary>
     public Transaction Record(Transaction t)
     {
         t.Id = NextId("transaction");
         t.Created = Now;
         t.InstantBalance = Balance(t.UserId, t.Currency);
         t.SourceCode ??= t.Currency.ToString(Wire.Inv);
+        // The client tells history rows apart by their key.
+        t.TxKey ??= "tx-" + t.Id;
         if (t.SourceAmount == 0)
         {
             t.SourceAmount = t.Amount;

@@ -6,14 +6,17 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using FennoVex.ApiShared;
 using FennoVex.ApiShared.DTO;
+using FennoVex.Core.BLL.Abstraction;
 using FennoVex.Core.BLL.Abstraction.Models;
 using FennoVex.Core.BLL.Abstraction.Services;
+using FennoVex.Core.BLL.Abstraction.Services.Settings;
 using FennoVex.Core.BLL.Abstraction.Timers;
 using FennoVex.Core.Common;
 using FennoVex.Core.MvvmCore.ViewModels.Navigation;
 using FennoVex.Core.SAL.Abstraction.Sevices;
 using global::MvvmCore.ViewModels;
 using MvvmCross.Core.ViewModels;
+using MvvmCross.Plugins.Messenger;
 
 namespace FennoVex.Core.MvvmCore
 {
@@ -30,7 +33,9 @@ namespace FennoVex.Core.MvvmCore
         private readonly IRatesService _ratesService;
         private readonly INewsService _newsService;
         private readonly IMapper<CurrencyCode, Currency?> _salCurrencyMapper;
+        private readonly IFeaturesSettingsUpdater _featuresSettingsUpdater;
         private readonly ITimer _updateTimer;
+        private readonly MvxSubscriptionToken _balanceChanged;
 
         private IEnumerable<Money> _balances = Enumerable.Empty<Money>();
         private decimal? _rate;
@@ -41,13 +46,16 @@ namespace FennoVex.Core.MvvmCore
             IRatesService ratesService,
             INewsService newsService,
             IMapper<CurrencyCode, Currency?> salCurrencyMapper,
-            ITimerFactory timerFactory) : base(baseParameters)
+            ITimerFactory timerFactory,
+            IFeaturesSettingsUpdater featuresSettingsUpdater) : base(baseParameters)
         {
             _balanceListRemoteService = balanceListRemoteService ?? throw new ArgumentNullException(nameof(balanceListRemoteService));
             _ratesService = ratesService ?? throw new ArgumentNullException(nameof(ratesService));
             _newsService = newsService ?? throw new ArgumentNullException(nameof(newsService));
             _salCurrencyMapper = salCurrencyMapper ?? throw new ArgumentNullException(nameof(salCurrencyMapper));
+            _featuresSettingsUpdater = featuresSettingsUpdater ?? throw new ArgumentNullException(nameof(featuresSettingsUpdater));
             _updateTimer = timerFactory.CreateTimer(UpdateBalancesAndRateAsync);
+            _balanceChanged = Messenger.SubscribeOnMainThread<BalanceChangedMessage>(msg => Refresh());
 
             ChangeCurrencyCommand = new MvxCommand<Currency>(ChangeCurrency);
             ShowNewsCommand = new MvxCommand<NewsCellViewModel>(cell => ShowViewModel<NewsDetailedViewModel>(new NewsDetailedNavigation { NewsId = cell.News.NewsId }));
@@ -59,6 +67,8 @@ namespace FennoVex.Core.MvvmCore
             IsLoading = true;
             try
             {
+                await _settingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency, new List<ISettingUpdater> { _featuresSettingsUpdater });
+                RaisePropertyChanged(() => IsExchangeEnabled);
                 await UpdateBalancesAndRateAsync(CancellationToken.None);
                 var news = await _newsService.GetNewsListAsync(CancellationToken.None, Constants.ItemsNews_Take, 0);
                 News = new MvxObservableCollection<NewsCellViewModel>(news.Select(n => new NewsCellViewModel { News = n }));
@@ -146,11 +156,19 @@ namespace FennoVex.Core.MvvmCore
         /// <summary>
         /// The choice is kept in the settings, so the other screens work in it too.
         /// </summary>
-        private async void ChangeCurrency(Currency currency)
+        private void ChangeCurrency(Currency currency)
         {
             _settingsService.CurrentCryptoCurrency = currency;
             RaisePropertyChanged(() => CurrentAppCryptoCurrency);
             RaisePropertyChanged(() => Balance);
+            Refresh();
+        }
+
+        /// <summary>
+        /// Also run when another screen has moved an amount (BalanceChangedMessage).
+        /// </summary>
+        private async void Refresh()
+        {
             try
             {
                 await UpdateBalancesAndRateAsync(CancellationToken.None);

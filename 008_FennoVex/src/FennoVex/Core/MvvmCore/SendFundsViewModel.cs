@@ -35,6 +35,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Currency = FennoVex.Core.BLL.Abstraction.Models.Currency;
+using FeeErrorException = FennoVex.Core.SAL.Abstraction.Exceptions.Bitcoin.FeeErrorException;
 using PhoneNumberUtil = PhoneNumbers.PhoneNumberUtil;
 using PhoneNumberValidator = FennoVex.Core.MvvmCore.PhoneNumberValidator;
 
@@ -855,7 +856,7 @@ namespace FennoVex.Core.MvvmCore
                     return string.Format(
                          TextSource.GetText("BlockchainTransferSuccess"),
                         currency,
-                        _maximumWaitTime.Minutes.ToString()
+                        _maximumWaitTime.TotalMinutes.ToString()
                         );
                 }
             }

@@ -266,8 +266,9 @@ namespace FennoVex.Core.MvvmCore
         }
 
         /// <summary>
-        /// A null backing field is filled lazily. Every read of a non-empty list replaces it with a
-        /// new collection sorted newest first by the parsed Date. The new collection gets no
+        /// A null backing field is filled lazily. A read of a non-empty list that is out of order
+        /// replaces it with a new collection sorted newest first by the parsed Date; a list in
+        /// order stays, so a page loading into it is kept. The new collection gets no
         /// LoadingChanged handler, and a Date that DateTime.Parse cannot read throws here.
         /// </summary>
         public InfiniteScrollCollection<TransactionCellViewModel> Transactions
@@ -285,7 +286,8 @@ namespace FennoVex.Core.MvvmCore
                     var sortedTransactions = _transactions.OrderByDescending(transaction => DateTime.Parse(transaction.Date));
                     // The page size of 30 must match the value in InitializeTransactions so paging
                     // offsets stay consistent.
-                    _transactions = new InfiniteScrollCollection<TransactionCellViewModel>(GetCellViewModelsAsync, UpdateTransaction, ShowError, 30, sortedTransactions);
+                    if (!sortedTransactions.SequenceEqual(_transactions))
+                        _transactions = new InfiniteScrollCollection<TransactionCellViewModel>(GetCellViewModelsAsync, UpdateTransaction, ShowError, 30, sortedTransactions);
                 }
                 return _transactions;
             }
@@ -630,8 +632,8 @@ namespace FennoVex.Core.MvvmCore
                 {
                     ShowViewModel<BankCardViewModel>(navObject);
                 }
-                else if( ((long)transaction.Currency == (long)Currency.Bitcoin) ||
-                        ((long)transaction.Currency == (long)Currency.Litecoin))
+                else if( ((long)transaction.Currency == (long)CurrencyCode.Bitcoin) ||
+                        ((long)transaction.Currency == (long)CurrencyCode.Litecoin))
                 {
                     if(transaction.TransferType == TransferTypes.BlockchainInbound)
                     {
