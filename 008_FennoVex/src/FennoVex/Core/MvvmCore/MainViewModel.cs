@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using FennoVex.ApiShared;
 using FennoVex.ApiShared.DTO;
+using FennoVex.Core.BLL.Abstraction;
 using FennoVex.Core.BLL.Abstraction.Models;
 using FennoVex.Core.BLL.Abstraction.Services;
 using FennoVex.Core.BLL.Abstraction.Services.Settings;
@@ -15,6 +16,7 @@ using FennoVex.Core.MvvmCore.ViewModels.Navigation;
 using FennoVex.Core.SAL.Abstraction.Sevices;
 using global::MvvmCore.ViewModels;
 using MvvmCross.Core.ViewModels;
+using MvvmCross.Plugins.Messenger;
 
 namespace FennoVex.Core.MvvmCore
 {
@@ -31,8 +33,9 @@ namespace FennoVex.Core.MvvmCore
         private readonly IRatesService _ratesService;
         private readonly INewsService _newsService;
         private readonly IMapper<CurrencyCode, Currency?> _salCurrencyMapper;
-        private readonly ITimer _updateTimer;
         private readonly IFeaturesSettingsUpdater _featuresSettingsUpdater;
+        private readonly ITimer _updateTimer;
+        private readonly MvxSubscriptionToken _balanceChanged;
 
         private IEnumerable<Money> _balances = Enumerable.Empty<Money>();
         private decimal? _rate;
@@ -50,8 +53,9 @@ namespace FennoVex.Core.MvvmCore
             _ratesService = ratesService ?? throw new ArgumentNullException(nameof(ratesService));
             _newsService = newsService ?? throw new ArgumentNullException(nameof(newsService));
             _salCurrencyMapper = salCurrencyMapper ?? throw new ArgumentNullException(nameof(salCurrencyMapper));
+            _featuresSettingsUpdater = featuresSettingsUpdater ?? throw new ArgumentNullException(nameof(featuresSettingsUpdater));
             _updateTimer = timerFactory.CreateTimer(UpdateBalancesAndRateAsync);
-            _featuresSettingsUpdater = featuresSettingsUpdater;
+            _balanceChanged = Messenger.SubscribeOnMainThread<BalanceChangedMessage>(msg => Refresh());
 
             ChangeCurrencyCommand = new MvxCommand<Currency>(ChangeCurrency);
             ShowNewsCommand = new MvxCommand<NewsCellViewModel>(cell => ShowViewModel<NewsDetailedViewModel>(new NewsDetailedNavigation { NewsId = cell.News.NewsId }));
@@ -63,7 +67,7 @@ namespace FennoVex.Core.MvvmCore
             IsLoading = true;
             try
             {
-                await _settingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency, new[] { _featuresSettingsUpdater });
+                await _settingsService.UpdateSettingsAsync(CurrentAppCryptoCurrency, new List<ISettingUpdater> { _featuresSettingsUpdater });
                 RaisePropertyChanged(() => IsExchangeEnabled);
                 await UpdateBalancesAndRateAsync(CancellationToken.None);
                 var news = await _newsService.GetNewsListAsync(CancellationToken.None, Constants.ItemsNews_Take, 0);
@@ -152,11 +156,19 @@ namespace FennoVex.Core.MvvmCore
         /// <summary>
         /// The choice is kept in the settings, so the other screens work in it too.
         /// </summary>
-        private async void ChangeCurrency(Currency currency)
+        private void ChangeCurrency(Currency currency)
         {
             _settingsService.CurrentCryptoCurrency = currency;
             RaisePropertyChanged(() => CurrentAppCryptoCurrency);
             RaisePropertyChanged(() => Balance);
+            Refresh();
+        }
+
+        /// <summary>
+        /// Also run when another screen has moved an amount (BalanceChangedMessage).
+        /// </summary>
+        private async void Refresh()
+        {
             try
             {
                 await UpdateBalancesAndRateAsync(CancellationToken.None);
