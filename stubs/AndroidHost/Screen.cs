@@ -37,6 +37,7 @@ namespace AndroidHost
         private readonly Queue<TaskCompletionSource<string>> _questions = new Queue<TaskCompletionSource<string>>();
         private DateTime _lastActivity = DateTime.UtcNow;
         private bool _changed = true;
+        private int _opening;
 
         public Screen(TextWriter output)
         {
@@ -110,6 +111,23 @@ namespace AndroidHost
         #region IMvxViewDispatcher
 
         public bool ShowViewModel(MvxViewModelRequest request)
+        {
+            Interlocked.Increment(ref _opening);
+            try
+            {
+                return Show(request);
+            }
+            finally
+            {
+                Interlocked.Decrement(ref _opening);
+                Touch();
+            }
+        }
+
+        /// <summary>
+        /// Loads the requested view model and puts its screen on top.
+        /// </summary>
+        private bool Show(MvxViewModelRequest request)
         {
             // As the app's RootView pops its back stack to a fragment that is shown again, such a
             // screen already in the stack goes away with the screens above it; their views release
@@ -358,7 +376,7 @@ namespace AndroidHost
             {
                 last = _lastActivity;
             }
-            return IsAsking || ((DateTime.UtcNow - last).TotalMilliseconds >= QuietMillis && !IsLoading(Current));
+            return IsAsking || ((DateTime.UtcNow - last).TotalMilliseconds >= QuietMillis && _opening == 0 && !IsLoading(Current));
         }
 
         /// <summary>

@@ -181,13 +181,10 @@ namespace FennoVex.Tests
             Assert.True(harness.Screen.WaitUntil(() => !harness.Screen.Stack.Contains(card)));
         }
 
-        /// <summary>
-        /// No screen of the app opens the terminal screen; it is shown as a navigator would show it.
-        /// </summary>
         private static void OpenTerminal(Harness harness)
         {
-            harness.Screen.ShowViewModel(new MvxViewModelRequest(typeof(PaymentTerminalViewModel), null, null));
-            harness.Screen.Settle();
+            harness.Type("do Home.ShowPaymentTerminalCommand");
+            harness.Screen.WaitUntil(() => harness.Current is PaymentTerminalViewModel);
         }
 
         [Fact]

@@ -60,6 +60,8 @@ namespace FennoVex.Core.MvvmCore
             ChangeCurrencyCommand = new MvxCommand<Currency>(ChangeCurrency);
             ShowNewsCommand = new MvxCommand<NewsCellViewModel>(cell => ShowViewModel<NewsDetailedViewModel>(new NewsDetailedNavigation { NewsId = cell.News.NewsId }));
             ShowExchangeCommand = new MvxCommand(() => ShowViewModel<global::FennoVex.Core.MvvmCore.ViewModels.Exchange.ExchangeViewModel>(new ExchangeNavigation()), () => IsExchangeEnabled);
+            ShowPaymentTerminalCommand = new MvxCommand(() => ShowViewModel<PaymentTerminalViewModel>());
+            ShowWebHelpCommand = new MvxCommand(() => ShowViewModel<WebHelpViewModel>());
         }
 
         public async void Init()
@@ -139,6 +141,13 @@ namespace FennoVex.Core.MvvmCore
         public ICommand ShowNewsCommand { get; }
 
         public ICommand ShowExchangeCommand { get; }
+
+        /// <summary>
+        /// The payment terminals and the help page are opened from the home screen only.
+        /// </summary>
+        public ICommand ShowPaymentTerminalCommand { get; }
+
+        public ICommand ShowWebHelpCommand { get; }
 
         public void OnReturnedFromBackground()
         {
