@@ -184,7 +184,7 @@ namespace FennoVex.Tests
         private static void OpenTerminal(Harness harness)
         {
             harness.Type("do Home.ShowPaymentTerminalCommand");
-            harness.Screen.WaitUntil(() => harness.Current is PaymentTerminalViewModel);
+            harness.Screen.WaitUntil(() => harness.Screen.Transcript.ToString().Contains("[screen] PaymentTerminalViewModel"));
         }
 
         [Fact]
