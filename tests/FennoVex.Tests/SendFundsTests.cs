@@ -70,7 +70,7 @@ namespace FennoVex.Tests
             harness.Type("set EmailAddress bob@example.com", "set SumInput 0.1");
             Assert.True(harness.Screen.WaitUntil(() => send.FormIsValid));
             harness.Type("do SendCommand");
-            Assert.Contains(string.Format(Text("SendFundsViewModel", "SendEmailQuestion"), "0.1", "Bitcoin", "bob@example.com"), Transcript(harness));
+            Assert.Contains(string.Format(Text("SendFundsViewModel", "SendEmailQuestion"), "0.1", "BTC", "bob@example.com"), Transcript(harness));
             harness.Type("ok");
 
             Assert.True(harness.Screen.WaitUntil(() => harness.Current is ExchangeViewModel));
@@ -115,9 +115,9 @@ namespace FennoVex.Tests
 
             harness.Type("set EmailAddress nobody@example.com", "set SumInput 0.1");
             Assert.True(harness.Screen.WaitUntil(() => send.FormIsValid));
-            Assert.Equal(string.Format(Text("Global", "SendNewUser"), "Bitcoin"), send.ErrorMessages["EmailAddress"]);
+            Assert.Equal(string.Format(Text("Global", "SendNewUser"), "BTC"), send.ErrorMessages["EmailAddress"]);
             harness.Type("do SendCommand");
-            Assert.Contains(string.Format(Text("SendFundsViewModel", "SendToNonexistentEmailUserQuestion"), "0.1", "Bitcoin", "nobody@example.com"), Transcript(harness));
+            Assert.Contains(string.Format(Text("SendFundsViewModel", "SendToNonexistentEmailUserQuestion"), "0.1", "BTC", "nobody@example.com"), Transcript(harness));
             harness.Type("cancel");
 
             Assert.Same(send, harness.Current);

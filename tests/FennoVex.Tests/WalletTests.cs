@@ -52,14 +52,14 @@ namespace FennoVex.Tests
             harness.State.Deposit(id, CurrencyCode.BTC, 0.5m);
             harness.State.Deposit(id, CurrencyCode.LTC, 3m);
 
-            harness.Type("do Home.ChangeCurrencyCommand Litecoin");
+            harness.Type("do Home.ChangeCurrencyCommand LTC");
 
             var home = Home(harness);
             Assert.True(harness.Screen.WaitUntil(() => home.Balance == 3m));
             Assert.Contains(home.Balances, m => m.Code == CurrencyCode.BTC && m.Sum == 0.5m);
             Assert.Equal(7000m, home.Rate);
-            Assert.Equal(Currency.Litecoin, Mvx.Resolve<ISettingsService>().CurrentCryptoCurrency);
-            Assert.Equal(Currency.Litecoin, ((RootViewModel)harness.Current).Menu.CurrentAppCryptoCurrency);
+            Assert.Equal(Currency.LTC, Mvx.Resolve<ISettingsService>().CurrentCryptoCurrency);
+            Assert.Equal(Currency.LTC, ((RootViewModel)harness.Current).Menu.CurrentAppCryptoCurrency);
         }
 
         [Fact]

@@ -208,24 +208,14 @@ namespace FennoVex.Core.BLL.Abstraction.Models
         ZMW, // Zambian Kwacha
         ZWL, // Zimbabwe Dollar
 
-        // Other names the code uses for the currencies above.
-        Bitcoin = BTC,
-        Litecoin = LTC,
-        Rub = RUB,
-        Rubble = RUB,
-        RBL = RUB,
-
         /// <summary>
-        /// Which side of a rate is shown: the crypto currency, the fiat one, or neither.
+        /// No currency: the rate label shows none.
         /// </summary>
-        Crypto = ZWL + 1,
-        Fiat,
         Empty,
 
         // Coins the currency buttons name; pinned after Empty so no earlier value moves.
         Tether = Empty + 1,
         FennoVex = Empty + 2,
         Ethereum = Empty + 3,
-        FxRubles = FennoVex,
     }
 }

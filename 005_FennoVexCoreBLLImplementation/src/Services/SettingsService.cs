@@ -199,7 +199,7 @@ namespace FennoVex.Core.BLL.Implementation.Services
         public async Task UpdateSettingsAsync()
         {
             // Defaults: app currency RUB, payment currency Bitcoin, default updater.
-            await UpdateSettingsAsync(Currency.RUB, Currency.Bitcoin, null);
+            await UpdateSettingsAsync(Currency.RUB, Currency.BTC, null);
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace FennoVex.Core.BLL.Implementation.Services
         /// </summary>
         public async Task UpdateSettingsAsync(Currency appCurrency, System.Collections.Generic.IEnumerable<ISettingUpdater> settingUpdatersList = null)
         {
-            await UpdateSettingsAsync(appCurrency, Currency.Bitcoin, settingUpdatersList);
+            await UpdateSettingsAsync(appCurrency, Currency.BTC, settingUpdatersList);
         }
 
         /// <summary>

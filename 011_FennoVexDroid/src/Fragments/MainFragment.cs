@@ -71,7 +71,7 @@ namespace FennoVex.Droid.Fragments {
             set.Apply ();
 
             btcBtn.Click += (sender, e) => {
-                ViewModel.ChangeCurrencyCommand.Execute (FennoVex.Core.BLL.Abstraction.Models.Currency.Bitcoin);
+                ViewModel.ChangeCurrencyCommand.Execute (FennoVex.Core.BLL.Abstraction.Models.Currency.BTC);
             };
 
             // Only the bitcoin button gets a click handler; the other three are disabled and
@@ -102,7 +102,7 @@ namespace FennoVex.Droid.Fragments {
                 switch (_currentCurrency) {
                     // This case updates only the bitcoin button and leaves the others in their
                     // previous state.
-                    case FennoVex.Core.BLL.Abstraction.Models.Currency.Bitcoin:
+                    case FennoVex.Core.BLL.Abstraction.Models.Currency.BTC:
                         btcBtn.SetTextColor (Android.Graphics.Color.ParseColor("#E0E0E0"));
                         btcBtn.SetCompoundDrawablesWithIntrinsicBounds (null, bitcoinActive, null, null);
                         break;

@@ -105,7 +105,7 @@ namespace FennoVex.Droid.Fragments
 			// below.
 			btcBtn.Click += (sender, e) =>
 			{
-				ViewModel.ChangeCurrencyCommand.Execute(Currency.Bitcoin);
+				ViewModel.ChangeCurrencyCommand.Execute(Currency.BTC);
 			};
 
 			ltcBtn.Enabled = false;
@@ -132,7 +132,7 @@ namespace FennoVex.Droid.Fragments
 
 				switch (_currentCurrency)
 				{
-					case Currency.Bitcoin:
+					case Currency.BTC:
 						btcBtn.SetTextColor(Color.ParseColor("#E0E0E0"));
 						btcBtn.SetCompoundDrawablesWithIntrinsicBounds(null, bitcoinActive, null, null);
 						break;
@@ -144,7 +144,7 @@ namespace FennoVex.Droid.Fragments
 						fxRublesBtn.SetTextColor(Color.Gray);
 						fxRublesBtn.SetCompoundDrawablesWithIntrinsicBounds(null, fxRublesInactive, null, null);
 						break;
-					case Currency.FxRubles:
+					case Currency.FennoVex:
 						btcBtn.SetTextColor(Color.Gray);
 						btcBtn.SetCompoundDrawablesWithIntrinsicBounds(null, bitcoinInactive, null, null);
 						ltcBtn.SetTextColor(Color.Gray);

@@ -283,7 +283,7 @@ namespace FennoVex.Core.MvvmCore
         {
             switch (CurrentCurrency)
             {
-                case Currency.Bitcoin:
+                case Currency.BTC:
                     // The status dictionary must hold "btcReserve" and "ltcReserve" keys. A
                     // missing key throws KeyNotFoundException.
                     if (!status["btcReserve"])
@@ -291,7 +291,7 @@ namespace FennoVex.Core.MvvmCore
                         return ServerStatus.BitcoinReserveActionRequired;
                     }
                     return ServerStatus.NoError;
-                case Currency.Litecoin:
+                case Currency.LTC:
                     if (!status["ltcReserve"])
                     {
                         // The Litecoin branch returns BitcoinReserveActionRequired. Both reserve
@@ -467,7 +467,7 @@ namespace FennoVex.Core.MvvmCore
                         TransactionInfo = _jsonConverter.DeserializeObject<TransactionInfo>(nav.TransactionInfo);
 
                         // A currency that can't be mapped falls back to Bitcoin.
-                        CurrentCurrency = _salCurrencyMapper.ToModel(TransactionInfo.Currency) ?? Currency.Bitcoin;
+                        CurrentCurrency = _salCurrencyMapper.ToModel(TransactionInfo.Currency) ?? Currency.BTC;
                         IsAddFunds = TransactionInfo.TransactionType == TransactionType.Deposit;
 
                         // Переопределяем свойство с учетом идентификатора, полученного из сущности транзакции.
@@ -931,7 +931,7 @@ namespace FennoVex.Core.MvvmCore
                 // hold.
                 if (this is BankCardViewModel viewModel && viewModel.IsPercentFee)
                 {
-                    return Currency.Rubble;
+                    return Currency.RUB;
                 }
 
                 return _settingsService.CurrentPaymentCurrency;

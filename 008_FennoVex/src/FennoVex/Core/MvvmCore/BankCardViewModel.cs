@@ -749,7 +749,7 @@ namespace FennoVex.Core.MvvmCore
                 // The withdraw minimum is the larger of the two configured minimums.
                 value = Math.Max(_settingsService.MinWithdrawSum, _settingsService.MinOutAmount);
             }
-            else if (CurrentCurrency != Currency.Rub)
+            else if (CurrentCurrency != Currency.RUB)
             {
                 value = _paymentCurrencySettingsProxy.GetMinPaymentCurrencySum(CurrentPaymentCurrency, CurrentCurrency);
             }
@@ -883,7 +883,7 @@ namespace FennoVex.Core.MvvmCore
         {
             get
             {
-                var addition = CurrentAppCryptoCurrency == Currency.Rub ? " (RUB)" : "";
+                var addition = CurrentAppCryptoCurrency == Currency.RUB ? " (RUB)" : "";
                 return TextSource.GetText("Sum") + addition;
             }
         }
@@ -1076,7 +1076,7 @@ namespace FennoVex.Core.MvvmCore
         {
             // For RUB the reserve is not checked. On the automatic retry after verification, both
             // the reserve check and the confirmation dialog are skipped.
-            if (!isAfterVerification && CurrentCurrency != Currency.Rub)
+            if (!isAfterVerification && CurrentCurrency != Currency.RUB)
             {
                 await ReserveHandling();
             }
@@ -1088,7 +1088,7 @@ namespace FennoVex.Core.MvvmCore
             if (!isAfterVerification)
             {
                 string title;
-                if (CurrentCurrency == Currency.Rub)
+                if (CurrentCurrency == Currency.RUB)
                 {
                     title = TextSource.GetText("AddQuestionRub", FundsSum.ToString($"N{2}"), CurrentPaymentCurrency);
                 }
@@ -1133,7 +1133,7 @@ namespace FennoVex.Core.MvvmCore
                     CardValidTill = ValidTill.Replace("/", "").Insert(2, "/20"),
                     Sum = MoneySum,
                     Currency = CurrentPaymentCurrency,
-                    SumCrypto = CurrentCurrency == Currency.Rub ? MoneySum : FundsSum,
+                    SumCrypto = CurrentCurrency == Currency.RUB ? MoneySum : FundsSum,
                     CurrencyCrypto = CurrentCurrency,
                     CardSecurityCode = Cvv,
                     RateRecencyToken = _rateRecencyToken,
@@ -1177,7 +1177,7 @@ namespace FennoVex.Core.MvvmCore
                 // For any currency other than RUB, adding funds also requires the crypto amount to
                 // reach MinInAmount. For RUB that minimum is already folded into
                 // GetMinPurchaseAmount.
-                if (MoneySum < GetMinPurchaseAmount() || IsAddFunds && CurrentCurrency != Currency.Rub && FundsSum < _settingsService.MinInAmount)
+                if (MoneySum < GetMinPurchaseAmount() || IsAddFunds && CurrentCurrency != Currency.RUB && FundsSum < _settingsService.MinInAmount)
                 {
                     throw new GetMinimalTransactionValueException(TextSource.GetText("BelowMinimalAmount"));
                 }
@@ -1366,7 +1366,7 @@ namespace FennoVex.Core.MvvmCore
             }
         }
 
-        public bool IsPercentFee => CurrentCurrency == Currency.Rub;
+        public bool IsPercentFee => CurrentCurrency == Currency.RUB;
 
         public void UpdateFeeFromStorage()
         {

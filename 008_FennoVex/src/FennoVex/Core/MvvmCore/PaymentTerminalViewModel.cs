@@ -84,7 +84,7 @@ namespace FennoVex.Core.MvvmCore
                 }
 
                 // Each initialization starts with the rate shown in fiat.
-                _displayedRatePaymentCurrency = Currency.Fiat;
+                _displayedRatePaymentCurrency = Currency.RUB;
 
                 PaymentTerminalLocationUrl = _settingsService.PaymentTerminalLocationUrl;
                 // A max sum of 0 means no limit is shown. For example, a max of 500 appends
@@ -220,14 +220,14 @@ namespace FennoVex.Core.MvvmCore
 
         void ChangeRate()
         {
-            // Only Crypto and Fiat are toggled. Any other value stays as it is.
+            // Only the crypto (BTC) and the fiat (RUB) side are toggled. Any other value stays as it is.
             switch (_displayedRatePaymentCurrency)
             {
-                case Currency.Crypto:
-                    _displayedRatePaymentCurrency = Currency.Fiat;
+                case Currency.BTC:
+                    _displayedRatePaymentCurrency = Currency.RUB;
                     break;
-                case Currency.Fiat:
-                    _displayedRatePaymentCurrency = Currency.Crypto;
+                case Currency.RUB:
+                    _displayedRatePaymentCurrency = Currency.BTC;
                     break;
             }
             RaisePropertyChanged(() => RateLabel);

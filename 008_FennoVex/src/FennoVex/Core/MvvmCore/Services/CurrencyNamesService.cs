@@ -13,11 +13,11 @@ namespace FennoVex.Core.MvvmCore.Services
         {
             switch (currency)
             {
-                case Currency.Bitcoin:
+                case Currency.BTC:
                     return "Bitcoin";
-                case Currency.Litecoin:
+                case Currency.LTC:
                     return "Litecoin";
-                case Currency.RBL:
+                case Currency.RUB:
                     return "RUB";
                 case Currency.USD:
                     return "US Dollars";

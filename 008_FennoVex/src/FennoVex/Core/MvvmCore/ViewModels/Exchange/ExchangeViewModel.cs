@@ -959,7 +959,7 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange
 
         #region [ Public properties ]
 
-        public Currency FiatCurrency => Currency.Rub;
+        public Currency FiatCurrency => Currency.RUB;
 
         public bool ReturnToRoot
         {
