@@ -7,6 +7,11 @@ namespace FennoVex.Core.Common
 
         public const string PinKey = "PinKey";
 
+        /// <summary>
+        /// Secure-storage key of the device key that PIN registration stores.
+        /// </summary>
+        public const string DeviceKey = "dkey";
+
         public const string DatabaseName = "FennoVex.db";
 
         public const string Navigation_ClearStack = "ClearStack";

@@ -38,6 +38,7 @@ namespace AndroidHost
         private DateTime _lastActivity = DateTime.UtcNow;
         private bool _changed = true;
         private int _opening;
+        private volatile bool _closed;
 
         public Screen(TextWriter output)
         {
@@ -224,6 +225,7 @@ namespace AndroidHost
         public void CloseAll()
         {
             List<IMvxViewModel> closed;
+            _closed = true;
             lock (_sync)
             {
                 closed = _stack.ToList();
@@ -384,7 +386,7 @@ namespace AndroidHost
         /// </summary>
         private void PrintWhenQuiet()
         {
-            while (true)
+            while (!_closed)
             {
                 Thread.Sleep(100);
                 PrintIfChanged();

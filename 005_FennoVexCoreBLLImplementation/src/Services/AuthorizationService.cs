@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using FennoVex.Core.AL.Abstraction;
 using FennoVex.Core.BLL.Abstraction;
+using FennoVex.Core.Common;
 using FennoVex.Core.SAL.Abstraction.Sevices.Authorization;
 
 namespace FennoVex.Core.BLL.Implementation.Services
@@ -13,8 +14,6 @@ namespace FennoVex.Core.BLL.Implementation.Services
     /// </summary>
     public class AuthorizationService : IAuthorizationService
     {
-        private const string DeviceKey = "dkey";
-
         private readonly ITokenService _tokenService;
         private readonly ISecureStorageService _secureStorageService;
         private readonly ISystemService _systemService;
@@ -35,7 +34,7 @@ namespace FennoVex.Core.BLL.Implementation.Services
 
         public Task PinAuthorize(string pin)
         {
-            return _tokenService.GetToken(pin, _secureStorageService.Get(DeviceKey), _systemService.GetDeviceId(), default);
+            return _tokenService.GetToken(pin, _secureStorageService.Get(Constants.DeviceKey), _systemService.GetDeviceId(), default);
         }
 
         public Task FacebookAuthorize(string facebookToken)
@@ -46,7 +45,7 @@ namespace FennoVex.Core.BLL.Implementation.Services
         public void LogOut()
         {
             _tokenService.ClearToken();
-            _secureStorageService.Remove(DeviceKey);
+            _secureStorageService.Remove(Constants.DeviceKey);
         }
     }
 }

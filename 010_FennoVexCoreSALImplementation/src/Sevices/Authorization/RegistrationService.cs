@@ -1,6 +1,7 @@
 using FennoVex.ApiShared.DTO;
 using FennoVex.Core.AL.Abstraction;
 using FennoVex.Core.AL.Abstraction.ReportService;
+using FennoVex.Core.Common;
 using FennoVex.Core.SAL.Abstraction.Dto;
 using FennoVex.Core.SAL.Abstraction.Exceptions;
 using FennoVex.Core.SAL.Abstraction.Rest;
@@ -46,7 +47,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Authorization
 
             // The device key is saved before the token exchange, so it stays stored even if
             // GetToken below fails.
-            _storageService.Set("dkey", key.Key);            
+            _storageService.Set(Constants.DeviceKey, key.Key);            
 
             // This overload also reads the UserId left by the earlier token response, so the order
             // of sign-in steps matters.

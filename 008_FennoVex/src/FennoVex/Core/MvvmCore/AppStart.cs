@@ -1,6 +1,7 @@
 using System;
 using FennoVex.Core.AL.Abstraction;
 using FennoVex.Core.AL.Abstraction.ReportService;
+using FennoVex.Core.Common;
 using MvvmCross.Core.ViewModels;
 
 namespace FennoVex.Core.MvvmCore
@@ -12,8 +13,6 @@ namespace FennoVex.Core.MvvmCore
     /// </summary>
     public class AppStart : MvxNavigatingObject, IMvxAppStart
     {
-        private const string DeviceKey = "dkey";
-
         private readonly ISecureStorageService _secureStorageService;
         private readonly IStartScreenShower _startScreenShower;
         private readonly IErrorTracker _errorTracker;
@@ -29,7 +28,7 @@ namespace FennoVex.Core.MvvmCore
         {
             try
             {
-                if (!string.IsNullOrEmpty(_secureStorageService.Get(DeviceKey)))
+                if (!string.IsNullOrEmpty(_secureStorageService.Get(Constants.DeviceKey)))
                 {
                     ShowViewModel<PinViewModel>(new PinNavigation { Mode = PinNavigation.PinViewModelMode.Default });
                     return;
