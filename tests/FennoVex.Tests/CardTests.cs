@@ -67,6 +67,10 @@ namespace FennoVex.Tests
             var card = OpenCardScreen(harness, "buyer@example.com", true);
             FillCard(harness, "1000");
             Assert.True(harness.Screen.WaitUntil(() => card.IsSubmitEnabled));
+            // A closed hint lets the next one open and the form submit.
+            harness.Type("do ShowHelp Cvv", "do GoBackCommand", "do ShowHelp ValidTill");
+            Assert.True(harness.Current is HelpViewModel help && help.Type == HelpViewModel.HelpPage.ValidTill);
+            harness.Type("do GoBackCommand");
 
             harness.Type("do PerformTransferFundsCommand", "ok");
             Answer3DSecure(harness, "ok");

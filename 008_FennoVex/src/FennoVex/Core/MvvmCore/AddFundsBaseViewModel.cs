@@ -153,6 +153,9 @@ namespace FennoVex.Core.MvvmCore
             _locker = new object();
             _rateTimerLocker = new object();
             _balanceTimerLocker = new object();
+
+            _dialogClosedToken = Messenger.SubscribeOnMainThread<HelpDialogClosedMessage>(OnHelpClosed);
+            _menuOpenedToken = Messenger.SubscribeOnMainThread<MenuOpenedMessage>(OnMenuOpened);
         }
 
         #region Public properties
