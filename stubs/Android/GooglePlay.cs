@@ -1,6 +1,7 @@
 // Stands in for the Google Play services bindings (Android.Gms.Tasks and the SMS retriever of
 // Com.Google.Android.Gms.Auth.Api.Phone) and Firebase instance ids (Firebase.Iid), as
-// VerificationSmsRetriever and TokenRefresher call them. Plain: no SMS and no token arrive.
+// VerificationSmsRetriever and TokenRefresher call them. Plain: no SMS and no token arrive (a phone
+// with no push token).
 using Android.Content;
 using Android.Runtime;
 
@@ -40,7 +41,7 @@ namespace Firebase.Iid
 {
     public class FirebaseInstanceId : Java.Lang.Object
     {
-        public static FirebaseInstanceId Instance => default;
+        public static FirebaseInstanceId Instance { get; } = new FirebaseInstanceId();
         public virtual string Token => default;
         public virtual void DeleteInstanceId() { }
     }

@@ -1,13 +1,11 @@
 // Stands in for the parts of the phone that the app's Droid classes need the device for: the
-// Android key store (kept as a file in the device folder), App Center's crash reports (printed),
-// Firebase's push token (the device has none) and the picture gallery (a file named at the console).
+// Android key store (kept as a file in the device folder), App Center's crash reports (printed) and
+// the picture gallery (a file named at the console).
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading.Tasks;
 using FennoVex.Core.AL.Abstraction;
 using FennoVex.Core.AL.Abstraction.ReportService;
-using FennoVex.Core.MvvmCore;
 using MvvmCross.Plugins.PictureChooser;
 using Newtonsoft.Json;
 
@@ -78,16 +76,6 @@ namespace AndroidHost
         {
             _output.WriteLine($"[error report] {exception.GetType().Name}: {exception.Message}");
         }
-    }
-
-    /// <summary>
-    /// Firebase on a device without Play services: there is no push token to send or drop.
-    /// </summary>
-    public class DeviceFcmTokenService : IFCMTokenService
-    {
-        public Task RefreshTokenAsync() => Task.CompletedTask;
-
-        public Task DeactivateTokenAsync() => Task.CompletedTask;
     }
 
     /// <summary>

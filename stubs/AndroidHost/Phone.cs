@@ -1,7 +1,7 @@
 // Stands in for the phone itself: it starts the app the way Android does (the application object,
 // the plug-ins, Setup.CreateApp's registrations in their order, App.Initialize, the app start),
 // using the app's own Droid classes wherever the Android stand-in lets them run, and the device
-// stand-ins of Device.cs for the key store, App Center, Firebase and the picture gallery.
+// stand-ins of Device.cs for the key store, App Center and the picture gallery.
 using System;
 using System.Globalization;
 using System.IO;
@@ -98,12 +98,13 @@ namespace AndroidHost
             app.Initialize();
 
             // Setup.InitializeLastChance: returning from the background goes through the PIN
-            // overlay.
+            // overlay, and the push-token refresher is enabled.
             // The listener is one per process; a new start in the same process replaces the
             // previous start's handler, as a new process would.
             var pinOverlay = Mvx.Resolve<IPinOverlayService>();
             CustomApplication.Instance.WasInBackgroundListener.OnReturnFromBackground = null;
             CustomApplication.Instance.WasInBackgroundListener.OnReturnFromBackground += pinOverlay.OnReturnFromBackground;
+            FennoVex.Droid.FCM.TokenRefresher.Instance.Enable();
             // Web3DSecureFragment: its web view reports where it goes to the page's client.
             screen.WebViewClients = viewModel => viewModel is Web3DSecureViewModel page ? Mvx.Resolve<IWeb3DsViewClientCreator>().Create(page) : null;
             // BankCardFragment hands its view model the analytics logger, started with the
@@ -153,7 +154,7 @@ namespace AndroidHost
             Mvx.LazyConstructAndRegisterSingleton<IClipboardService, ClipboardService>();
             Mvx.RegisterType<INativeTimer, FennoVex.Droid.Services.Timer.Timer>();
             Mvx.LazyConstructAndRegisterSingleton<IWeb3DsViewClientCreator, Web3DsViewClientCreator>();
-            Mvx.RegisterSingleton<IFCMTokenService>(new DeviceFcmTokenService());
+            Mvx.LazyConstructAndRegisterSingleton<IFCMTokenService, FennoVex.Droid.FCM.TokenRefresherWrapper>();
             Mvx.LazyConstructAndRegisterSingleton<IEmailValidator, FennoVex.Droid.Stuff.DroidEmailValidator>();
             Mvx.RegisterSingleton<ISettingsProvider>(new LocalStorage(CustomApplication.Instance));
             Mvx.RegisterSingleton<IViewModelStateProvider>(new LocalStorage(CustomApplication.Instance));

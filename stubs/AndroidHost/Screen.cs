@@ -1,6 +1,7 @@
 // Stands in for the phone's screen: Android's views and presenter. It shows each view model the app
 // asks for on the console (its type, public properties with values, command names) and carries out
 // typed lines: set Prop value, do Command [arg], open url, back, away seconds, facebook, show, quit.
+// While the app is in the background, the next line opens it again.
 // A web view shows the address it loads.
 using System;
 using System.Collections;
@@ -39,6 +40,8 @@ namespace AndroidHost
         private bool _changed = true;
         private int _opening;
         private volatile bool _closed;
+        private IMvxViewModel _background;
+        private DateTime _backgroundSince;
 
         public Screen(TextWriter output)
         {
@@ -291,6 +294,15 @@ namespace AndroidHost
             {
                 return true;
             }
+            if (_background != null && words[0].ToLowerInvariant() != "quit")
+            {
+                // The app is opened again from the phone's home screen.
+                var hidden = _background;
+                _background = null;
+                Say("[foreground]");
+                ToForeground(hidden, (long)(DateTime.UtcNow - _backgroundSince).TotalMilliseconds);
+                Settle();
+            }
             try
             {
                 switch (words[0].ToLowerInvariant())
@@ -314,7 +326,7 @@ namespace AndroidHost
                         var top = Current;
                         if (top != null)
                         {
-                            ChangePresentation(new MvxClosePresentationHint(top));
+                            Views.Back(top, this);
                         }
                         break;
                     case "away":
@@ -335,6 +347,7 @@ namespace AndroidHost
                 var inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
                 Say($"[host error] {inner.GetType().Name}: {inner.Message}");
             }
+            Touch();
             Settle();
             PrintIfChanged();
             return true;
@@ -478,12 +491,34 @@ namespace AndroidHost
 
         private void GoAway(long millis)
         {
+            var top = ToBackground();
+            Say($"[away] {millis / 1000} s");
+            ToForeground(top, millis);
+        }
+
+        /// <summary>
+        /// The app goes to the background, as when a view opens the phone's home screen; the next
+        /// line typed opens it again.
+        /// </summary>
+        public void GoToBackground()
+        {
+            _backgroundSince = DateTime.UtcNow;
+            _background = ToBackground();
+            Say("[background] the next line opens the app again");
+        }
+
+        private IMvxViewModel ToBackground()
+        {
             var top = Current;
             if (top != null)
             {
                 Hide(top);
             }
-            Say($"[away] {millis / 1000} s");
+            return top;
+        }
+
+        private void ToForeground(IMvxViewModel top, long millis)
+        {
             ReturnedFromBackground?.Invoke(millis);
             if (Current == top && top != null)
             {

@@ -1,15 +1,19 @@
 // Stands in for what the app's Android views do beyond showing a view model: 011's RootView shows
 // its screens as fragments in one back stack, ExchangeFragment opens the dialogs its view model asks
-// for, and a dialog fragment dismisses itself on its view model's CloseAction. The console shows a
-// dialog as a screen on top that leaves the screen below in the foreground.
+// for, and a dialog fragment dismisses itself on its view model's CloseAction; MenuFragment opens the
+// share sheet; the views' back. The console shows a dialog as a screen on top that leaves the screen
+// below in the foreground.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using FennoVex.Core.MvvmCore;
 using FennoVex.Core.MvvmCore.ViewModels.Exchange;
 using FennoVex.Droid.Fragments;
 using FennoVex.Droid.Fragments.DialogFragments;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Shared.Attributes;
+using MvvmCross.Localization;
+using global::MvvmCore.ViewModels.VerificationPhoneNumber;
 
 namespace AndroidHost
 {
@@ -46,11 +50,39 @@ namespace AndroidHost
                 exchange.OrderBuyResultAction = exchange.ShowOrderBuyResultDialog;
                 exchange.OpenQIWIWalletBindingDialogAction = exchange.ShowQIWIWalletBindingDialog;
             }
+            if (viewModel is RootViewModel root && root.Menu != null)
+            {
+                var menu = root.Menu;
+                menu.Share = () => screen.Say($"[share] {((IMvxLanguageBinder)menu.TextSource).GetText("Share")}: {menu.ShareText}");
+            }
             var close = viewModel.GetType().GetField("CloseAction");
             if (close?.FieldType == typeof(Action) && close.GetValue(viewModel) == null)
             {
                 close.SetValue(viewModel, (Action)(() => screen.ChangePresentation(new MvxClosePresentationHint(viewModel))));
             }
+        }
+
+        /// <summary>
+        /// What the top screen's view does on back: PinView sends the app to the background while
+        /// the PIN overlay shows, as RootView does with no fragment above it; EULAView declines;
+        /// AddRegistrationPhoneView closes its view model first; any other view closes.
+        /// </summary>
+        public static void Back(IMvxViewModel top, Screen screen)
+        {
+            switch (top)
+            {
+                case PinViewModel pin when pin.IsOverlay:
+                case RootViewModel _:
+                    screen.GoToBackground();
+                    return;
+                case EULAViewModel eula:
+                    eula.DeclineCommand?.Execute(null);
+                    return;
+                case AddRegistrationPhoneViewModel phone:
+                    phone.Close();
+                    break;
+            }
+            screen.ChangePresentation(new MvxClosePresentationHint(top));
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stands in for the app's backend: settings, service addresses, features, system status, reserves,
-// exchange rates with signed recency tokens, terminal settings, bank BINs and the small web pages
-// (help, promo, explorer) whose addresses the settings hand out.
+// exchange rates with signed recency tokens, terminal settings, bank BINs, the small web pages
+// (help, promo, explorer) whose addresses the settings hand out, and a payment terminal's pay-in.
 using System.Globalization;
 using FennoVex.ApiShared;
 using FennoVex.ApiShared.DTO;
@@ -248,6 +248,16 @@ public static class SettingsEndpoints
                 var t = state.Deposit(owner.UserId, owner.Currency, amount);
                 t.TransactionPageUrl = $"{ctx.Base()}/explorer/tx/{t.TxId}";
                 return Results.Json(state.View(t));
+            }
+        });
+
+        // A payment terminal taking cash for a personal code (how money reaches a wallet by hand).
+        app.MapPost("/terminal/pay", (HttpContext ctx, string code, decimal amount) =>
+        {
+            var state = ctx.State();
+            lock (state.Sync)
+            {
+                return Results.Json(state.View(state.TerminalDeposit(code, amount)));
             }
         });
     }

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using FennoVex.ApiShared;
 using FennoVex.Core.MvvmCore;
@@ -210,6 +212,28 @@ namespace FennoVex.Tests
             Assert.Equal(code, terminal.PersonalCode);
             Assert.Equal(code, await ((FennoVex.Droid.ClipboardService)Mvx.Resolve<FennoVex.Core.AL.Abstraction.IClipboardService>()).PasteFromClipboard());
             Assert.Contains(Text("PaymentTerminalViewModel", "PersonalCodeIsCopied"), harness.Screen.Transcript.ToString());
+        }
+
+        [Fact]
+        public async Task Cash_paid_at_a_terminal_with_the_personal_code_moves_the_home_balance_at_the_terminal_rate()
+        {
+            await using var harness = await Harness.StartAsync();
+            harness.SignUp("paid@example.com");
+            OpenTerminal(harness);
+            var terminal = (PaymentTerminalViewModel)harness.Current;
+            Assert.True(harness.Screen.WaitUntil(() => terminal.PersonalCode != null && terminal.RateModels != null));
+            var rate = terminal.RateModels.Single(r => r.From == FennoVex.Core.BLL.Abstraction.Models.Currency.BTC && r.To == FennoVex.Core.BLL.Abstraction.Models.Currency.RUB).Rate;
+
+            using (var client = new HttpClient())
+            {
+                var reply = await client.PostAsync($"{Program.BaseUrl(harness.Server)}/terminal/pay?code={terminal.PersonalCode}&amount=6180", null);
+                reply.EnsureSuccessStatusCode();
+            }
+            harness.Type("back");
+
+            var name = "Home.Balance";
+            var home = (MainViewModel)harness.Screen.Target(ref name);
+            Assert.True(harness.Screen.WaitUntil(() => home.Balance == Math.Round(6180m / rate, 8, MidpointRounding.ToZero)));
         }
 
         [Fact]
