@@ -38,12 +38,12 @@ namespace FennoVex.Core.BLL.Abstraction.Models
 		}
 
 		/// <summary>
-		/// The int is converted without zero padding, so 8 becomes "8" and misses the "008" key;
-		/// codes below 100 are not found this way.
+		/// The int is zero-padded to at least three digits, so 8 becomes "008" and matches the key;
+		/// longer codes are kept as they are.
 		/// </summary>
 		public static CurrencyInfo GetCurrencyInfo(int numericCode)
 		{
-			return _currenciesDictionaryByCode[numericCode.ToString()];
+			return _currenciesDictionaryByCode[numericCode.ToString("D3")];
 		}
 
 		/// <summary>
