@@ -1,7 +1,7 @@
 namespace FennoVex.Core.BLL.Abstraction.Models
 {
 	/// <summary>
-	/// Equality is by CurrencyType alone; GetHashCode is not overridden to match.
+	/// Equality is by CurrencyType alone; GetHashCode is overridden to match.
 	/// </summary>
 	public class CurrencyInfo
 	{
@@ -18,9 +18,17 @@ namespace FennoVex.Core.BLL.Abstraction.Models
 			if(obj==null)
 				return false;
 
-			// A non-null argument of another type makes the cast yield null and throws
-			// NullReferenceException.
-			return this.CurrencyType == (obj as CurrencyInfo).CurrencyType;
+			// A non-null argument of another type is not equal.
+			CurrencyInfo other = obj as CurrencyInfo;
+			if(other==null)
+				return false;
+
+			return this.CurrencyType == other.CurrencyType;
+		}
+
+		public override int GetHashCode()
+		{
+			return this.CurrencyType.GetHashCode();
 		}
 	}
 }
