@@ -189,9 +189,10 @@ namespace FennoVex.Core.BLL.Implementation.Services
         {
             if (_instance == null)
             {
-                // An instance made here has no mappers or updater, so currency properties and
-                // UpdateSettingsAsync throw NullReferenceException on it.
-                _instance = new SettingsService(settingsProvider);
+                // The other dependencies of an instance made here come from the IoC container.
+                _instance = new SettingsService(settingsProvider, Mvx.Resolve<ISettingsRemoteService>(),
+                    Mvx.Resolve<IMapper<FennoVex.Core.AL.Abstraction.Dto.Currency, Currency>>(), Mvx.Resolve<ISettingUpdater>(),
+                    Mvx.Resolve<IMapper<CurrencyCode, Currency?>>(), Mvx.Resolve<IMapper<FennoVex.Core.AL.Abstraction.Dto.ServerAdressesDto, ServerAdresses>>());
             }
             return _instance;
         }
