@@ -376,9 +376,9 @@ namespace FennoVex.Core.BLL.Implementation.Services.Transfer
         }
 
         /// <summary>
-        /// This throws NullReferenceException before the first transfer has created a checker.
+        /// This returns false before the first transfer has created a checker.
         /// </summary>
-        public bool IsTransactionInProcess { get => _checker.IsWorking; }
+        public bool IsTransactionInProcess { get => _checker?.IsWorking ?? false; }
 
         public int ScheduleClosingIntervalMs { get => _scheduleClosingIntervalMs; }
     }
