@@ -260,12 +260,8 @@ namespace FennoVex.Core.MvvmCore
         {
             var status = await _serverStatusService.IsServerAvaliable();
 
-            // Only a NoError status is re-evaluated. Once a reserve problem is recorded it stays
-            // in _serverStatus, so the alert repeats on every later check.
-            if (_serverStatus == ServerStatus.NoError)
-            {
-                _serverStatus = CheckBtcReserve(status);
-            }
+            // The status is re-evaluated on every check, so a restored reserve clears the alert.
+            _serverStatus = CheckBtcReserve(status);
 
             if(_serverStatus != ServerStatus.NoError && !_isClosed)
             {
@@ -395,9 +391,9 @@ namespace FennoVex.Core.MvvmCore
 
         protected ExchangeRateModel GetRateModel(Currency inputCurrency, Currency outputCurrency)
         {
-            // RateModels must be set before this is called. If it is still null the LINQ call
-            // throws ArgumentNullException. Null entries in the sequence are skipped.
-            return RateModels.FirstOrDefault(r => r != null && r.To == inputCurrency && r.From == outputCurrency);
+            // While RateModels is still null this returns null. Null entries in the sequence are
+            // skipped.
+            return RateModels?.FirstOrDefault(r => r != null && r.To == inputCurrency && r.From == outputCurrency);
         }
 
         protected async Task UpdateReserve()
