@@ -37,9 +37,10 @@ namespace FennoVex.Core.MvvmCore
 
 			var balance = _viewModel is IMaxValueProvider ? (_viewModel as IMaxValueProvider).GetMaxValue() : throw new ArgumentException($"ViewModel does not implement {typeof(IMaxValueProvider)}.");
 
-			// Commas become dots so "1,5" parses as 1.5; an unparsable or null sum throws instead
-			// of failing validation.
-			decimal sum = decimal.Parse(obj.Replace(',', '.'), CultureInfo.InvariantCulture);
+			// Commas become dots so "1,5" parses as 1.5; an unparsable or null sum fails
+			// validation.
+			if (!decimal.TryParse(obj?.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal sum))
+				return new ValidationResult { Success = false, Message = _textSource.GetText(_messageKey) };
 
 			// Example: balance 10, fee 0.5, sum 9.6 gives 10.1, which exceeds 10, so validation
 			// fails.
