@@ -134,6 +134,7 @@ namespace FennoVex.Core.MvvmCore
 
         private MvxSubscriptionToken _logoutSubscriptionToken;
         private MvxSubscriptionToken _restoreViewModelStateToken;
+        private IRestService _restService;
         private CancellationTokenSource _validateAllCancellationTokenSource;
         private bool _isCommandHandling;
 
@@ -202,7 +203,8 @@ namespace FennoVex.Core.MvvmCore
             _fcmTokenService = parameters.FCMTokenService ?? throw new ArgumentNullException("FCMTokenService");
 
             _logoutSubscriptionToken = Messenger.Subscribe<LogoutMessage>(OnLogout);
-            parameters.RestService.RestMessageEvent += RestService_RestMessageEvent;
+            _restService = parameters.RestService;
+            _restService.RestMessageEvent += RestService_RestMessageEvent;
 
             // View models that can show notifications register themselves as presenters here.
             // ReleaseResources removes them again.
@@ -649,6 +651,9 @@ namespace FennoVex.Core.MvvmCore
             {
                 _logoutSubscriptionToken = Messenger.Subscribe<LogoutMessage>(OnLogout);
             }
+
+            _restService.RestMessageEvent -= RestService_RestMessageEvent;
+            _restService.RestMessageEvent += RestService_RestMessageEvent;
         }
 
         #endregion [MvvmCross lifecycle]
@@ -677,13 +682,12 @@ namespace FennoVex.Core.MvvmCore
                 // push token are still being cleared. With false, Logout does not navigate;
                 // navigation happens only when the user dismisses the alert.
                 Logout(false);
-                // handleAlways is passed as false here whatever the caller gave. The alert
-                // therefore shows only while no group id is recorded, even though the logout above
-                // already ran.
+                // handleAlways is passed on as the caller gave it, so the alert shows whenever
+                // the logout above ran.
                 ShowExceptionMessage(
                     $"{unauthorizedException.Message}{GetCorrelationMessage(unauthorizedException)}",
                     TextSource.Global.GetText("Ok"),
-                    handleAlways: false,
+                    handleAlways: handleAlways,
                     action: () =>
                     {
                         Messenger.Publish(new LogoutMessage(this));
@@ -949,6 +953,8 @@ namespace FennoVex.Core.MvvmCore
 
             // Cleared even when it was already null, so ReloadFromBundle can subscribe again.
             _logoutSubscriptionToken = null;
+
+            _restService.RestMessageEvent -= RestService_RestMessageEvent;
 
             if (this is ICanShowNotification)
             {
