@@ -131,7 +131,7 @@ namespace FennoVex.Core.MvvmCore.Messages
                 {
                     // The index is the position in the loaded list, which the view uses to scroll.
                     var args = new ScrollToNotificationEventArgs(InfoMessages.IndexOf(message));
-                    ScrollToPressedNotification.Invoke(this, args);
+                    ScrollToPressedNotification?.Invoke(this, args);
                     await SelectMessageAsync(message);
                 }
             }
