@@ -332,6 +332,11 @@ namespace FennoVex.Core.MvvmCore
                                     throw t.Exception;
                                 }
 
+                                if (t.IsCanceled)
+                                {
+                                    throw new TaskCanceledException(t);
+                                }
+
                                 await UpdateSettings();
 
                                 await SendPushNotificationToken();
