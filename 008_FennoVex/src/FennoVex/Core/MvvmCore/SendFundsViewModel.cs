@@ -752,7 +752,7 @@ namespace FennoVex.Core.MvvmCore
                     }).ConfigureAwait(true)) {
                         // Balance minus fee with eight decimals in the current culture. For
                         // example, 1.5 − 0.0001 gives "1.49990000".
-                        SumInput = String.Format("{0:N8}", Balance - FeeValue);
+                        SumInput = String.Format("{0:F8}", Balance - FeeValue);
                         InvokeOnMainThread(() => UseAllFundsChange?.Invoke());
                     }
                     else {
@@ -804,7 +804,7 @@ namespace FennoVex.Core.MvvmCore
         {
             // Unlike UseAllFunds this fills the full amount without asking and whatever the field
             // holds. The result can be negative when the fee exceeds the balance.
-            SumInput = String.Format("{0:N8}", Balance - FeeValue);
+            SumInput = String.Format("{0:F8}", Balance - FeeValue);
 
             if (UseAllFundsChange != null)
             {
