@@ -30,6 +30,7 @@ namespace FennoVex.Core.MvvmCore.Services
         private object _presentersLocker = new object();
         private MvxSubscriptionToken _loginMessageToken;
         private volatile bool _isQueueProcessing = false;
+        private readonly List<Notification> _deferredNotifications = new List<Notification>();
 
         public NotificationService(IAuthorizationService authService, ISecureStorageWrapper storage, IUserService userService, IMvxMessenger mvxMessenger, IBuildConfiguration buildConfiguration)
             :base(mvxMessenger, buildConfiguration)
@@ -114,18 +115,27 @@ namespace FennoVex.Core.MvvmCore.Services
             {
                 var notification = notifications.Dequeue();
                 // Notifications are shown one at a time, each awaiting its presenter. Ones with no
-                // presenter are dropped, not requeued.
+                // presenter are kept and returned to storage after this pass.
                 await ShowNotification(notification);
             }
 
+            bool hasNew;
             lock (_queueLocker)
             {
+                var stored = GetQueue();
+                hasNew = stored.Any();
+                if (_deferredNotifications.Any())
+                {
+                    SaveQueue(new Queue<Notification>(_deferredNotifications.Concat(stored)));
+                    _deferredNotifications.Clear();
+                }
                 _isQueueProcessing = false;
             }
 
             // Sometimes during the queue processing many notifications can be added.
             // Check for this case and process notifications one more time.
-            ProcessQueue();
+            if (hasNew)
+                ProcessQueue();
         }
 
         public void HandleNotifications(List<Notification> notifications)
@@ -156,6 +166,13 @@ namespace FennoVex.Core.MvvmCore.Services
             if (presenter != null)
             {
                 await presenter.ShowNotification(notification);
+            }
+            else
+            {
+                lock (_queueLocker)
+                {
+                    _deferredNotifications.Add(notification);
+                }
             }
         }
 
