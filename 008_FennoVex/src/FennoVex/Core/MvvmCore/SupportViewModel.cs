@@ -477,9 +477,9 @@ namespace FennoVex.Core.MvvmCore
 		private void CancelChanges()
 		{
 			Text = string.Empty;
-			// The list is replaced, not cleared, so IsEmpty is not recomputed here; it is updated
-			// through the Text setter before the swap.
+			// The list is replaced, not cleared, so IsEmpty is recomputed here after the swap.
 			Attachments = new List<AttachmentCell>();
+			UpdateEmptyState();
 		}
 
         public string WarningMessage => TextSource.GetText("WarningMessage");
