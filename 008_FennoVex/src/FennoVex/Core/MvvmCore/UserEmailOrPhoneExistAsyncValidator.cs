@@ -32,49 +32,58 @@ namespace FennoVex.Core.MvvmCore
 		public override async Task<ValidationResult> ValidateAsync(string email, CancellationToken cancellationToken)
 		{
 			var viewModel = _viewModel as SendFundsViewModel;
-			// Flag stays set if the delay or lookup throws.
+			// Flag is cleared even if the lookup throws; a cancelled run leaves it to the run that
+			// replaced it.
 			viewModel.IsEmailOrPhoneValidating = true;
-			await Task.Delay((int)Argument, cancellationToken);
-
-			var service = Mvx.Resolve<IUserExistenceChecker>();
-
-
-			// Only phone numbers lose spaces and dashes; e-mails are sent as typed.
-			if (viewModel.TransferType == TransferTypes.Phone)
+			try
 			{
-				email = email.Replace(" ", string.Empty).Replace("-", string.Empty);
+				await Task.Delay((int)Argument, cancellationToken);
+
+				var service = Mvx.Resolve<IUserExistenceChecker>();
+
+
+				// Only phone numbers lose spaces and dashes; e-mails are sent as typed.
+				if (viewModel.TransferType == TransferTypes.Phone)
+				{
+					email = email.Replace(" ", string.Empty).Replace("-", string.Empty);
+				}
+
+				var isExists = await service.CheckByEmailOrPhoneAsync(email, viewModel.TransferType, cancellationToken);
+
+				var data = new Data
+				{
+					IsUserExists = isExists
+				};
+
+				String message;
+
+				// Always succeeds; the message and Data tell the caller whether the recipient is
+				// registered.
+				if (isExists)
+				{
+					message = _textSource.Global.GetText("UserRegistredInApp");
+				}
+				else
+				{
+					var currency = _viewModel.CurrentAppCryptoCurrency;
+
+					// The format text takes the currency as its first placeholder.
+					message = string.Format(_textSource.Global.GetText("SendNewUser"), currency);
+				}
+
+				(_viewModel as SendFundsViewModel).IsEmailOrPhoneValidating = false;
+				return new ValidationResult
+				{
+					Success = true,
+					Message = message,
+					Data = data,
+				};
 			}
-
-			var isExists = await service.CheckByEmailOrPhoneAsync(email, viewModel.TransferType, cancellationToken);
-
-			var data = new Data
+			finally
 			{
-				IsUserExists = isExists
-			};
-
-			String message;
-
-			// Always succeeds; the message and Data tell the caller whether the recipient is
-			// registered.
-			if (isExists)
-			{
-				message = _textSource.Global.GetText("UserRegistredInApp");
+				if (!cancellationToken.IsCancellationRequested)
+					viewModel.IsEmailOrPhoneValidating = false;
 			}
-			else
-			{
-				var currency = _viewModel.CurrentAppCryptoCurrency;
-
-				// The format text takes the currency as its first placeholder.
-				message = string.Format(_textSource.Global.GetText("SendNewUser"), currency);
-			}
-
-			(_viewModel as SendFundsViewModel).IsEmailOrPhoneValidating = false;
-			return new ValidationResult
-			{
-				Success = true,
-				Message = message,
-				Data = data,
-			};
 		}
 
 		public class Data
