@@ -455,24 +455,31 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange
                 throw new ArgumentNullException(nameof(message));
             }
 
-            var testOrderModel = await _exchangeService.TestOrderAsync(message.Args.Id.GetValueOrDefault(),
-                message.Args.CryptoAmount,
-                message.Args.Rate,
-                CurrentAppCryptoCurrency,
-                message.Args.FeeModel,
-                CancellationToken.None);
-
-            var orderDetailsNav = new OrderBuyNavigation
+            try
             {
-                Id = message.Args.Id,
-                CryptoBalance = testOrderModel.BuyerTotalIncome,
-                Rate = testOrderModel.Rate,
-                FiatAmount = testOrderModel.Amount,
-                FeeModel = message.Args.FeeModel,
-                FiatCurrency = FiatCurrency
-            };
+                var testOrderModel = await _exchangeService.TestOrderAsync(message.Args.Id.GetValueOrDefault(),
+                    message.Args.CryptoAmount,
+                    message.Args.Rate,
+                    CurrentAppCryptoCurrency,
+                    message.Args.FeeModel,
+                    CancellationToken.None);
 
-            ShowViewModel<OrderDetailsViewModel, OrderBuyNavigation>(orderDetailsNav);
+                var orderDetailsNav = new OrderBuyNavigation
+                {
+                    Id = message.Args.Id,
+                    CryptoBalance = testOrderModel.BuyerTotalIncome,
+                    Rate = testOrderModel.Rate,
+                    FiatAmount = testOrderModel.Amount,
+                    FeeModel = message.Args.FeeModel,
+                    FiatCurrency = FiatCurrency
+                };
+
+                ShowViewModel<OrderDetailsViewModel, OrderBuyNavigation>(orderDetailsNav);
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandle(ex);
+            }
         }
 
         private void UpdateBalancesLocally(decimal cryptoAmount, decimal fiatAmount = 0, bool isBuying = false)
@@ -500,6 +507,9 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange
             try
             {
                 IsLoading = true;
+
+                var wallets = await QiwiServise.GetExternalAddresses();
+                _wallet = wallets?.Length != 0 ? wallets?[0] : null;
 
                 if (args.Id.HasValue)
                 {
