@@ -161,6 +161,7 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange.Order
         private void SetTitle()
         {
             Title = _isCreation ? TextSource.GetText("PlaceSellOrder") : TextSource.GetText("ChangeSellOrder");
+            RaisePropertyChanged(() => Title);
         }
 
         private void UpdateFee()
