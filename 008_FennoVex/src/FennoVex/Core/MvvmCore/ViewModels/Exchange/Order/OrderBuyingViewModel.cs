@@ -178,11 +178,15 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange.Order
         }
 
         /// <summary>
-        /// Expects AmountFiatCurrency to be set; .Value throws InvalidOperationException when it is
-        /// null.
+        /// Expects AmountFiatCurrency to be set; does nothing when it is null.
         /// </summary>
         private void BuyCurrency()
         {
+            if (!AmountFiatCurrency.HasValue)
+            {
+                return;
+            }
+
             var args = new ExchangeOrderMessageArgs
             {
                 Id = _orderId,
