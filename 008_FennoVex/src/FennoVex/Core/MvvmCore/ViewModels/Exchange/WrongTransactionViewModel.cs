@@ -44,13 +44,13 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange
             }
         }
 
-        private void CancelAsync()
+        private async void CancelAsync()
         {
             try
             {
-                // The returned task is not awaited. Only a synchronous exception reaches the
-                // catch, and navigation starts before the cancel finishes.
-                _exchangeService.CancelExchangeTransaction();
+                // The returned task is awaited, so its exceptions reach the catch and
+                // navigation starts after the cancel finishes.
+                await _exchangeService.CancelExchangeTransaction();
             }
             catch (Exception e)
             {
