@@ -90,8 +90,8 @@ namespace FennoVex.Core.MvvmCore.ViewModels.QiwiWallet
         {
             base.OnAsyncValidationFinished(isSuccessValidation);
             // With an existing wallet, saving is enabled only once the masked token ("*") has been
-            // replaced. QiwiToken must not be null here, though ClearToken sets it to null.
-            IsSaveButtonEnabled = !IsWalletExists || !QiwiToken.Contains("*");
+            // replaced. A null QiwiToken (e.g. after ClearToken) keeps saving disabled.
+            IsSaveButtonEnabled = !IsWalletExists || QiwiToken?.Contains("*") == false;
         }
 
         public QIWIData WalletInfo
