@@ -253,6 +253,10 @@ namespace FennoVex.Core.SAL.Implementation.Rest
                     // Only 200 and 204 end the current exception group; the next failure then gets
                     // a fresh GroupId.
                     _wasPreviousRequestSuccessful = true;
+                    if (status == HttpStatusCode.OK)
+                    {
+                        OnRestMessageEvent(response);
+                    }
                     return response;
                 // Only some branches go through SetGroupIdException. Exceptions thrown directly
                 // neither get a GroupId nor change the success flag.
@@ -505,7 +509,10 @@ namespace FennoVex.Core.SAL.Implementation.Rest
         /// </summary>
         private void OnRestMessageEvent(HttpResponseMessage response)
         {
-            var customClientFee = response.Content.Headers.GetValues("clientfee").FirstOrDefault();
+            IEnumerable<string> clientFeeValues;
+            var customClientFee = response.Content != null && response.Content.Headers.TryGetValues("clientfee", out clientFeeValues)
+                ? clientFeeValues.FirstOrDefault()
+                : null;
             if (!string.IsNullOrEmpty(customClientFee))
             {
                 RestMessageEvent?.Invoke(this, new RestMessageEventArgs(customClientFee,""));
