@@ -268,6 +268,12 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Order
                 // The token is captured once, so reconnects use it even after _tokenService.Token
                 // changes; a new token needs another init.
                 var authToken = _tokenService.Token;
+                if (_hubConnection != null)
+                {
+                    _hubConnection.Closed -= HandleClosedEvent;
+                    await _hubConnection.DisposeAsync();
+                    _hubConnection = null;
+                }
                 // инициализируем хаб
                 _hubConnection = new HubConnectionBuilder()
                         .WithUrl(_buildConfiguration.ExchangeServerHost + "/exchangehub", options =>
