@@ -48,7 +48,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices
         }
 
         /// <summary>
-        /// Sends the referral code to the given address; the address is appended unencoded.
+        /// Sends the referral code to the given address; the address is URL encoded in the query string.
         /// </summary>
         public async Task SendInvitationAsync(string email)
         {
@@ -57,7 +57,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices
                 throw new ArgumentNullException(nameof(email));
             }
 
-            string requestUrl = (Utils.MakeUrl("v1/user", "sendReferralCode")) + "?" + $"email={email}";
+            string requestUrl = (Utils.MakeUrl("v1/user", "sendReferralCode")) + "?" + $"email={Uri.EscapeDataString(email)}";
 
             await _restService.PostRequestAsync(requestUrl, null, default(CancellationToken), _tokenService.Token);
         }
