@@ -40,7 +40,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices
             // The transfer type is sent as its numeric enum value; the flag is returned from a
             // POST with an empty body.
             return _restService.PostRequestAsync<bool>(
-                $"{Utils.MakeUrl("v1/user", "emailOrPhoneUnique")}?data={email}&type={(int)type}",
+                $"{Utils.MakeUrl("v1/user", "emailOrPhoneUnique")}?data={Uri.EscapeDataString(email)}&type={(int)type}",
                  null,
                  cancellationToken,
                 _tokenService.Token);
