@@ -77,7 +77,7 @@ namespace FennoVex.Droid
             catch (Exception ex)
             {
                 _reportService.RegisterException(ex);
-                _keyStore.Load(null, StoragePassword);
+                _keyStore.Load(null, null);
             }
 
             try
