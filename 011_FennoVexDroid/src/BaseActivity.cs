@@ -44,8 +44,8 @@ namespace FennoVex.Droid
             {
                 _toolbarTitle = value;
                 // The title is stored even when no action bar exists yet.
-                if (ActionBar != null)
-                    ActionBar.Title = _toolbarTitle;
+                if (SupportActionBar != null)
+                    SupportActionBar.Title = _toolbarTitle;
             }
         }
 
