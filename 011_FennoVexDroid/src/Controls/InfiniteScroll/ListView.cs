@@ -31,7 +31,7 @@ namespace FennoVex.Droid.Controls.InfiniteScroll
     public class ListView : BaseListView, AbsListView.IOnScrollListener
     {
         public ListView(Context context, IAttributeSet attrs) :
-            base(context, attrs, new Adapter(context))
+            this(context, attrs, new Adapter(context))
         {
         }
 
