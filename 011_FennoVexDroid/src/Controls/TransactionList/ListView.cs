@@ -167,9 +167,8 @@ namespace FennoVex.Droid.Controls.TransactionList
         private void UpdateBtcSumImage()
         {
             var i2 = (ImageView)this.FindViewById(Resource.Id.constrBtcSumImg);
-            // Only Check transfers change the image's visibility; other transfer types keep
-            // whatever a recycled row last set.
-            if (this.TransferType == TransferTypes.Check && this.Transaction.RelatedAmount != null)
+            // Only a Check without a related amount hides the image; every other row shows it.
+            if (this.TransferType != TransferTypes.Check || this.Transaction.RelatedAmount != null)
                 i2.Visibility = ViewStates.Visible;
             else if (this.TransferType == TransferTypes.Check && this.Transaction.RelatedAmount == null)
                 i2.Visibility = ViewStates.Invisible;
@@ -293,8 +292,8 @@ namespace FennoVex.Droid.Controls.TransactionList
                     transactionAccepted.Visibility = ViewStates.Visible;
                     transactionStatusContainer.Visibility = ViewStates.Visible;
                     imgState.SetImageResource(Resource.Mipmap.accepted_locally);
-                    // Only the state icon is dimmed here, so the other views keep the alpha left
-                    // by the row's earlier use.
+                    // Only the state icon is dimmed here; the other views are shown fully opaque.
+                    this.SetAlphaForElements(1f, paymentType, rightArrow, transactionNumber, fennoVexValue, btcSumImg, tvTransferType, transactionStatusTextStatus);
                     this.SetAlphaForElements(0.73f, imgState);
                     break;
                 default:
@@ -374,6 +373,7 @@ namespace FennoVex.Droid.Controls.TransactionList
             this.UpdateBtcSumImage();
             this.UpdateRecipientArrowVisibility();
             this.UpdateStatusControls();
+            this.UpdateRecipientVisibility();
         }
         public ListItemView(Context context, IMvxLayoutInflaterHolder layoutInflaterHolder, object dataContext, int templateId) : base(context, layoutInflaterHolder, dataContext, templateId)
         {
@@ -481,8 +481,8 @@ namespace FennoVex.Droid.Controls.TransactionList
         {
             base.OnDraw(canvas);
 
-            // _recipient stays null until PaymentType has been set, so a draw before then passes
-            // null.
+            // _recipient stays null until a setter that runs UpdateControls has been called, so a
+            // draw before then passes null.
             FennoVex.Droid.Stuff.TextSizeFixer.SetAppropriateTextSize(this.Context, this._recipient);
         }
 
