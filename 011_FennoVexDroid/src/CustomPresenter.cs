@@ -58,7 +58,7 @@ namespace FennoVex.Droid
             if (request.PresentationValues != null && request.PresentationValues.ContainsKey("NavigationMode") && request.PresentationValues["NavigationMode"] == "ClearStack")
             {
                 var intent = this.CreateIntentForRequest(request);
-                intent.SetFlags(ActivityFlags.ClearTask);
+                intent.AddFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
                 base.Show(intent);
                 return;
             }

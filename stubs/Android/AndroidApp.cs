@@ -66,6 +66,7 @@ namespace Android.Content
         public static Intent CreateChooser(Intent target, string title) => default;
         public Intent AddCategory(string category) => this;
         public Intent SetFlags(ActivityFlags flags) => this;
+        public Intent AddFlags(ActivityFlags flags) => this;
         public Intent SetType(string type) => this;
         public Intent PutExtra(string name, string value) => this;
     }
