@@ -104,8 +104,8 @@ namespace FennoVex.Droid.Fragments
         {
             // Keeps the typed Title in step with the view model's Title; an override that skips
             // base loses this binding.
-            var set = this.CreateBindingSet<BaseFragment<TViewModel>, TViewModel>()
-                .Bind<BaseFragment<TViewModel>>(this)
+            var set = this.CreateBindingSet<BaseFragment<TViewModel>, TViewModel>();
+            set.Bind<BaseFragment<TViewModel>>(this)
                 .For(v => v.Title).To(vm => vm.Title);
 
             set.Apply();

@@ -85,11 +85,6 @@ namespace MvvmCross.Binding.BindingContext
         {
             return this;
         }
-
-        /// <summary>Applies the binding.</summary>
-        public void Apply()
-        {
-        }
     }
 }
 
