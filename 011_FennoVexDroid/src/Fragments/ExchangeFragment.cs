@@ -27,6 +27,9 @@ namespace FennoVex.Droid.Fragments
 	[MvxFragment(typeof(RootViewModel), Resource.Id.layout, true)]
 	public class ExchangeFragment : BaseFragment<ExchangeViewModel>
 	{
+		private MvxRecyclerView _rvOrders;
+		private RecyclerViewAdapter _adapter;
+
 		public override string UniqueImmutableCacheTag
 		{
 			get { return "ExchangeFragment"; }
@@ -60,8 +63,29 @@ namespace FennoVex.Droid.Fragments
 
 			// The list does not observe the collection itself; the ViewModel raises these events
 			// to scroll to the first item or force a full redraw.
-			ViewModel.ScrollListToTop += () => rvOrders.ScrollToPosition(0);
-			ViewModel.ListUdpated += () => adapter.NotifyDataSetChanged();
+			_rvOrders = rvOrders;
+			_adapter = adapter;
+			ViewModel.ScrollListToTop += ScrollListToTopHandler;
+			ViewModel.ListUdpated += ListUpdatedHandler;
+		}
+
+		private void ScrollListToTopHandler()
+		{
+			_rvOrders.ScrollToPosition(0);
+		}
+
+		private void ListUpdatedHandler()
+		{
+			_adapter.NotifyDataSetChanged();
+		}
+
+		public override void OnDestroyView()
+		{
+			ViewModel.ScrollListToTop -= ScrollListToTopHandler;
+			ViewModel.ListUdpated -= ListUpdatedHandler;
+			_rvOrders = null;
+			_adapter = null;
+			base.OnDestroyView();
 		}
 
 		/// <summary>
