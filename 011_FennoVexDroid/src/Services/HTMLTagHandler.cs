@@ -57,9 +57,9 @@ namespace FennoVex.Droid.Services
 
                         if (mListParents.Count > 0)
                         {
-                            // The saved counter is incremented on close, so an outer list at item
+                            // The saved counter is restored on close, so an outer list at item
                             // 2 continues from 3.
-                            mListItemCount = ++mPreviosListItemCount;
+                            mListItemCount = mPreviosListItemCount;
                         }
                     }
 
@@ -69,7 +69,7 @@ namespace FennoVex.Droid.Services
                     if (opening)
                     {
                         var count = mListParents.Count;
-                        if (mListParents.Last() == "Custom_ol")
+                        if (mListParents.LastOrDefault() == "Custom_ol")
                         {
                             // Nested ordered items are prefixed with the parent number, for
                             // example the first item under outer item 2 becomes "2.1. ".
@@ -78,7 +78,7 @@ namespace FennoVex.Droid.Services
                             output.Append($"{Tabs(count)}{listOrder}{++mListItemCount}. ");
                         }
 
-                        if (mListParents.Last() == "Custom_ul")
+                        if (mListParents.LastOrDefault() == "Custom_ul")
                         {
                             output.Append(Tabs(count) + "• ");
                         }
