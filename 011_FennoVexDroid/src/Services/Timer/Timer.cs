@@ -60,9 +60,8 @@ namespace FennoVex.Droid.Services.Timer
                 InvalidateTimer();
                 _cancellationTokenTimerSource = new CancellationTokenSource();
                 _timer = new Java.Util.Timer();
-                // The period is whole seconds times 1000, so a 1.5 s interval becomes 1000 ms and
-                // anything under 1 s becomes 0.
-                _timer?.Schedule(new TimerExecutor(Tick, _cancellationTokenTimerSource.Token), delayMls, (int)interval.TotalSeconds * 1000);
+                // The period is the interval in whole milliseconds.
+                _timer?.Schedule(new TimerExecutor(Tick, _cancellationTokenTimerSource.Token), delayMls, (long)interval.TotalMilliseconds);
             }
         }
 
