@@ -71,7 +71,7 @@ namespace FennoVex.Droid
             var sb = new StringBuilder();
             for (int i = 0; i < hash.Length; i++)
             {
-                sb.Append(hash[i].ToString("X"));
+                sb.Append(hash[i].ToString("X2"));
             }
             return sb.ToString();
         }
@@ -100,7 +100,13 @@ namespace FennoVex.Droid
         /// <inheritdoc />
         public override void InvokeInUIThread(Action action)
         {
-            action();
+            if (Looper.MyLooper() == Looper.MainLooper)
+            {
+                action();
+                return;
+            }
+
+            new Handler(Looper.MainLooper).Post(action);
         }
     }
 }

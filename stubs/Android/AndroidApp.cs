@@ -273,6 +273,8 @@ namespace Android.OS
     public class Looper : Java.Lang.Object
     {
         public static Looper MainLooper => default;
+
+        public static Looper MyLooper() => default;
     }
 
     public class Handler : Java.Lang.Object
