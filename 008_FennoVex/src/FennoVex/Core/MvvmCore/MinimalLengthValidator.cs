@@ -20,11 +20,12 @@ namespace FennoVex.Core.MvvmCore
 		}
 
 		/// <summary>
-		/// This overload leaves the length at zero.
+		/// This overload reads the length from the argument.
 		/// </summary>
 		public MinimalLengthValidator(object arg, Services.ISupportGlobalSource textSource, BaseViewModel vm)
 			: base(arg, textSource, vm)
 		{
+			_length = System.Convert.ToInt32(arg);
 		}
 
 		public override ValidationResult Validate(string obj)
