@@ -30,6 +30,8 @@ namespace FennoVex.Droid.Fragments
     {
         private Func<bool> _requestCvvFocus;
         private Func<bool> _dateHasFocus;
+        private Action _afterCreditCardFilled;
+        private Action _useAllFundsChange;
         private bool _isValidTillValid = false;
         private EditText _fundsSumInput;
         private EditText _sumInput;
@@ -242,14 +244,17 @@ namespace FennoVex.Droid.Fragments
 
             // When the view model reports the card as filled, focus moves to CVV and the keyboard
             // is shown for it.
-            ViewModel.AfterCreditCardFilled += delegate
+            // A recreated view replaces the handler the earlier view added.
+            ViewModel.AfterCreditCardFilled -= _afterCreditCardFilled;
+            _afterCreditCardFilled = delegate
             {
                 cvvInput.RequestFocus();
                 InputMethodManager inputManager = (InputMethodManager)Activity.GetSystemService(Context.InputMethodService);
                 inputManager?.ShowSoftInput(cvvInput, ShowFlags.Implicit);
             };
+            ViewModel.AfterCreditCardFilled += _afterCreditCardFilled;
 
-            ViewModel.FormatMoneySumStringAction += hasFocus => { ViewModel.FormatMoneySumString(hasFocus); };
+            ViewModel.FormatMoneySumStringAction = hasFocus => { ViewModel.FormatMoneySumString(hasFocus); };
 
             // Formatting depends on focus, so the sum is reformatted on both gaining and losing
             // focus.
@@ -386,11 +391,13 @@ namespace FennoVex.Droid.Fragments
 
             // Using all funds changes the sum from the view model, so its message and formatting
             // are refreshed here.
-            ViewModel.UseAllFundsChange += () =>
+            ViewModel.UseAllFundsChange -= _useAllFundsChange;
+            _useAllFundsChange = () =>
             {
                 sumWrapper.UpdateMessage();
                 FormatSumInput();
             };
+            ViewModel.UseAllFundsChange += _useAllFundsChange;
 
             // This must run last. It reads _cardInput, _sumInput and _fundsSumInput, which are
             // assigned above, and it overrides the focus order and IME action set earlier.

@@ -70,8 +70,8 @@ namespace FennoVex.Droid.Fragments
 
 			lvMessages = View.FindViewById<ListView>(Resource.Id.LVmessagesList);
 
-			// Subscribed on every initialization without an unsubscribe here, so repeated setup
-			// stacks handlers.
+			// Unsubscribed first, so repeated setup does not stack handlers.
+			ViewModel.ScrollToPressedNotification -= ScrollToSelectedItem;
 			ViewModel.ScrollToPressedNotification += ScrollToSelectedItem;
 
 		}

@@ -174,7 +174,7 @@ namespace FennoVex.Droid.Fragments
             receivedInputLayout.ShowErrorOnTextChanged = true;
             sumInputLayout.ShowErrorOnTextChanged = true;
 
-            ViewModel.FormatMoneySumStringAction += hasFocus => { ViewModel.FormatMoneySumString(hasFocus); };
+            ViewModel.FormatMoneySumStringAction = hasFocus => { ViewModel.FormatMoneySumString(hasFocus); };
 
             // Focus is read from the view itself at event time; the view model formats the amount
             // differently while editing and after leaving.

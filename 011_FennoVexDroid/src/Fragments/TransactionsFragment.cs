@@ -79,8 +79,9 @@ namespace FennoVex.Droid.Fragments
 			Drawable arrow = ContextCompat.GetDrawable(parentActivity, Resource.Drawable.header_back);
 			InitializeActionBar(parentActivity, toolBar, arrow);
 
-			// Subscribed on every control initialization with no matching unsubscribe here, so
-			// each repeat adds another handler on the same view model.
+			// Unsubscribed first, so a recreated view does not add a second handler on the same
+			// view model.
+			ViewModel.OnUpdateHistory -= ScrollToTop;
 			ViewModel.OnUpdateHistory += ScrollToTop;
 
 			btcBtn = View.FindViewById<Button>(Resource.Id.btcBtn);
