@@ -90,7 +90,13 @@ namespace FennoVex.Tests
             var buyer = harness.State.FindUserByEmail("buyer@example.com");
             Assert.True(harness.Screen.WaitUntil(() => exchange.Orders.Count == 1));
 
-            harness.Type("do SelectOrderCommand 1", "set AmountFiatCurrency 10000", "do BuyCurrencyCommand");
+            harness.Type("do SelectOrderCommand 1");
+            ((OrderBuyingViewModel)harness.Current).AmountFiatCurrency = null;
+            harness.Type("do BuyCurrencyCommand");
+            Assert.IsType<OrderBuyingViewModel>(harness.Current);
+            Assert.DoesNotContain("[host error]", harness.Screen.Transcript.ToString());
+
+            harness.Type("set AmountFiatCurrency 10000", "do BuyCurrencyCommand");
             Assert.True(harness.Screen.WaitUntil(() => harness.Current is OrderDetailsViewModel));
             Assert.Equal(0.00197m, ((OrderDetailsViewModel)harness.Current).CryptoBalance);
 
@@ -130,6 +136,11 @@ namespace FennoVex.Tests
             Assert.True(harness.Screen.WaitUntil(() => harness.Current is QIWIWalletBindingViewModel));
             Assert.Empty(harness.State.Orders);
             Assert.Same(exchange, harness.Screen.Stack[harness.Screen.Stack.Count - 2]);
+
+            harness.Type("do QIWIWalletBindingCommand", "set QiwiWallet +79123456789", "set QiwiToken abcdef123", "do SaveWalletCommand");
+            Assert.True(harness.Screen.WaitUntil(() => harness.State.ExternalWallets.Count == 1));
+            harness.Type("back", "do OpenPlaceSellOrderCommand", "set Rate 5000000", "set AmountCryptoCurrency 0.004", "do CreateEditOrderCommand");
+            Assert.True(harness.Screen.WaitUntil(() => harness.State.Orders.Count == 1));
         }
 
         [Fact]

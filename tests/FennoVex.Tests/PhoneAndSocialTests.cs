@@ -173,6 +173,9 @@ namespace FennoVex.Tests
             Assert.Equal(code, await CrossClipboard.Current.GetTextAsync());
             Assert.True(harness.Screen.WaitUntil(() => harness.Screen.Transcript.ToString().Contains(Text("InviteFriendViewModel", "InvationSuccess"))));
             Assert.Contains(harness.State.Outbox, m => m.To == "friend@example.com" && m.Text.Contains(code));
+
+            harness.Type("set Email friend+fx@example.com", "do SendInviteCommand");
+            Assert.True(harness.Screen.WaitUntil(() => harness.State.Outbox.Any(m => m.To == "friend+fx@example.com")));
         }
 
         [Fact]

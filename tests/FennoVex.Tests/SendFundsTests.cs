@@ -122,6 +122,27 @@ namespace FennoVex.Tests
 
             Assert.Same(send, harness.Current);
             Assert.False(HasOutbound(harness, id));
+
+            harness.State.SeedUser("dan+pay@example.com", "secret123");
+            harness.Type("set EmailAddress dan+pay@example.com");
+            Assert.True(harness.Screen.WaitUntil(() => send.ErrorMessages["EmailAddress"] == Text("Global", "UserRegistredInApp")));
+        }
+
+        [Fact]
+        public async Task Using_all_funds_of_a_thousand_or_more_fills_an_amount_that_is_sent()
+        {
+            var (harness, id) = await StartWithBitcoinsAsync("all@example.com", 1500m);
+            await using var _ = harness;
+            var bob = harness.State.SeedUser("bob@example.com", "secret123");
+            var send = OpenSend(harness, "2");
+
+            harness.Type("set EmailAddress bob@example.com", "do UseAllFundsAlertCommand", "ok");
+            Assert.True(harness.Screen.WaitUntil(() => send.FormIsValid));
+            harness.Type("do SendCommand", "ok");
+
+            Assert.True(harness.Screen.WaitUntil(() => harness.Current is ExchangeViewModel));
+            Assert.Equal(0m, harness.State.Balance(id, (int)CurrencyCode.BTC));
+            Assert.Equal(1499.9999m, harness.State.Balance(bob.Id, (int)CurrencyCode.BTC));
         }
 
         [Fact]
