@@ -44,7 +44,7 @@ namespace FennoVex.Core.Common
 
         public const string AppName = "Sample Wallet";
 
-        public const string СorrelationIdHeaderName = "x-correlation-id";
+        public const string CorrelationIdHeaderName = "x-correlation-id";
 
         /// <summary>
         /// Upper bound on a BTC sale amount, kept as decimal to avoid binary rounding.

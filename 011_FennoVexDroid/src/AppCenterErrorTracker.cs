@@ -7,10 +7,9 @@ using Microsoft.AppCenter.Crashes;
 namespace FennoVex.Droid
 {
     /// <summary>
-    /// Reports handled exceptions to App Center. The name is spelt as Setup registers it, with a
-    /// Cyrillic "с".
+    /// Reports handled exceptions to App Center.
     /// </summary>
-    public class AppCenterErrorTraсker : IErrorTracker
+    public class AppCenterErrorTracker : IErrorTracker
     {
         public void RegisterException(Exception exception)
         {

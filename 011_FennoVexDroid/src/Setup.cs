@@ -222,7 +222,7 @@ namespace FennoVex.Droid
             // shorter locale string throws.
             var language = Android.Content.Res.Resources.System.Configuration.Locale.ToString().Substring(0, 2);
             RegisterBuildConfigurationDependentTypes();
-            Mvx.RegisterType<IErrorTracker, AppCenterErrorTraсker>();
+            Mvx.RegisterType<IErrorTracker, AppCenterErrorTracker>();
 
 			// Started before the secure storage is built so its error tracker can report to App
 			// Center.

@@ -290,7 +290,7 @@ namespace FennoVex.Tests
         public void Raise(SalDto.ExchangeOrderDtosEventArgs args) => DataUpdated?.Invoke(this, args);
         public void RaiseError(SalDto.ExchangeOrderDtosEventArgs args) => OnExceptionWasThrown?.Invoke(this, args);
 
-        public Task InitWebSoсketAsync(CurrencyCode cryptoCurrency, CurrencyCode fiatCurrency)
+        public Task InitWebSocketAsync(CurrencyCode cryptoCurrency, CurrencyCode fiatCurrency)
         {
             (Crypto, Fiat) = (cryptoCurrency, fiatCurrency);
             return Task.CompletedTask;

@@ -6,11 +6,11 @@ using System.Threading.Tasks;
 namespace FennoVex.Core.SAL.Abstraction.Sevices
 {
     /// <summary>
-    /// Call InitWebSoсketAsync before subscribing; note the name contains a Cyrillic "с".
+    /// Call InitWebSocketAsync before subscribing.
     /// </summary>
     public interface IExchangeOrdersWebSocketService : IWebSocketService<ExchangeOrderDtosEventArgs>
     {
-        Task InitWebSoсketAsync(CurrencyCode cryptoCurrency, CurrencyCode fiatCurrency);
+        Task InitWebSocketAsync(CurrencyCode cryptoCurrency, CurrencyCode fiatCurrency);
 
         /// <summary>
         /// Raised when the socket fails, separate from DataUpdated.

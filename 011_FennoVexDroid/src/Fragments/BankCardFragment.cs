@@ -64,7 +64,7 @@ namespace FennoVex.Droid.Fragments
             }
         }
 
-        private void СonfigureLayout()
+        private void ConfigureLayout()
         {
             var fundsWrapper = View.FindViewById<LinearLayout>(Resource.Id.card_funds_wrapper);
             var cardHolderWrapper = View.FindViewById<LinearLayout>(Resource.Id.card_holder_wrapper);
@@ -401,7 +401,7 @@ namespace FennoVex.Droid.Fragments
 
             // This must run last. It reads _cardInput, _sumInput and _fundsSumInput, which are
             // assigned above, and it overrides the focus order and IME action set earlier.
-            СonfigureLayout();
+            ConfigureLayout();
         }
 
         private void FormatSumInput()

@@ -69,7 +69,7 @@ namespace FennoVex.Core.BLL.Implementation.Services.Exchange
             _webSocketService.DataUpdated += OrderDtosUpdatedHandler;
             _webSocketService.OnExceptionWasThrown += HandleSignalRError;
 
-            await _webSocketService.InitWebSoсketAsync(_salMapper.ToEntity(cryptoCurrency), _salMapper.ToEntity(fiatCurrency));
+            await _webSocketService.InitWebSocketAsync(_salMapper.ToEntity(cryptoCurrency), _salMapper.ToEntity(fiatCurrency));
             await _webSocketService.SubscribeToUpdates(true);
         }
 

@@ -168,7 +168,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Order
         /// </summary>
         public async Task SubscribeToUpdates(bool resync = true)
         {
-            // InitWebSoсketAsync sets the pair only after it succeeds, so calling this method
+            // InitWebSocketAsync sets the pair only after it succeeds, so calling this method
             // before a successful init always throws here.
             if (string.IsNullOrWhiteSpace(_currencyPair))
             {
@@ -259,7 +259,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Order
         /// <summary>
         /// Инициалиирует вебсокет
         /// </summary>
-        public async Task InitWebSoсketAsync(CurrencyCode cryptoCurrency, CurrencyCode fiatCurrency)
+        public async Task InitWebSocketAsync(CurrencyCode cryptoCurrency, CurrencyCode fiatCurrency)
         {
 
             try

@@ -305,7 +305,7 @@ namespace FennoVex.Core.MvvmCore
             LoadMore();
         }
 
-        private async Task<bool> AskBlockсhainInfoConfirmation()
+        private async Task<bool> AskBlockchainInfoConfirmation()
         {
             var message = TextSource.GetText("ShowBlockchainInfoQuestion");
             var ok_text = TextSource.GetText("ShowBtn");
@@ -515,7 +515,7 @@ namespace FennoVex.Core.MvvmCore
 
         private async Task StartBlockchainInfoShowing(TransactionInfo transaction)
         {
-            var result = await AskBlockсhainInfoConfirmation();
+            var result = await AskBlockchainInfoConfirmation();
             if (result)
             {
                 var navObject = new WebTransactionInfoNavObject()
