@@ -189,7 +189,7 @@ namespace FennoVex.Droid
                 // The view model state is reloaded before base restores the views, so bindings see
                 // the restored values.
                 var state = savedStateConverter.Read(savedInstanceState);
-                ((MvvmCross.Core.ViewModels.MvxViewModel) ViewModel).ReloadState(state);
+                ViewModel.ReloadState(state);
             }
 
             base.OnRestoreInstanceState(savedInstanceState);

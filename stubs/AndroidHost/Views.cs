@@ -12,7 +12,6 @@ using FennoVex.Droid.Fragments;
 using FennoVex.Droid.Fragments.DialogFragments;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Shared.Attributes;
-using MvvmCross.Localization;
 using global::MvvmCore.ViewModels.VerificationPhoneNumber;
 
 namespace AndroidHost
@@ -53,7 +52,7 @@ namespace AndroidHost
             if (viewModel is RootViewModel root && root.Menu != null)
             {
                 var menu = root.Menu;
-                menu.Share = () => screen.Say($"[share] {((IMvxLanguageBinder)menu.TextSource).GetText("Share")}: {menu.ShareText}");
+                menu.Share = () => screen.Say($"[share] {menu.TextSource.GetText("Share")}: {menu.ShareText}");
             }
             var close = viewModel.GetType().GetField("CloseAction");
             if (close?.FieldType == typeof(Action) && close.GetValue(viewModel) == null)

@@ -51,8 +51,8 @@ namespace FennoVex.Droid.Fragments
         /// </summary>
         private void InitializeActionBar(BaseActivity<RootViewModel> parentActivity, Android.Support.V7.Widget.Toolbar toolbar, Drawable arrow)
         {
-            (parentActivity as Android.Support.V7.App.AppCompatActivity).SetSupportActionBar(toolbar);
-            var actionBar = (parentActivity as Android.Support.V7.App.AppCompatActivity).SupportActionBar;
+            parentActivity.SetSupportActionBar(toolbar);
+            var actionBar = parentActivity.SupportActionBar;
             actionBar.SetDisplayShowHomeEnabled(true);
             actionBar.SetDisplayHomeAsUpEnabled(true);
             actionBar.SetHomeAsUpIndicator(arrow);

@@ -33,7 +33,7 @@ namespace FennoVex.Droid.Fragments {
             // The share action is set on every view creation, so it always closes over the current
             // Context and Activity.
             ViewModel.Share = new Action (() => {
-                string shareTitle = ((MvvmCross.Localization.IMvxLanguageBinder)ViewModel.TextSource).GetText ("Share");
+                string shareTitle = ViewModel.TextSource.GetText ("Share");
                 string shareText = ViewModel.ShareText;
                 Utils.Share (Context, shareText, shareTitle);
                 (Activity as RootView).CloseMenu ();
@@ -48,7 +48,7 @@ namespace FennoVex.Droid.Fragments {
             // The copied text is whatever the e-mail field shows at tap time.
             ClipData data = ClipData.NewPlainText ("tuserEmail", userEmail.Text);
             clipboard.PrimaryClip = data;
-            var message = ((MvvmCross.Localization.IMvxLanguageBinder)ViewModel.TextSource).GetText ("EmailIsCopied");
+            var message = ViewModel.TextSource.GetText ("EmailIsCopied");
             ViewModel.ShowInfo(message);
         }
 

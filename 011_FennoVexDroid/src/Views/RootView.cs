@@ -338,10 +338,10 @@ namespace FennoVex.Droid.Views
 
             fragment = cacheInfo.CachedFragment as Android.Support.V4.App.Fragment;
 
-            transaction.Replace(cacheInfo.ContentId, (cacheInfo.CachedFragment as Android.Support.V4.App.Fragment), cacheInfo.Tag);
+            transaction.Replace(cacheInfo.ContentId, fragment, cacheInfo.Tag);
 
             var multipleCache = Mvx.GetSingleton<IMvxMultipleViewModelCache>();
-            multipleCache.GetAndClear(cacheInfo.ViewModelType, GetTagFromFragment(cacheInfo.CachedFragment as Android.Support.V4.App.Fragment));
+            multipleCache.GetAndClear(cacheInfo.ViewModelType, GetTagFromFragment(fragment));
 
             if ((fragment != null && cacheInfo.AddToBackStack) || forceAddToBackStack)
             {

@@ -1340,7 +1340,7 @@ namespace FennoVex.Core.MvvmCore
             get
             {
                 // FeeValue is a fraction, so 0.035 is shown as "3.5%".
-                var value = (double)(double)this.FeeValue * 100d;
+                var value = (double)this.FeeValue * 100d;
                 var addition = $"{value}%";
                 // A nonzero computed fee shows the percentage with the amount. A zero computed fee
                 // shows "free" only when the fee rate is also zero. Otherwise only the percentage

@@ -71,7 +71,7 @@ namespace FennoVex.Core.MvvmCore
 					message = string.Format(_textSource.Global.GetText("SendNewUser"), currency);
 				}
 
-				(_viewModel as SendFundsViewModel).IsEmailOrPhoneValidating = false;
+				viewModel.IsEmailOrPhoneValidating = false;
 				return new ValidationResult
 				{
 					Success = true,
