@@ -103,33 +103,33 @@ namespace FennoVex.Droid
 			}
 
 			var set = this.CreateBindingSet<LoginView, LoginViewModel>();
-			// Only the login text is bound here; the password is wired up through tv2.SetUpInput
+			// Only the login text is bound here; the password is wired up through passwordLayout.SetUpInput
 			// below.
 			set.Bind(loginField).For(v => v.Text).To(vm => vm.Login);
 
 			set.Apply();
 
 
-			var tv1 = FindViewById<ValidatableTextInputLayout>(Resource.Id.loginInput);
-			var tv2 = FindViewById<ValidatableTextInputLayout>(Resource.Id.passwordInput);
+			var loginLayout = FindViewById<ValidatableTextInputLayout>(Resource.Id.loginInput);
+			var passwordLayout = FindViewById<ValidatableTextInputLayout>(Resource.Id.passwordInput);
 
 			// Binds each layout's validity to the view model's Errors entry under the same key,
 			// "Login" or "Password".
 			this.AddBindings(new Dictionary<object, string>() 
 			{
-				{ tv1, "IsValid Errors[\"Login\"]" },
-				{ tv2,"IsValid Errors[\"Password\"]" }
+				{ loginLayout, "IsValid Errors[\"Login\"]" },
+				{ passwordLayout,"IsValid Errors[\"Password\"]" }
 			});
 
 			this.AddBindings(new Dictionary<object, string>() 
 			{
-				{tv1, "Message ErrorMessages[\"Login\"]" },
-				{tv2, "Message ErrorMessages[\"Password\"]" }
+				{loginLayout, "Message ErrorMessages[\"Login\"]" },
+				{passwordLayout, "Message ErrorMessages[\"Password\"]" }
 			});
 
 			// The second argument marks the password field.
-			tv1.SetUpInput(loginField, false, false);
-			tv2.SetUpInput(passwordField, true, false);
+			loginLayout.SetUpInput(loginField, false, false);
+			passwordLayout.SetUpInput(passwordField, true, false);
 		}
 
 		public override bool OnOptionsItemSelected(IMenuItem item)

@@ -88,8 +88,8 @@ namespace FennoVex.Droid
                     HideSoftKeyboard();
             };
 
-            var sb = ContextCompat.GetColorStateList(this, Resource.Color.btn_text_color_selector);
-            btnSignUp.SetTextColor(sb);
+            var textColors = ContextCompat.GetColorStateList(this, Resource.Color.btn_text_color_selector);
+            btnSignUp.SetTextColor(textColors);
 
             var toolbar = FindViewById<Toolbar>(Resource.Id.id_toolbar);
             SetSupportActionBar(toolbar);

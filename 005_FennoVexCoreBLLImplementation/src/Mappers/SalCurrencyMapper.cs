@@ -28,9 +28,9 @@ namespace FennoVex.Core.BLL.Implementation.Mappers
                 // Lookup failures are reported to the error tracker resolved from the MvvmCross
                 // container, and the mapping yields null so callers must handle a missing
                 // currency.
-                var t = Mvx.Resolve<IErrorTracker>();
+                var errorTracker = Mvx.Resolve<IErrorTracker>();
                 var e = new Exception($"Unknown currency code - {entity}");
-                t.RegisterException(e);
+                errorTracker.RegisterException(e);
                 return null;
             }
         }

@@ -53,11 +53,11 @@ namespace FennoVex.Core.SAL.Implementation.Sevices
         /// </summary>
         public async Task<IEnumerable<NewsDto>> GetNewsListAsync(int take, int skip, CancellationToken ct)
         {
-            var x = GetUrlStringForList(skip, take);
+            var url = GetUrlStringForList(skip, take);
 
             // The list endpoint is called without an auth token, unlike the single-article
             // request.
-            var newsList = await _restService.GetRequestAsync<List<NewsHeaderModel>>(x, ct);
+            var newsList = await _restService.GetRequestAsync<List<NewsHeaderModel>>(url, ct);
 
             return _newsDtoMapper.ToModels(newsList);
         }
@@ -68,9 +68,9 @@ namespace FennoVex.Core.SAL.Implementation.Sevices
             // session.
             var authToken = GetAuthToken();
 
-            var x = GetUrlString(newsId);
+            var url = GetUrlString(newsId);
 
-            var result = await _restService.GetRequestAsync<NewsArticleModel>(x, ct, authToken);
+            var result = await _restService.GetRequestAsync<NewsArticleModel>(url, ct, authToken);
 
             return _newsDtoMapperArticle.ToModel(result);
         }

@@ -154,7 +154,7 @@ namespace FennoVex.Droid.Fragments
 
             var parentActivity = Activity as BaseActivity<RootViewModel>;
             _cardInput = View.FindViewById<EditText>(Resource.Id.cardNumberInput);
-            var cardInput = View.FindViewById<EditText>(Resource.Id.cardHolderInput);
+            var cardHolderInput = View.FindViewById<EditText>(Resource.Id.cardHolderInput);
             var validTillInput = View.FindViewById<EditText>(Resource.Id.validTillInput);
             var cvvInput = View.FindViewById<EditText>(Resource.Id.cvvInput);
             _sumInput = View.FindViewById<EditText>(Resource.Id.sumInput);
@@ -180,7 +180,7 @@ namespace FennoVex.Droid.Fragments
             var bindingSet = this.CreateBindingSet<BankCardFragment, BankCardViewModel>();
 
             bindingSet.Bind(_cardInput).For(v => v.Text).To(vm => vm.CardNumber);
-            bindingSet.Bind(cardInput).For(v => v.Text).To(vm => vm.CardHolder);
+            bindingSet.Bind(cardHolderInput).For(v => v.Text).To(vm => vm.CardHolder);
             bindingSet.Bind(validTillInput).For(v => v.Text).To(vm => vm.ValidTill);
             bindingSet.Bind(cvvInput).For(v => v.Text).To(vm => vm.Cvv);
             bindingSet.Bind(_sumInput).For(v => v.Text).To(vm => vm.MoneySumString);
@@ -199,8 +199,8 @@ namespace FennoVex.Droid.Fragments
             _cardInput.KeyListener = DigitsKeyListener.GetInstance("0123456789 ");
             _cardInput.AddTextChangedListener(new CardNumberTextWatcher(_cardInput));
 
-            cardInput.KeyListener = TextKeyListener.GetInstance(false, TextKeyListener.Capitalize.Characters);
-            cardInput.AddTextChangedListener(new CapsTextWatcher(cardInput));
+            cardHolderInput.KeyListener = TextKeyListener.GetInstance(false, TextKeyListener.Capitalize.Characters);
+            cardHolderInput.AddTextChangedListener(new CapsTextWatcher(cardHolderInput));
 
             validTillInput.KeyListener = DigitsKeyListener.GetInstance("0123456789/");
             validTillInput.AddTextChangedListener(new DateTextWatcher(validTillInput));
@@ -217,7 +217,7 @@ namespace FennoVex.Droid.Fragments
             _fundsSumInput.AddTextChangedListener(new MoneyTextWatcher(localeNumberDecimalSeparator[0], _fundsSumInput, 8, false));
 
             _cardInput.ImeOptions = ImeAction.Next;
-            cardInput.ImeOptions = ImeAction.Next;
+            cardHolderInput.ImeOptions = ImeAction.Next;
             validTillInput.ImeOptions = ImeAction.Next;
             cvvInput.ImeOptions = ImeAction.Next;
             _sumInput.ImeOptions = ImeAction.Next;
@@ -296,7 +296,7 @@ namespace FennoVex.Droid.Fragments
             var inputFields = new Dictionary<EditText, ValidatableTextInputLayout>
             {
                 {_cardInput, cardNumberWrapper},
-                {cardInput, cardHolderWrapper},
+                {cardHolderInput, cardHolderWrapper},
                 {validTillInput, validTillWrapper},
                 {cvvInput, cvvWrapper},
                 {_sumInput, sumWrapper},

@@ -70,17 +70,17 @@ namespace FennoVex.Droid.Fragments
             base.OnViewCreated(view, savedInstanceState);
 
             // Layouts without this spinner return null and the tinting is skipped.
-            var editText = view.FindViewById<ProgressBar>(Resource.Id.initProgress);
+            var initProgress = view.FindViewById<ProgressBar>(Resource.Id.initProgress);
 
-            if (editText != null)
+            if (initProgress != null)
             {
-                editText.IndeterminateDrawable.SetColorFilter(new Color(ContextCompat.GetColor(Activity, Resource.Color.colorBgFile)), PorterDuff.Mode.SrcIn);
+                initProgress.IndeterminateDrawable.SetColorFilter(new Color(ContextCompat.GetColor(Activity, Resource.Color.colorBgFile)), PorterDuff.Mode.SrcIn);
 
                 // Before Lollipop the drawable is mutated as well, so the tint stays on this
                 // spinner alone.
                 if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.Lollipop)
                 {
-                    editText.IndeterminateDrawable.Mutate();
+                    initProgress.IndeterminateDrawable.Mutate();
                 }
             }
 

@@ -213,8 +213,8 @@ namespace FennoVex.Droid.Fragments
                 imageView.Visibility = ViewStates.Visible;
                 TextView textView = View.FindViewById<TextView>(Resource.Id.link_text);
 
-                var getter = Mvx.Resolve<ITextViewSetter>();
-                getter.SetToLink(ref textView, ViewModel.TextSource.GetText("PaymentTerminalList"), _link);
+                var textViewSetter = Mvx.Resolve<ITextViewSetter>();
+                textViewSetter.SetToLink(ref textView, ViewModel.TextSource.GetText("PaymentTerminalList"), _link);
             }
         }
 

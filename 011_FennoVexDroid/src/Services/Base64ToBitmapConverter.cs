@@ -12,8 +12,8 @@ namespace FennoVex.Droid.Services
         /// </summary>
         public object Format(string base64String)
         {
-            var decodedString = Base64.Decode(base64String, Base64Flags.Default);
-            var bitmap = BitmapFactory.DecodeByteArray(decodedString, 0, decodedString.Length);
+            var decodedBytes = Base64.Decode(base64String, Base64Flags.Default);
+            var bitmap = BitmapFactory.DecodeByteArray(decodedBytes, 0, decodedBytes.Length);
             return bitmap;
         }
     }

@@ -370,8 +370,8 @@ namespace FennoVex.Droid.Views
         {
             // Pops only when the back stack is non-empty; the tag and content id are not used to
             // pick the entry.
-            var currentFragment = SupportFragmentManager.BackStackEntryCount;
-            if (currentFragment != 0)
+            var backStackEntryCount = SupportFragmentManager.BackStackEntryCount;
+            if (backStackEntryCount != 0)
             {
                 SupportFragmentManager.PopBackStack();
             }

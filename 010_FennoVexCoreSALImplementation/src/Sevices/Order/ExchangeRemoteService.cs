@@ -57,13 +57,12 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Order
 
             var address = $"buy_{orderId}";
        
-            // Named fee but holds the fiat total, for example 0.5 crypto at rate 60000 gives 30000
-            // in the fiat currency.
-            var fee = cryptoAmount * rate;
+            // The fiat total: for example 0.5 crypto at rate 60000 gives 30000 in the fiat currency.
+            var fiatTotal = cryptoAmount * rate;
             FundsTransfer transfer = new FundsTransfer
             {
                 Code = fiatCurrencyType,
-                Sum = fee,
+                Sum = fiatTotal,
                 FeeToken = new ClientFeeToken() { Fee = feeDto.Fee, Signature = feeDto.Signature, ExpiresOn = feeDto.ExpiresOn, OperationType = Operations.BuyCrypto, Currency = fiatCurrencyType },
                 TransferType = TransferTypes.ExchangeOrder
 

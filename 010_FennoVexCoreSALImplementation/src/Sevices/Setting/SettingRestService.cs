@@ -88,9 +88,9 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Setting
 
 			var url = Utils.MakeUrl("v1/services") ?? "";
 
-			var terminalSettingsDto = await _restService.GetRequestAsync<ServerAdressesDto>(url, authToken: authToken);
+			var serverAddressesDto = await _restService.GetRequestAsync<ServerAdressesDto>(url, authToken: authToken);
 
-			return terminalSettingsDto;
+			return serverAddressesDto;
 		}
 
 		public async Task<FeaturesDto> GetFeaturesAsync()

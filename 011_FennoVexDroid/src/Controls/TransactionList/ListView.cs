@@ -166,12 +166,12 @@ namespace FennoVex.Droid.Controls.TransactionList
 
         private void UpdateBtcSumImage()
         {
-            var i2 = (ImageView)this.FindViewById(Resource.Id.constrBtcSumImg);
+            var btcSumImage = (ImageView)this.FindViewById(Resource.Id.constrBtcSumImg);
             // Only a Check without a related amount hides the image; every other row shows it.
             if (this.TransferType != TransferTypes.Check || this.Transaction.RelatedAmount != null)
-                i2.Visibility = ViewStates.Visible;
+                btcSumImage.Visibility = ViewStates.Visible;
             else if (this.TransferType == TransferTypes.Check && this.Transaction.RelatedAmount == null)
-                i2.Visibility = ViewStates.Invisible;
+                btcSumImage.Visibility = ViewStates.Invisible;
             switch (this.TransactionType)
             {
                 case TransactionType.Credit:
@@ -179,23 +179,23 @@ namespace FennoVex.Droid.Controls.TransactionList
                     // related amount, which show green.
                     if (this.TransferType != TransferTypes.Check && (this.TransferType != TransferTypes.Exchange || this.Transaction.RelatedAmount == null))
                     {
-                        i2.SetImageResource(Resource.Mipmap.btc_white_sum);
+                        btcSumImage.SetImageResource(Resource.Mipmap.btc_white_sum);
                         break;
                     }
                     else
                     {
-                        i2.SetImageResource(Resource.Mipmap.btc_green_sum);
+                        btcSumImage.SetImageResource(Resource.Mipmap.btc_green_sum);
                         break;
                     }
                 case TransactionType.Debit:
                     if (this.TransferType == TransferTypes.Check)
                     {
-                        i2.SetImageResource(Resource.Mipmap.btc_white_sum);
+                        btcSumImage.SetImageResource(Resource.Mipmap.btc_white_sum);
                         break;
                     }
                     else
                     {
-                        i2.SetImageResource(Resource.Mipmap.btc_green_sum);
+                        btcSumImage.SetImageResource(Resource.Mipmap.btc_green_sum);
                         break;
                     }
             }

@@ -34,21 +34,21 @@ namespace FennoVex.Core.MvvmCore
         {
             var size = imageBytes.Length;
             var dimension = "B";
-            double size2 = size;
+            double scaledSize = size;
             if (size > 1000)
             {
                 if (size > 1000000)
                 {
                     dimension = "MB";
-                    size2 = size / 1048576;
+                    scaledSize = size / 1048576;
                 }
                 else
                 {
                     dimension = "KB";
-                    size2 = size / 1024;
+                    scaledSize = size / 1024;
                 }
             }
-            return $"{size2} {dimension}";
+            return $"{scaledSize} {dimension}";
         }
 
         public ICommand RemoveAttachmentCommand

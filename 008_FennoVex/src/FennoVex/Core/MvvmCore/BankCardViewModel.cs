@@ -352,13 +352,13 @@ namespace FennoVex.Core.MvvmCore
                     case TransactionFinishedMessage.TransactionStatus.Declined:
 
                         dialogMessage = _transferMessageGenerator.GenerateDeclinedDialogMessage(message);
-                        DeclinedTransferStatusModel vm = ((DeclinedTransferStatusModel)message.Args);
+                        DeclinedTransferStatusModel declinedStatus = ((DeclinedTransferStatusModel)message.Args);
 
-                        var errorCode = vm.ErrorCode;
+                        var errorCode = declinedStatus.ErrorCode;
 
                         // Acquirer error codes 0 and 1 switch off the retry question. The user
                         // then gets a plain alert, and the verification prefix is also left off.
-                        if (vm.ErrorSource == TransferErrorSource.Acquirer)
+                        if (declinedStatus.ErrorSource == TransferErrorSource.Acquirer)
                         {
                             if (errorCode == 1 || errorCode == 0)
                             {

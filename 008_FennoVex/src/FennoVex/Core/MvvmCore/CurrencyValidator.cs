@@ -38,17 +38,17 @@ namespace FennoVex.Core.MvvmCore
 		{
 			string stringToValidate = sourceString.Replace(" ", String.Empty).Replace(',', '.');
 
-			int length = stringToValidate.Length - 1;
+			int lastIndex = stringToValidate.Length - 1;
 
 			// An empty string has no last character to inspect.
-			if (length < 0)
+			if (lastIndex < 0)
 			{
 				return stringToValidate;
 			}
 
-			if (stringToValidate[length] == '.')
+			if (stringToValidate[lastIndex] == '.')
 			{
-				return stringToValidate.Remove(length);
+				return stringToValidate.Remove(lastIndex);
 			}
 			else
 			{

@@ -35,7 +35,7 @@ namespace FennoVex.Core.MvvmCore
         private readonly IPinOverlayService _pinOverlayService;
         private readonly IReferralService _referralService;
         private IFCMTokenService _fcmTokenService;
-        private readonly IServerAddressesSettingsUpdater _serverAdressesUpdatersList;
+        private readonly IServerAddressesSettingsUpdater _serverAdressesUpdater;
         private readonly ISettingUpdater _commonSettingUpdater;
         private IEnumerable<ISettingUpdater> _settingUpdatersList;
         private readonly ICountryService _countryService;
@@ -73,7 +73,7 @@ namespace FennoVex.Core.MvvmCore
             _referralService = referralService;
             UserDialogs = pinBlockingUserDialog;
             _fcmTokenService = fcmTokenService ?? throw new ArgumentNullException(nameof(fcmTokenService));
-            _serverAdressesUpdatersList = serverAdressesUpdater ?? throw new ArgumentNullException(nameof(serverAdressesUpdater));
+            _serverAdressesUpdater = serverAdressesUpdater ?? throw new ArgumentNullException(nameof(serverAdressesUpdater));
             _commonSettingUpdater = commonsettingUpdater ?? throw new ArgumentNullException(nameof(commonsettingUpdater));
             _countryService = countryService ?? throw new ArgumentNullException(nameof(countryService));
         }
@@ -130,7 +130,7 @@ namespace FennoVex.Core.MvvmCore
             _settingUpdatersList = new List<ISettingUpdater>()
                                                             {
                                                                 _commonSettingUpdater,
-                                                                _serverAdressesUpdatersList,
+                                                                _serverAdressesUpdater,
                                                             };
                      
             await _settingsService.UpdateSettingsAsync(this.CurrentAppCryptoCurrency, _settingUpdatersList);

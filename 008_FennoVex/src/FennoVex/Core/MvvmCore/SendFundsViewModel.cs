@@ -393,8 +393,8 @@ namespace FennoVex.Core.MvvmCore
 					// The current region's English name is the lookup key. With no match, the
 					// first country in the list is used. With an empty list nothing is
 					// preselected.
-					string code = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
-					int i = Countries.IndexOf(new Country { Name = code });
+					string regionName = System.Globalization.RegionInfo.CurrentRegion.EnglishName;
+					int i = Countries.IndexOf(new Country { Name = regionName });
 					if (Countries.Count > 0)
 					{
 						if (i > -1)

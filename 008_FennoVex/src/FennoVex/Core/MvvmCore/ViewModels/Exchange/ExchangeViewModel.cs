@@ -347,8 +347,8 @@ namespace FennoVex.Core.MvvmCore.ViewModels.Exchange
                     }
                 }
                 
-                var userOrdersCount = Orders.FirstOrDefault(order => order.IsUserOrder);
-                IsAvailablePlaceSellOrder = userOrdersCount == null;
+                var userOrder = Orders.FirstOrDefault(order => order.IsUserOrder);
+                IsAvailablePlaceSellOrder = userOrder == null;
 
                 IsOrdersLoading = false;
             }
