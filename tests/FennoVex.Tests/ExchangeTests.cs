@@ -69,16 +69,16 @@ namespace FennoVex.Tests
             harness.Type("do OpenPlaceSellOrderCommand", "set Rate 5000000", "set AmountCryptoCurrency 0.004", "do CreateEditOrderCommand");
             Assert.True(harness.Screen.WaitUntil(() => exchange.Orders.Count == 2 && exchange.Orders[0].IsUserOrder));
             var order = harness.State.Orders.Single(o => o.UserId == seller.Id);
-            Assert.Equal((5000000m, 0.004m, 0.006m), (order.Rate, order.Remainder, harness.State.Balance(seller.Id, 1001)));
+            Assert.Equal((5000000m, 0.004m, 0.006m), (order.Rate, order.Remainder, harness.State.Balance(seller.Id, Currencies.Btc)));
 
             harness.Type("do SelectOrderCommand 1", "1", "set Rate 5500000", "set AmountCryptoCurrency 0.005", "do CreateEditOrderCommand");
             Assert.True(harness.Screen.WaitUntil(() => exchange.Orders[0].Order.Rate == 5500000m && exchange.Orders[0].Order.Remainder == 0.005m));
-            Assert.Equal((5500000m, 0.005m, 0.005m), (order.Rate, order.Remainder, harness.State.Balance(seller.Id, 1001)));
+            Assert.Equal((5500000m, 0.005m, 0.005m), (order.Rate, order.Remainder, harness.State.Balance(seller.Id, Currencies.Btc)));
 
             harness.Type("do SelectOrderCommand 1", "2", "ok");
             Assert.True(harness.Screen.WaitUntil(() => exchange.Orders.Count == 1 && !exchange.Orders[0].IsUserOrder));
             Assert.False(order.Open);
-            Assert.Equal(0.01m, harness.State.Balance(seller.Id, 1001));
+            Assert.Equal(0.01m, harness.State.Balance(seller.Id, Currencies.Btc));
         }
 
         [Fact]
@@ -108,7 +108,7 @@ namespace FennoVex.Tests
             harness.Type("do PaidCommand");
             Assert.True(harness.Screen.WaitUntil(() => harness.Current is ExchangeViewModel back && back.Orders.Count == 1 && back.Orders[0].Order.Remainder == 0.00803m));
             Assert.Equal(TradeStatus.Completed, trade.Status);
-            Assert.Equal(0.00197m, harness.State.Balance(buyer.Id, 1001));
+            Assert.Equal(0.00197m, harness.State.Balance(buyer.Id, Currencies.Btc));
             Assert.Equal((0.00803m, 0m), (order.Remainder, order.Reserved));
         }
 
@@ -176,7 +176,7 @@ namespace FennoVex.Tests
             harness.State.CompleteTrade(harness.State.Trades.Single().Id, false);
 
             Assert.True(harness.Screen.WaitUntil(() => harness.Current is WrongTransactionViewModel));
-            Assert.Equal(0m, harness.State.Balance(harness.State.FindUserByEmail("buyer@example.com").Id, 1001));
+            Assert.Equal(0m, harness.State.Balance(harness.State.FindUserByEmail("buyer@example.com").Id, Currencies.Btc));
             Assert.Equal((0.01m, 0m), (order.Remainder, order.Reserved));
         }
     }

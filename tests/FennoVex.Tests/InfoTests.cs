@@ -77,7 +77,7 @@ namespace FennoVex.Tests
             await using var harness = await Harness.StartAsync();
             harness.SignUp("messages@example.com");
             var user = harness.State.FindUserByEmail("messages@example.com");
-            harness.State.Deposit(user.Id, 1001, 0.5m);
+            harness.State.Deposit(user.Id, FennoVexServer.Currencies.Btc, 0.5m);
             harness.Type("away 1");
             Assert.True(harness.Screen.WaitUntil(() => Item(harness, MenuItemType.Notifications).UnreadMessaagesCount == 2));
 

@@ -16,7 +16,7 @@ namespace FennoVex.Tests
 
             Assert.IsType<SplashScreenViewModel>(harness.Current);
             var settings = Mvx.Resolve<ISettingsProvider>();
-            Assert.Equal(harness.State.Limits[1001].MinOutAmount, settings.MinOutAmount);
+            Assert.Equal(harness.State.Limits[FennoVexServer.Currencies.Btc].MinOutAmount, settings.MinOutAmount);
             Assert.StartsWith(FennoVexServer.Program.BaseUrl(harness.Server), settings.PromoSiteUrl);
         }
     }

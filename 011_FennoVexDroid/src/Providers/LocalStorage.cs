@@ -141,10 +141,10 @@ namespace FennoVex.Droid.Providers
         {
             get
             {
-                var keyValue = _preferences.GetInt(CurrentCurrencySettingKey, 1001);
+                var keyValue = _preferences.GetInt(CurrentCurrencySettingKey, (int)Currency.BTC);
 
                 if (!Enum.IsDefined(typeof(Currency), keyValue))
-                    keyValue = 1001; //default
+                    keyValue = (int)Currency.BTC; //default
 
                 // Parse from the number's text yields the same member as a direct cast of a
                 // defined value.
@@ -168,12 +168,12 @@ namespace FennoVex.Droid.Providers
         {
             get
             {
-                // Falls back to 643 when nothing is stored or the stored number is no longer a
+                // Falls back to RUB when nothing is stored or the stored number is no longer a
                 // Currency member.
-                var keyValue = _preferences.GetInt(CurrentPaymentCurrencySettingKey, 643);
+                var keyValue = _preferences.GetInt(CurrentPaymentCurrencySettingKey, (int)Currency.RUB);
 
                 if (!Enum.IsDefined(typeof(Currency), keyValue))
-                    keyValue = 643; //default
+                    keyValue = (int)Currency.RUB; //default
 
                 Currency currency = (Currency)Enum.Parse(typeof(Currency), keyValue.ToString());
 
@@ -195,11 +195,11 @@ namespace FennoVex.Droid.Providers
             get
             {
                 // Kept apart from CurrentCryptoCurrency so the history screen can show another
-                // currency; falls back to 1001 like it.
-                var keyValue = _preferences.GetInt(TransactionHistoryCurrencySettingKey, 1001);
+                // currency; falls back to BTC like it.
+                var keyValue = _preferences.GetInt(TransactionHistoryCurrencySettingKey, (int)Currency.BTC);
 
                 if (!Enum.IsDefined(typeof(Currency), keyValue))
-                    keyValue = 1001; //default
+                    keyValue = (int)Currency.BTC; //default
 
                 Currency currency = (Currency)Enum.Parse(typeof(Currency), keyValue.ToString());
 

@@ -5,6 +5,7 @@ using FennoVex.Core.SAL.Abstraction;
 using FennoVex.Core.SAL.Abstraction.Rest;
 using FennoVex.Core.SAL.Abstraction.Sevices.Authorization;
 using FennoVex.Core.AL.Abstraction;
+using FennoVex.Core.Common;
 
 namespace FennoVex.Core.SAL.Implementation.Sevices.Reserve
 {
@@ -23,7 +24,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Reserve
             var res = await _restService.GetRequestAsync<decimal>($"{Utils.MakeUrl("v1/status", "reserve")}?currency={(int)CurrencyCode.Bitcoin}", authToken: authToken);
             // Rounds to 8 places with midpoint-to-even, e.g. 0.123456784 gives 0.12345678 and
             // 0.000000125 gives 0.00000012.
-            return Math.Round(res, 8);
+            return Math.Round(res, Constants.CryptoCurrency_DigitsAfterDecimalPoint);
         }
     }
 }

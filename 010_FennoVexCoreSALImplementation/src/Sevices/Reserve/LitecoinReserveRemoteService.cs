@@ -5,6 +5,7 @@ using FennoVex.Core.SAL.Abstraction;
 using FennoVex.Core.SAL.Abstraction.Rest;
 using FennoVex.Core.SAL.Abstraction.Sevices.Authorization;
 using FennoVex.Core.AL.Abstraction;
+using FennoVex.Core.Common;
 
 namespace FennoVex.Core.SAL.Implementation.Sevices.Reserve
 {
@@ -24,7 +25,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Reserve
             var res = await _restService.GetRequestAsync<decimal>($"{Utils.MakeUrl("v1/status", "reserve")}?currency={(int)CurrencyCode.Litecoin}", authToken: authToken);
             // Rounds to 8 places, with midpoints going to the even digit: 2.000000015 and
             // 2.000000025 both become 2.00000002.
-            return Math.Round(res, 8);
+            return Math.Round(res, Constants.CryptoCurrency_DigitsAfterDecimalPoint);
         }
     }
 }

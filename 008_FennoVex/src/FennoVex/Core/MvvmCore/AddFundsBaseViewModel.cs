@@ -678,7 +678,7 @@ namespace FennoVex.Core.MvvmCore
             get { return _fundsSum; }
             set
             {
-                _fundsSum = Math.Round(value, 8);
+                _fundsSum = Math.Round(value, Constants.CryptoCurrency_DigitsAfterDecimalPoint);
                 RaisePropertyChanged(() => FundsSum);
                 RestartGeneralAsyncValidation();
                 // This sets the fiat side from the coin value. UpdateMoneySum writes fields only,
@@ -738,7 +738,7 @@ namespace FennoVex.Core.MvvmCore
             {
                 // The result is rounded to 8 decimals to match the coin precision used by
                 // FundsSum. Example: 1500.00 at a rate of 30000 gives 0.05.
-                _fundsSum = Math.Round(value / BtcRate, 8);
+                _fundsSum = Math.Round(value / BtcRate, Constants.CryptoCurrency_DigitsAfterDecimalPoint);
             }
             // A zero or negative result leaves the coin text box empty instead of showing "0".
             if(_fundsSum > 0)

@@ -6,6 +6,7 @@ using FennoVex.ApiShared;
 using FennoVex.ApiShared.DTO;
 using FennoVex.Core.BLL.Abstraction.Models;
 using FennoVex.Core.BLL.Abstraction.Services;
+using FennoVex.Core.Common;
 
 namespace FennoVex.Core.MvvmCore
 {
@@ -348,7 +349,7 @@ namespace FennoVex.Core.MvvmCore
         {
             // Currency id 1001 is shown as "BTC". Any other id uses the enum name, or the bare
             // number if no name is defined.
-            if ((int)currency == 1001)
+            if (currency == CurrencyCode.BTC)
                 return "BTC";
             return string.Format("{0}", currency);
         }
@@ -366,7 +367,7 @@ namespace FennoVex.Core.MvvmCore
             string letterCode = _parentViewModel.TransactionHistoryCryptoCurrency.ToString();    
             // RUB amounts are rounded to 2 decimals and every other currency to 8, so 1.123456789
             // becomes 1.12345679.
-            int decimalPortionLength = _parentViewModel.TransactionHistoryCryptoCurrency == Currency.RUB ? 2 : 8;
+            int decimalPortionLength = _parentViewModel.TransactionHistoryCryptoCurrency == Currency.RUB ? Constants.Ruble_DigitsAfterDecimalPoint : Constants.CryptoCurrency_DigitsAfterDecimalPoint;
             decimal roundedResult = Math.Round(amount, decimalPortionLength);
 
             return $"{roundedResult} {letterCode}";
@@ -382,7 +383,7 @@ namespace FennoVex.Core.MvvmCore
                     // P2P withdrawals are always shown in RUB. Other transfers use the history
                     // currency chosen on the parent view model.
                     var currency = Transaction.TransferType == TransferTypes.WithdrawalForP2P ? Currency.RUB.ToString() : _parentViewModel.TransactionHistoryCryptoCurrency.ToString();
-                    int decimalPortionLength = currency == "RUB" ? 2 : 8;
+                    int decimalPortionLength = currency == "RUB" ? Constants.Ruble_DigitsAfterDecimalPoint : Constants.CryptoCurrency_DigitsAfterDecimalPoint;
                     // A P2P withdrawal without RelatedBalance shows no balance line at all.
                     if (Transaction.TransferType == TransferTypes.WithdrawalForP2P && Transaction.RelatedBalance == null)
                         return string.Empty;

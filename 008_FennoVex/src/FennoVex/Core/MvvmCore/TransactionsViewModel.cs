@@ -284,10 +284,10 @@ namespace FennoVex.Core.MvvmCore
                 {
                     // We need to sort 
                     var sortedTransactions = _transactions.OrderByDescending(transaction => DateTime.Parse(transaction.Date));
-                    // The page size of 30 must match the value in InitializeTransactions so paging
+                    // The page size must match the one in InitializeTransactions so paging
                     // offsets stay consistent.
                     if (!sortedTransactions.SequenceEqual(_transactions))
-                        _transactions = new InfiniteScrollCollection<TransactionCellViewModel>(GetCellViewModelsAsync, UpdateTransaction, ShowError, 30, sortedTransactions);
+                        _transactions = new InfiniteScrollCollection<TransactionCellViewModel>(GetCellViewModelsAsync, UpdateTransaction, ShowError, Constants.ItemsHistory_Take, sortedTransactions);
                 }
                 return _transactions;
             }
@@ -817,7 +817,7 @@ namespace FennoVex.Core.MvvmCore
         /// </summary>
         private  async void InitializeTransactions()
         {
-            _transactions = new InfiniteScrollCollection<TransactionCellViewModel>(GetCellViewModelsAsync, UpdateTransaction, ShowError, 30, null);
+            _transactions = new InfiniteScrollCollection<TransactionCellViewModel>(GetCellViewModelsAsync, UpdateTransaction, ShowError, Constants.ItemsHistory_Take, null);
             Transactions.LoadingChanged += HandleLoadingChanged;
         }
 
