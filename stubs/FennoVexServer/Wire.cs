@@ -10,7 +10,7 @@ using FennoVex.ApiShared.DTO;
 namespace FennoVexServer;
 
 /// <summary>
-/// An error the client maps by status and code (endpoints.md §1). Thrown anywhere, written by the
+/// An error the client maps by status and code. Thrown anywhere, written by the
 /// error middleware: 401 without a body, 503 and 410 as an array, anything else as one ErrorModel.
 /// </summary>
 public sealed class ApiError : Exception
