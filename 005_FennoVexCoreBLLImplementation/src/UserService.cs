@@ -76,8 +76,7 @@ namespace FennoVex.Core.BLL.Implementation
 
         public String GetPushNitificationToken()
         {
-            var st = _securedStorageWrapper.Get<String>("pushNotificationKey");
-            return st;
+            return _securedStorageWrapper.Get<String>("pushNotificationKey");
         }
 
         public async Task<List<TransactionInfo>> GetTransactionsHistory(int skip, int take)

@@ -24,8 +24,7 @@ namespace FennoVex.Core.SAL.Implementation {
 
 			// Missing key, null, or a non-TimeSpan value all yield null.
 			if (request.Properties.TryGetValue(TimeoutPropertyKey, out var timeout) && timeout is TimeSpan) {
-				var value = (TimeSpan)timeout;
-				return value;
+				return (TimeSpan)timeout;
 			}
 
 			return null;

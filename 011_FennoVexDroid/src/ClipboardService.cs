@@ -21,8 +21,7 @@ namespace FennoVex.Droid
         public async Task<string> PasteFromClipboard()
         {
             // The clipboard text is returned as read, without any checks.
-            var text = await CrossClipboard.Current.GetTextAsync();
-            return text;
+            return await CrossClipboard.Current.GetTextAsync();
         }
     }
 }

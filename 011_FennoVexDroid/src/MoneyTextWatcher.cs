@@ -142,16 +142,14 @@ namespace FennoVex.Droid
 
         private string GetNormalizedLocalString(string inputString)
         {
-            string Result = inputString.Replace(MoneyTextWatcher.commaString, MoneyTextWatcher.pointString);
-            return Result;
+            return inputString.Replace(MoneyTextWatcher.commaString, MoneyTextWatcher.pointString);
         }
 
         private int GetCountOfDigitsBeforeCursorPostion(string inputString, int position)
         {
             string res = this.RemoveZeroFromTheBegin(inputString);
             res = res.Substring(0, position);
-            int Result = res.Count(Char.IsDigit);
-            return Result;
+            return res.Count(Char.IsDigit);
         }
 
         /// <summary>
@@ -350,8 +348,7 @@ namespace FennoVex.Droid
         private bool IsNewStringHasExtraSeparator(string newString)
         {
             Regex regex = new Regex("[,.]");
-            var result = regex.Matches(newString).Count > 1;
-            return result;
+            return regex.Matches(newString).Count > 1;
         }
     }
 }

@@ -29,8 +29,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices
             var path = $"{_settingsProvider.ServersAdresses.KYC}/v1/kyc/status";
 
             // The response must be a bare boolean.
-            var status = await _restService.GetRequestAsync<bool>(path, ct, token);
-            return status;
+            return await _restService.GetRequestAsync<bool>(path, ct, token);
         }
     }
 }

@@ -65,8 +65,7 @@ namespace FennoVex.Droid.Fragments {
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
             View view = base.OnCreateView(inflater, container, savedInstanceState);
-            View rootView = this.BindingInflate(Resource.Layout.fragment_add_phone, null);
-            return rootView;
+            return this.BindingInflate(Resource.Layout.fragment_add_phone, null);
         }
 
         public override void OnResume() {

@@ -128,8 +128,7 @@ namespace FennoVex.Droid.Fragments
             // The base view is created for its side effects only. The returned view is the
             // binding-inflated layout, so the bindings in this fragment attach to it.
             var ignored = base.OnCreateView(inflater, container, savedInstanceState);
-            var viewContent = this.BindingInflate(Resource.Layout.activity_bank_card, null);
-            return viewContent;
+            return this.BindingInflate(Resource.Layout.activity_bank_card, null);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -16,8 +16,7 @@ namespace FennoVex.Droid.Fragments {
                 // natural orientation is landscape this reports the opposite.
                 var windowManager = Application.Context.GetSystemService("window").JavaCast<IWindowManager>();
                 var orientation = windowManager.DefaultDisplay.Rotation;
-                bool result = orientation == SurfaceOrientation.Rotation90 || orientation == SurfaceOrientation.Rotation270;
-                return result;
+                return orientation == SurfaceOrientation.Rotation90 || orientation == SurfaceOrientation.Rotation270;
             }
         }
 

@@ -29,8 +29,7 @@ namespace FennoVex.Droid.Fragments {
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
             View view = base.OnCreateView(inflater, container, savedInstanceState);
-            View rootView = this.BindingInflate(Resource.Layout.fragment_crypto_reception, null);
-            return rootView;
+            return this.BindingInflate(Resource.Layout.fragment_crypto_reception, null);
         }
 
         protected override void OnInitializeControls() {

@@ -42,8 +42,7 @@ namespace FennoVex.Droid.Fragments
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			View view = base.OnCreateView(inflater, container, savedInstanceState);
-			View myView = this.BindingInflate(Resource.Layout.exchange_screen, null);
-			return myView;
+			return this.BindingInflate(Resource.Layout.exchange_screen, null);
 		}
 
 		protected override void OnInitializeControls()

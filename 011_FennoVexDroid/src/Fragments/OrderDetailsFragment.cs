@@ -25,8 +25,7 @@ namespace FennoVex.Droid.Fragments
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);
-            View myView = this.BindingInflate(Resource.Layout.order_details_screen, null);
-            return myView;
+            return this.BindingInflate(Resource.Layout.order_details_screen, null);
         }
 
         /// <summary>

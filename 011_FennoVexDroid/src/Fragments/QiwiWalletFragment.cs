@@ -32,8 +32,7 @@ namespace FennoVex.Droid.Fragments
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			base.OnCreateView(inflater, container, savedInstanceState);
-			View myView = this.BindingInflate(Resource.Layout.qiwi_wallet_screen, null);
-			return myView;
+			return this.BindingInflate(Resource.Layout.qiwi_wallet_screen, null);
 		}
 
 		protected override void OnInitializeControls()

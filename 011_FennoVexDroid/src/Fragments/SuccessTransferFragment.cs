@@ -18,8 +18,7 @@ namespace FennoVex.Droid.Fragments {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
             var view = base.OnCreateView(inflater, container, savedInstanceState);
             // Only the bound layout is returned; the base view is discarded.
-            var rootView = this.BindingInflate(Resource.Layout.fragment_success_transfer, null);
-            return rootView;
+            return this.BindingInflate(Resource.Layout.fragment_success_transfer, null);
         }
     }
 }

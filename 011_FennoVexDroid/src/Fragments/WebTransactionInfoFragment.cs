@@ -23,8 +23,7 @@ namespace FennoVex.Droid.Fragments {
             View view = base.OnCreateView(inflater, container, savedInstanceState);
             // The layout is inflated through BindingInflate so its bindings attach to this view
             // model; the base view is not returned.
-            View rootView = this.BindingInflate(Resource.Layout.fragment_web_transaction_info, null);
-            return rootView;
+            return this.BindingInflate(Resource.Layout.fragment_web_transaction_info, null);
         }
 
         private void InitializeActionBar(BaseActivity<Core.MvvmCore.RootViewModel> parentActivity, Toolbar toolbar, Drawable arrow) {

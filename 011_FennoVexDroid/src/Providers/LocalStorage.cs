@@ -148,8 +148,7 @@ namespace FennoVex.Droid.Providers
 
                 // Parse from the number's text yields the same member as a direct cast of a
                 // defined value.
-                Currency currency = (Currency)Enum.Parse(typeof(Currency), keyValue.ToString());
-                return currency;
+                return (Currency)Enum.Parse(typeof(Currency), keyValue.ToString());
             }
             set
             {

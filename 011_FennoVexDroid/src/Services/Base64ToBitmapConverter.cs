@@ -13,8 +13,7 @@ namespace FennoVex.Droid.Services
         public object Format(string base64String)
         {
             var decodedBytes = Base64.Decode(base64String, Base64Flags.Default);
-            var bitmap = BitmapFactory.DecodeByteArray(decodedBytes, 0, decodedBytes.Length);
-            return bitmap;
+            return BitmapFactory.DecodeByteArray(decodedBytes, 0, decodedBytes.Length);
         }
     }
 }

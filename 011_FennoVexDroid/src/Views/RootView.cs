@@ -419,8 +419,7 @@ namespace FennoVex.Droid.Views
         {
             var fragmentCount = SupportFragmentManager.BackStackEntryCount;
             // Callers must ensure the back stack is non-empty; with zero entries the index is -1.
-            var backStackEntry = SupportFragmentManager.GetBackStackEntryAt(fragmentCount - 1);
-            return backStackEntry;
+            return SupportFragmentManager.GetBackStackEntryAt(fragmentCount - 1);
         }
 
         #endregion [Methods]

@@ -59,15 +59,13 @@ namespace FennoVex.Core.BLL.Implementation.Services.Setting
         public decimal GetMaxPaymentCurrencySum(Currency paymentCurrency, Currency appCurrency)
         {
             CheckPaymentCurrencySettings(paymentCurrency, appCurrency);
-            var result = _settingsService.GetMaxPaymentCurrencySum(paymentCurrency);
-            return result;
+            return _settingsService.GetMaxPaymentCurrencySum(paymentCurrency);
         }
 
         public decimal GetMinPaymentCurrencySum(Currency paymentCurrency, Currency appCurrency)
         {
             CheckPaymentCurrencySettings(paymentCurrency, appCurrency);
-            var result = _settingsService.GetMinPaymentCurrencySum(paymentCurrency);
-            return result;
+            return _settingsService.GetMinPaymentCurrencySum(paymentCurrency);
         }
     }
 

@@ -27,8 +27,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Country
             var url = Utils.MakeUrl("v1/status", "allowedPhoneCodes") ?? "";
             // Sends the stored token as it is. Whatever the deserializer yields, null included, is
             // returned unchanged.
-            var list = await _restService.GetRequestAsync<List<CountryDto>>(url, ct, _tokenService.Token);
-            return list;
+            return await _restService.GetRequestAsync<List<CountryDto>>(url, ct, _tokenService.Token);
         }
     }
 }

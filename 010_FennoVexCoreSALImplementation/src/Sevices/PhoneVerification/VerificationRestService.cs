@@ -65,8 +65,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.PhoneVerification
         public async Task<PhoneNumberVerificationSettingsDto> RetrieveSettingsAsync(CancellationToken ct)
         {
             var query = Utils.MakeUrl("v1/user", "phone") + "/verify/settings";
-            var settings = await _restService.GetRequestAsync<PhoneNumberVerificationSettingsDto>(query, ct, _tokenService.Token);
-            return settings;
+            return await _restService.GetRequestAsync<PhoneNumberVerificationSettingsDto>(query, ct, _tokenService.Token);
         }
     }
 }

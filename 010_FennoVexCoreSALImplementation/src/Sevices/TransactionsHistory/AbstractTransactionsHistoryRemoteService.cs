@@ -96,8 +96,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.TransactionsHistory
         public async Task<TransactionInfo> GetOutboundTransaction(int id)
         {
             string url = $"{Utils.MakeUrl("v1/account", "outboundTransactions")}?id={id}";
-            TransactionInfo transactionInfo = await _restService.GetRequestAsync<TransactionInfo>(url, default(CancellationToken), _tokenService.Token);
-            return transactionInfo;
+            return await _restService.GetRequestAsync<TransactionInfo>(url, default(CancellationToken), _tokenService.Token);
         }
     }
 }

@@ -62,8 +62,7 @@ namespace FennoVex.Droid.Controls.TransactionList
 
         protected override IMvxListItemView CreateBindableView(object dataContext, int templateId)
         {
-            var item = new ListItemView(this.Context, this.BindingContext.LayoutInflaterHolder, dataContext, templateId);
-            return item;
+            return new ListItemView(this.Context, this.BindingContext.LayoutInflaterHolder, dataContext, templateId);
         }
     }
     public class ListView : InfiniteScroll.ListView
@@ -145,8 +144,7 @@ namespace FennoVex.Droid.Controls.TransactionList
         /// </summary>
         private int ConvertDpToPx(float dp, float dencity)
         {
-            var px = Java.Lang.Math.Round(dp * dencity);
-            return px;
+            return Java.Lang.Math.Round(dp * dencity);
         }
 
         private void DrawRect(Canvas canvas, Paint paint, int leftPx, int topPx, int rightPx, int bottomPx)

@@ -889,8 +889,7 @@ namespace FennoVex.Core.MvvmCore
 
                 if (!string.IsNullOrEmpty(rateString.Trim()))
                 {
-                    var rate = string.Format("1 {0} = {1} {2}", CurrentCurrency, rateString, _displayedRatePaymentCurrency);
-                    return rate;
+                    return string.Format("1 {0} = {1} {2}", CurrentCurrency, rateString, _displayedRatePaymentCurrency);
                 }
 
                 return TextSource.GetText("RateNA");

@@ -996,15 +996,13 @@ namespace FennoVex.Core.MvvmCore
             // The expression must be a direct property access such as () => Name. Any other shape
             // throws InvalidCastException on one of the casts.
             var prop = (PropertyInfo)((MemberExpression)e.Body).Member;
-            var isValid = ValidatePropertyInternal(prop);
-            return isValid;
+            return ValidatePropertyInternal(prop);
         }
 
         private async Task<bool> ValidatePropertyAsync<T>(Expression<Func<T>> e, CancellationToken cancellationToken)
         {
             var prop = (PropertyInfo)((MemberExpression)e.Body).Member;
-            var isSuccess = await ValidatePropertyInternalAsync(prop, cancellationToken);
-            return isSuccess;
+            return await ValidatePropertyInternalAsync(prop, cancellationToken);
         }
 
         public void StartAsyncPropertyValidation<T>(Expression<Func<T>> e, System.Threading.CancellationToken cancellationToken, Action<bool> onComplete)

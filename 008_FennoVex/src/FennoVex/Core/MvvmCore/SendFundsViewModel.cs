@@ -250,22 +250,19 @@ namespace FennoVex.Core.MvvmCore
 
 		private async Task<string> FormatToE164Async(string phoneNumber)
 		{
-			var result = await _phoneNumberFormatter.FormatToE164Async(phoneNumber);
-			return result;
+			return await _phoneNumberFormatter.FormatToE164Async(phoneNumber);
 		}
 
 		private async Task<string> FormatToInternationalAsync(string phoneNumber)
 		{
-			var result = await _phoneNumberFormatter.FormatToInternationalAsync(phoneNumber);
-			return result;
+			return await _phoneNumberFormatter.FormatToInternationalAsync(phoneNumber);
 		}
 
 		private async Task<bool> ComparePhoneNumbers(string phoneNumber)
 		{
 			var userPhoneNumberE164 = await PhoneNumberE164WithoutPlus(phoneNumber);
 			var currentUserPhone = UserService.GetPhoneNumber();
-			bool result = userPhoneNumberE164 == currentUserPhone;
-			return result;
+			return userPhoneNumberE164 == currentUserPhone;
 		}
 
 		/// <summary>
@@ -1207,8 +1204,7 @@ namespace FennoVex.Core.MvvmCore
                 confirmConfig.OkText = TextSource.GetText("btnSend");
                 confirmConfig.CancelText = TextSource.GetText("Cancel");
             }
-            bool result = await UserDialogs.ConfirmAsync(confirmConfig);
-            return result;
+            return await UserDialogs.ConfirmAsync(confirmConfig);
         }
 
         public TransferTypes TransferType
