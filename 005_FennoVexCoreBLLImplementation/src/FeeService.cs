@@ -35,14 +35,12 @@ namespace FennoVex.Core.BLL.Implementation
 
             // Fee, expiry and signature are copied together so the signed fee stays paired with
             // its expiry.
-            var fee = new FeeModel
+            return new FeeModel
             {
                 Fee = feeDto.Fee,
                 ExpiresOn = feeDto.ExpiresOn,
                 Signature = feeDto.Signature
             };
-
-            return fee;
         }
 
         /// <summary>
@@ -53,14 +51,12 @@ namespace FennoVex.Core.BLL.Implementation
             var feeDto = await _remoteServicesFactoryProvider
                 .Provide(_salCurrencyMapper.ToEntity(currentCurrency)).ClientFeeProvider.GetOutboundFeeToken(type);
 
-            var fee = new FeeModel
+            return new FeeModel
             {
                 Fee = feeDto.Fee,
                 ExpiresOn = feeDto.ExpiresOn,
                 Signature = feeDto.Signature
             };
-
-            return fee;
         }
 	}
 }

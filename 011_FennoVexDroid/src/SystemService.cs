@@ -82,9 +82,7 @@ namespace FennoVex.Droid
         {
             // Reads the system configuration, so this is the device locale, not any app override.
             // Locale.toString gives values like "en_US", or just "en" when no country is set.
-            var locale = Android.Content.Res.Resources.System.Configuration.Locale.ToString();
-
-            return locale;
+            return Android.Content.Res.Resources.System.Configuration.Locale.ToString();
         }
 
         /// <inheritdoc />
@@ -92,9 +90,7 @@ namespace FennoVex.Droid
         {
             // A two-letter region code such as "US", or an empty string when the locale has no
             // country.
-            var countryCode = Android.Content.Res.Resources.System.Configuration.Locale.Country;
-
-            return countryCode;
+            return Android.Content.Res.Resources.System.Configuration.Locale.Country;
         }
 
         /// <inheritdoc />

@@ -15,15 +15,13 @@ namespace FennoVex.Core.BLL.Implementation.Mappers
         /// </summary>
         protected override ServerAdresses MapToModel(AlServerAdressesDto serverAdressesDto)
         {
-            var serverAdresses = new ServerAdresses()
+            return new ServerAdresses()
             {
                 KYC = serverAdressesDto.KYC,
                 CoinSender = serverAdressesDto.CoinSender,
                 News = serverAdressesDto.News,
                 Mailer = serverAdressesDto.Mailer
             };
-
-            return serverAdresses;
         }
 
         /// <summary>
@@ -31,15 +29,13 @@ namespace FennoVex.Core.BLL.Implementation.Mappers
         /// </summary>
         protected override AlServerAdressesDto MapToEntity(ServerAdresses serverAdresses)
         {
-            var serverAdressesDto = new AlServerAdressesDto()
+            return new AlServerAdressesDto()
             {
                 KYC = serverAdresses.KYC,
                 CoinSender = serverAdresses.CoinSender,
                 News = serverAdresses.News,
                 Mailer = serverAdresses.Mailer
             };
-
-            return serverAdressesDto;
         }
     }
 }

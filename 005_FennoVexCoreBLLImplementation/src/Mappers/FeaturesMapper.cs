@@ -15,22 +15,18 @@ namespace FennoVex.Core.BLL.Implementation.Mappers
         /// </summary>
         protected override AlFeaturesDto MapToModel(FeaturesDto featuresDto)
         {
-            var candidate = new AlFeaturesDto()
+            return new AlFeaturesDto()
             {
                 ExchangeAvailable = featuresDto.ExchangeAvailable
             };
-
-            return candidate;
         }
 
         protected override FeaturesDto MapToEntity(AlFeaturesDto featuresDto)
         {
-            var candidate = new FeaturesDto()
+            return new FeaturesDto()
             {
                 ExchangeAvailable = featuresDto.ExchangeAvailable
             };
-
-            return candidate;
         }
     }
 }

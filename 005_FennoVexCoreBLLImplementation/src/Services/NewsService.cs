@@ -31,11 +31,10 @@ namespace FennoVex.Core.BLL.Implementation.Services
         {
             // The remote service takes pageSize before skip and the token last, unlike this
             // method's order.
-            var result = (await _newsRemoteService.GetNewsListAsync(pageSize, skip, ct)).Select(x =>
+            return (await _newsRemoteService.GetNewsListAsync(pageSize, skip, ct)).Select(x =>
             {
                 return _newsMapper.ToModel(x);
             });
-            return result;
         }
 
         public async Task<News> GetNewsAsync(int newsId, CancellationToken ct)

@@ -35,10 +35,8 @@ namespace FennoVex.Core.SAL.Implementation.Sevices
             // "binNumber/list".
             string requestUrl        = Utils.MakeUrl("v1/bank", "binNumber") + "/list";
             // No cancellation token is exposed, so this request cannot be cancelled by the caller.
-            string[] retrievedBINs  = await _restService.GetRequestAsync<string[]>(requestUrl, default(CancellationToken), 
-                                                                                   _tokenService.Token);
-
-            return retrievedBINs;
+            return await _restService.GetRequestAsync<string[]>(requestUrl, default(CancellationToken), 
+                                                                _tokenService.Token);
         }
 
     }

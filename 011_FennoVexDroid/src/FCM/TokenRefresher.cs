@@ -53,10 +53,9 @@ namespace FennoVex.Droid.FCM
 
 		public async override Task<string> GetFCMTokenAsync()
 		{
-			string token = await Task.Run(() => {
+			return await Task.Run(() => {
 				return FirebaseInstanceId.Instance.Token;
 			});
-			return token;
 		}
 
 	}

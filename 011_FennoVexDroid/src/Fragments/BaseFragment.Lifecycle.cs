@@ -39,9 +39,7 @@ namespace FennoVex.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var layout = base.OnCreateView(inflater, container, savedInstanceState);
-
-            return layout;
+            return base.OnCreateView(inflater, container, savedInstanceState);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -33,9 +33,7 @@ namespace FennoVex.Droid.Fragments
 
 			// The base call's view is unused; the bound layout is returned so its bindings are
 			// live.
-			View result = this.BindingInflate(Resource.Layout.help_reference_fragment, null);
-
-			return result;
+			return this.BindingInflate(Resource.Layout.help_reference_fragment, null);
 		}
 
 		/// <summary>

@@ -36,9 +36,7 @@ namespace FennoVex.Droid.Fragments
 			View view = base.OnCreateView(inflater, container, savedInstanceState);
 
 			// Only the bound layout is used; the base call's view is discarded.
-			View result = this.BindingInflate(Resource.Layout.info_messages_fragment, null);
-
-			return result;
+			return this.BindingInflate(Resource.Layout.info_messages_fragment, null);
 		}
 
 		public override void OnStart()

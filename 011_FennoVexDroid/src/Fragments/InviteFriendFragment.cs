@@ -42,9 +42,7 @@ namespace FennoVex.Droid.Fragments
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             var view = base.OnCreateView(inflater, container, savedInstanceState);
-            var result = this.BindingInflate(Resource.Layout.fragment_invite_friend, null);
-
-            return result;
+            return this.BindingInflate(Resource.Layout.fragment_invite_friend, null);
         }
 
         /// <summary>

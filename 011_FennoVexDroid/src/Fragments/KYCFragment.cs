@@ -38,9 +38,7 @@ namespace FennoVex.Droid.Fragments
             // BindingInflate so MvvmCross bindings attach to it.
             var ignored = base.OnCreateView(inflater, container, savedInstanceState);
 
-            var view = this.BindingInflate(Resource.Layout.fragment_kyc, null);
-
-            return view;
+            return this.BindingInflate(Resource.Layout.fragment_kyc, null);
         }
 
         void InitializeActionBar(BaseActivity<RootViewModel> parentActivity, Android.Support.V7.Widget.Toolbar toolbar, Android.Graphics.Drawables.Drawable arrow)

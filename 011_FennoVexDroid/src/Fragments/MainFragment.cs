@@ -36,9 +36,7 @@ namespace FennoVex.Droid.Fragments {
         public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
             View view = base.OnCreateView (inflater, container, savedInstanceState);
 
-            View pageView = this.BindingInflate (Resource.Layout.MainLayout, null);
-
-            return pageView;
+            return this.BindingInflate (Resource.Layout.MainLayout, null);
         }
 
         /// <summary>

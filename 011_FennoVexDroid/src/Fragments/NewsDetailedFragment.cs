@@ -28,9 +28,7 @@ namespace FennoVex.Droid.Fragments {
         public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
             View view = base.OnCreateView (inflater, container, savedInstanceState);
 
-            View pageView = this.BindingInflate (Resource.Layout.NewsDetailedLayout, null);
-
-            return pageView;
+            return this.BindingInflate (Resource.Layout.NewsDetailedLayout, null);
         }
 
         void InitializeActionBar (BaseActivity<RootViewModel> parentActivity, Android.Support.V7.Widget.Toolbar toolbar, Android.Graphics.Drawables.Drawable arrow) {

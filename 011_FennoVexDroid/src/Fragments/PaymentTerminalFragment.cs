@@ -55,9 +55,7 @@ namespace FennoVex.Droid.Fragments
             // BindingInflate so bindings attach to it.
             var ignored = base.OnCreateView(inflater, container, savedInstanceState);
 
-            var view = this.BindingInflate(Resource.Layout.fragment_payment_terminal, null);
-
-            return view;
+            return this.BindingInflate(Resource.Layout.fragment_payment_terminal, null);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -67,9 +67,7 @@ namespace FennoVex.Droid.Fragments
             var view = base.OnCreateView(inflater, container, savedInstanceState);
             // The view from the base call is not returned; the screen is built only from the bound
             // inflate of fragment_support.
-            var result = this.BindingInflate(Resource.Layout.fragment_support, null);
-
-            return result;
+            return this.BindingInflate(Resource.Layout.fragment_support, null);
         }
 
         private void InitializeActionBar(BaseActivity<RootViewModel> parentActivity, Android.Support.V7.Widget.Toolbar toolbar, Drawable arrow)

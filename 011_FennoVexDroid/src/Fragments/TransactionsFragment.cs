@@ -52,9 +52,7 @@ namespace FennoVex.Droid.Fragments
 
 			// The view from the base call is discarded; the bound layout is what the fragment
 			// shows, so bindings must come from this inflation.
-			View result = this.BindingInflate(Resource.Layout.transactions_layout, null);
-
-			return result;
+			return this.BindingInflate(Resource.Layout.transactions_layout, null);
 		}
 
 		private void InitializeActionBar(BaseActivity<RootViewModel> parentActivity, Toolbar toolbar, Drawable arrow)

@@ -23,9 +23,7 @@ namespace FennoVex.Droid.Fragments
         {
             var view = base.OnCreateView(inflater, container, savedInstanceState);
 
-            var result = this.BindingInflate(2131361868, null);
-
-            return result;
+            return this.BindingInflate(2131361868, null);
         }
 
         private void InitializeActionBar(BaseActivity<RootViewModel> parentActivity, Android.Support.V7.Widget.Toolbar toolbar, Drawable arrow)

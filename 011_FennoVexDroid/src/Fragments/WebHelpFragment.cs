@@ -25,9 +25,7 @@ namespace FennoVex.Droid.Fragments
         {
             var view = base.OnCreateView(inflater, container, savedInstanceState);
 
-            var result = this.BindingInflate(Resource.Layout.fragment_web_help, null);
-
-            return result;
+            return this.BindingInflate(Resource.Layout.fragment_web_help, null);
         }
 
         private void InitializeActionBar(BaseActivity<RootViewModel> parentActivity, Android.Support.V7.Widget.Toolbar toolbar, Drawable arrow)

@@ -174,9 +174,7 @@ namespace FennoVex.Droid.Providers
                 if (!Enum.IsDefined(typeof(Currency), keyValue))
                     keyValue = (int)Currency.RUB; //default
 
-                Currency currency = (Currency)Enum.Parse(typeof(Currency), keyValue.ToString());
-
-                return currency;
+                return (Currency)Enum.Parse(typeof(Currency), keyValue.ToString());
             }
 
             set
@@ -200,9 +198,7 @@ namespace FennoVex.Droid.Providers
                 if (!Enum.IsDefined(typeof(Currency), keyValue))
                     keyValue = (int)Currency.BTC; //default
 
-                Currency currency = (Currency)Enum.Parse(typeof(Currency), keyValue.ToString());
-
-                return currency;
+                return (Currency)Enum.Parse(typeof(Currency), keyValue.ToString());
             }
 
             set

@@ -189,9 +189,7 @@ namespace FennoVex.Core.BLL.Implementation.Services.Transfer
             string performTransferEndpointUrl = initiateInvoiceDetails.PerformTransferUrl;
             PerformTransferPneDto performingDto = CreateTransferPerformingDto(transferModel, initiateInvoiceDetails);
 
-            PerformTransferResponseDto performingResult = await _transferGate.PerformTransferAsync(performTransferEndpointUrl, performingDto);
-
-            return performingResult;
+            return await _transferGate.PerformTransferAsync(performTransferEndpointUrl, performingDto);
         }
 
         /// <summary>
@@ -200,7 +198,7 @@ namespace FennoVex.Core.BLL.Implementation.Services.Transfer
         /// </summary>
         private static TransferStatusDto CreateTransferStatusCheckingDto(InitiateInvoiceDetails initiateInvoiceDetails, PerformTransferResponseDto performResponseDto)
         {
-            TransferStatusDto transferStatusDto = new TransferStatusDto()
+            return new TransferStatusDto()
             {
                 Session = new Session()
                 {
@@ -208,8 +206,6 @@ namespace FennoVex.Core.BLL.Implementation.Services.Transfer
                     Token = performResponseDto.Session.Token
                 }
             };
-
-            return transferStatusDto;
         }
         public async Task ExecuteTransferAsync(TransferModel transferModel,
                                                InitiateInvoiceDetails initiateInvoiceDetails,

@@ -150,9 +150,7 @@ namespace FennoVex.Core.BLL.Implementation.Services.Transfer
 		{ 
 			var performTransferUrl = initiateInvoiceDetails.PerformTransferUrl;
 			var performTransferDto = CreateTransferPerformingDto(transferModel, initiateInvoiceDetails);
-			var performingResponse = await _transferGate.PerformTransferAsync(performTransferUrl, performTransferDto);
-
-			return performingResponse;
+			return await _transferGate.PerformTransferAsync(performTransferUrl, performTransferDto);
 		}
 
 		public async Task ExecuteTransferAsync(TransferModel transferModel, InitiateInvoiceDetails initiateInvoiceDetails,

@@ -38,9 +38,8 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.RecentAddress
                 CurrencyCode.LTC,
                 type);
 
-            var recentAddresses = await _restService.GetRequestAsync<List<AddressDescription>>(query,
+            return await _restService.GetRequestAsync<List<AddressDescription>>(query,
                 default(System.Threading.CancellationToken), _tokenService.Token);
-            return recentAddresses;
         }
 
         /// <summary>

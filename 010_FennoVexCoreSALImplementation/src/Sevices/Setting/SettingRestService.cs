@@ -45,9 +45,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Setting
 
 			var url = Utils.MakeUrl(new[] { "v1/status", "terminals", "settings" }) ?? "";
 
-			var terminalSettingsDto = await _restService.GetRequestAsync<PaymentTerminalSettingsDto>(url, authToken: authToken);
-
-			return terminalSettingsDto;
+			return await _restService.GetRequestAsync<PaymentTerminalSettingsDto>(url, authToken: authToken);
 		}
 
 		public async Task<List<AcquirerErrorCustomText>> RetrieveAcquirerErrorsCustomTextAsync(string Type, string Source)
@@ -88,9 +86,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Setting
 
 			var url = Utils.MakeUrl("v1/services") ?? "";
 
-			var serverAddressesDto = await _restService.GetRequestAsync<ServerAdressesDto>(url, authToken: authToken);
-
-			return serverAddressesDto;
+			return await _restService.GetRequestAsync<ServerAdressesDto>(url, authToken: authToken);
 		}
 
 		public async Task<FeaturesDto> GetFeaturesAsync()
@@ -99,9 +95,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.Setting
 
 			var url = Utils.MakeUrl("v1/services", "features") ?? "";
 
-			var featuresDto = await _restService.GetRequestAsync<FeaturesDto>(url, authToken: authToken);
-
-			return featuresDto;
+			return await _restService.GetRequestAsync<FeaturesDto>(url, authToken: authToken);
 		}
 	}
 }

@@ -49,9 +49,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.TransactionsHistory
             string requestUrl  = $"{Utils.MakeUrl("v1/account", "TransactionHistory")}" +
                                  $"?skip={skip}&take={take}&currency={currencyCode}";
             // Result may be null if the server returns no body; callers get it unchanged.
-            var    transactions = await _restService.GetRequestAsync<List<TransactionInfo>>(requestUrl, ct, _tokenService.Token);
-
-            return transactions;
+            return await _restService.GetRequestAsync<List<TransactionInfo>>(requestUrl, ct, _tokenService.Token);
         }
 
         /// <summary>
@@ -69,10 +67,7 @@ namespace FennoVex.Core.SAL.Implementation.Sevices.TransactionsHistory
                                               $"?skip={skip}&take={take}&{currenciesRequestString}";
 
             // Request query
-            List<TransactionInfo> transactions = await _restService.GetRequestAsync<List<TransactionInfo>>
-                                                                        (requestUrl, ct, _tokenService.Token);
-
-            return transactions;
+            return await _restService.GetRequestAsync<List<TransactionInfo>>(requestUrl, ct, _tokenService.Token);
 }
         /// <summary>
         /// Asks the backend to roll back an internal transfer identified by the transaction id.

@@ -1511,12 +1511,11 @@ namespace FennoVex.Core.MvvmCore
                 // CheckRecipientIsCurrentUser compares Address with CurrentUser.
                 throw new ArgumentException("Unknown value of TransferType");
             }
-			string message = string.Format(
+			return string.Format(
 				selfSendingMessage, 
 				SumInput, 
 				CurrentAppCryptoCurrency.ToString(), 
 				Address);
-			return message;
         }
 
         private string MakeNonexistingUserConfirmationMessage() => CreateConfirmationMessage();

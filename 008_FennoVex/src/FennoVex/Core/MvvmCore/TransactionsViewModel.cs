@@ -317,9 +317,7 @@ namespace FennoVex.Core.MvvmCore
                 CancelText = cancel_text
             };
 
-            var result = await UserDialogs.ConfirmAsync(config);
-
-            return result;
+            return await UserDialogs.ConfirmAsync(config);
         }
 
         private Task<bool> ShowCancelTransactionDialog()

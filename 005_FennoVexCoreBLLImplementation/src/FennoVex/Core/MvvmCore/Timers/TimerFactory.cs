@@ -13,9 +13,7 @@ namespace FennoVex.Core.MvvmCore.Timers
     {
         public ITimer CreateTimer(Func<CancellationToken, Task> iterationFunc)
         {
-            var timer = new FennoVex.Core.BLL.Implementation.Timers.Timer(iterationFunc);
-
-            return timer;
+            return new FennoVex.Core.BLL.Implementation.Timers.Timer(iterationFunc);
         }
     }
 }

@@ -48,13 +48,12 @@ namespace FennoVex.Core.MvvmCore.Services
 
             // Each JSON key becomes a topic title and its value the text. Order follows the
             // dictionary enumeration.
-            var topicsList = jsonDictionary.ToList().Select(kvp =>
+            return jsonDictionary.ToList().Select(kvp =>
                                  new Topic()
                                  {
                                      Title = kvp.Key,
                                      Text = kvp.Value
                                  }).ToList();
-            return topicsList;
         }
 
         public Dictionary<string, string> LoadJsonFromResource(string namespaceKey, string resourcePath)
