@@ -74,8 +74,7 @@ namespace FennoVex.Droid
                 // view's window token.
                 loginField.ClearFocus();
                 passwordField.ClearFocus();
-                var test = CurrentFocus;
-                if (test != null)
+                if (CurrentFocus != null)
                     HideSoftKeyboard();
             };
 
@@ -83,8 +82,7 @@ namespace FennoVex.Droid
             {
                 loginField.ClearFocus();
                 passwordField.ClearFocus();
-                var test = CurrentFocus;
-                if (test != null)
+                if (CurrentFocus != null)
                     HideSoftKeyboard();
             };
 

@@ -233,8 +233,7 @@ namespace FennoVex.Core.BLL.Implementation.Services.Transfer
             // would throw here, but only for the Mapping gateways.
             if (IsVerificationInProcess)
             {
-                VerificationApproveModel verificationApproveModel = new VerificationApproveModel();
-                await verificationApproveCallback.Invoke(verificationApproveModel);
+                await verificationApproveCallback.Invoke(new VerificationApproveModel());
             }
 
             await _transferServiceProvider.ExecuteTransferAsync(transferModel, 

@@ -937,9 +937,7 @@ namespace FennoVex.Core.MvvmCore
                             }
                         }
 
-                        var cardNumber = creditcard.Number.ToString();
-
-                        CardNumber = cardNumber;
+                        CardNumber = creditcard.Number.ToString();
                         CardHolder = creditcard.Holder;
                         ValidTill = creditcard.ValidTill;
 
@@ -955,9 +953,7 @@ namespace FennoVex.Core.MvvmCore
                 {
                     if (_userService.RememberedWithdrawNumber != 0)
                     {
-                        var cardNumber = _userService.RememberedWithdrawNumber.ToString();
-
-                        CardNumber = cardNumber;
+                        CardNumber = _userService.RememberedWithdrawNumber.ToString();
 
                         cardInfoIsFilled = true;
                     }

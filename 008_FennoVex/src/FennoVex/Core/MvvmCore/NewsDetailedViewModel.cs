@@ -49,8 +49,7 @@ namespace FennoVex.Core.MvvmCore
 
                 // Any failure here is passed to ExceptionHandle, and News stays null, so the text
                 // properties give empty strings.
-                var news = await _newsService.GetNewsAsync(_newsId);
-                News = news;
+                News = await _newsService.GetNewsAsync(_newsId);
             }
             catch (Exception e)
             {

@@ -158,8 +158,7 @@ namespace FennoVex.Core.MvvmCore
 
         async Task InitCode()
         {
-            var code = await _paymentTerminalService.GetPersonalCodeAsync(CurrentCurrency);
-            PersonalCode = code;
+            PersonalCode = await _paymentTerminalService.GetPersonalCodeAsync(CurrentCurrency);
         }
 
         public string PersonalCode

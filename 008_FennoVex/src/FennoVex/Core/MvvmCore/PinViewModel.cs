@@ -420,11 +420,9 @@ namespace FennoVex.Core.MvvmCore
         /// </summary>
         private void FillCirclesToIndex(int index)
         {
-            var cicles = Enumerable.Range(0, 4).Select(x => x <= index
+            Circles = Enumerable.Range(0, 4).Select(x => x <= index
                 ? PinCircleStatus.Filled
                 : PinCircleStatus.Empty).ToArray();
-
-            Circles = cicles;
         }
 
         public PinViewModel.PinCircleStatus[] Circles

@@ -211,11 +211,9 @@ namespace MvvmCore.ViewModels.VerificationPhoneNumber
 
                 _phoneNumberFormatter.Init();
 
-                var settings = await _phoneNumberVerificationService.RetrieveSettingsAsync();
-                _phoneNumberVerificationSettings = settings;
+                _phoneNumberVerificationSettings = await _phoneNumberVerificationService.RetrieveSettingsAsync();
 
-                var countryList = await _countryService.GetCountriesAsync();
-                Countries = new Collection<Country>(countryList);
+                Countries = new Collection<Country>(await _countryService.GetCountriesAsync());
 
                 if (!IsPhoneNumberVerified)
                 {

@@ -66,8 +66,7 @@ namespace FennoVex.Core.MvvmCore.Services
 
         public void SaveQueue(Queue<Notification> queue)
         {
-            var list = new List<Notification>(queue);
-            _storage.Set<List<Notification>>(NOTIFICATIONS_KEY, list);
+            _storage.Set<List<Notification>>(NOTIFICATIONS_KEY, new List<Notification>(queue));
         }
 
         public void AddNotificationPresenter(ICanShowNotification presenter)

@@ -153,8 +153,7 @@ namespace FennoVex.Core.MvvmCore.Helpers.InfiniteScrolling
                 var sourceItems = await _getSourceItemsAsyncFunc(0, 1, default(CancellationToken), true);
                 if (sourceItems.Any())
                 {
-                    var firstItem = sourceItems.First();
-                    Insert(0, firstItem);
+                    Insert(0, sourceItems.First());
                 }
                 // Reset makes the view rebuild the whole list.
                 ForceRefresh();
