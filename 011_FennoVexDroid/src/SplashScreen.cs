@@ -26,10 +26,8 @@ namespace FennoVex.Droid
 			{
 				Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
 				Window.SetStatusBarColor(Resources.GetColor(Resource.Color.background_top));
-				// Runs only on API 21 and above, so on older devices a launch message id is not
-				// saved.
-				SaveMessageIdToOpen();
 			}
+			SaveMessageIdToOpen();
 		}
 
 		void SaveMessageIdToOpen()

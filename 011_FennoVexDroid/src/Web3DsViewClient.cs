@@ -6,7 +6,7 @@ using FennoVex.Core.MvvmCore;
 namespace FennoVex.Droid
 {
     /// <summary>
-    /// Passes each URL the WebView reports on to the view model's redirect command. The base result
+    /// Passes each URL the WebView navigates to on to the view model's redirect command. The base result
     /// is always returned, so this client never stops a load itself.
     /// </summary>
     public class Web3DsViewClient : WebViewClient
@@ -48,16 +48,11 @@ namespace FennoVex.Droid
         }
 
         /// <summary>
-        /// This is called for every resource, not only page navigations, and off the UI thread. The
-        /// command therefore also sees subresource URLs.
+        /// This is called for every resource, not only page navigations, and off the UI thread, so
+        /// its URLs do not go to the command.
         /// </summary>
         public override WebResourceResponse ShouldInterceptRequest(WebView view, IWebResourceRequest request)
         {
-            if (request?.Url is {} url)
-            {
-                HandleUrl(url.ToString());
-            }
-
             return base.ShouldInterceptRequest(view, request);
         }
 
@@ -65,11 +60,6 @@ namespace FennoVex.Droid
         public override WebResourceResponse ShouldInterceptRequest(WebView view, string url)
         {
             // Before Lollipop only this string overload is called.
-            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
-            {
-                HandleUrl(url);
-            }
-
             return base.ShouldInterceptRequest(view, url);
         }
     }

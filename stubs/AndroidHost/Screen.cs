@@ -459,8 +459,8 @@ namespace AndroidHost
 
         /// <summary>
         /// The top screen's web view goes to the address, as when its user taps a link: each
-        /// request, redirects too, goes past the screen's web view client; the page's text and
-        /// links are printed.
+        /// request, redirects too, goes past the screen's web view client as a navigation and as a
+        /// request; the page's text and links are printed.
         /// </summary>
         private void Open(string url)
         {
@@ -470,7 +470,8 @@ namespace AndroidHost
                 for (int redirects = 0; redirects < 10; redirects++)
                 {
                     Say($"[web] {url}");
-#pragma warning disable CS0618 // the Android stand-in reports an SDK before Lollipop: the string overload is the one called
+#pragma warning disable CS0618 // the Android stand-in reports an SDK before Lollipop: the string overloads are the ones called
+                    client?.ShouldOverrideUrlLoading(null, url);
                     client?.ShouldInterceptRequest(null, url);
 #pragma warning restore CS0618
                     var response = http.GetAsync(url).Result;

@@ -3,6 +3,8 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using FennoVex.ApiShared;
+using Currency = FennoVex.Core.BLL.Abstraction.Models.Currency;
+using FennoVex.Core.BLL.Abstraction.Services;
 using FennoVex.Core.MvvmCore;
 using FennoVex.Core.MvvmCore.ViewModels.QiwiWallet;
 using FennoVexServer;
@@ -145,6 +147,8 @@ namespace FennoVex.Tests
         public async Task Card_sums_must_stay_within_the_purchase_limits_and_a_withdrawal_within_the_lesser_of_maximum_and_balance()
         {
             await using var harness = await Harness.StartAsync();
+            // A currency's first limit lookup reads the limit that its fetch brings.
+            Assert.Equal(75000m, Mvx.Resolve<IPaymentCurrencySettingsProxy>().GetMaxPaymentCurrencySum(Currency.RUB, Currency.RUB));
             var card = OpenCardScreen(harness, "limits@example.com", true);
             FillCard(harness, "499");
             Assert.True(harness.Screen.WaitUntil(() => card.ErrorMessages["MoneySumString"] == Text("BankCardViewModel", "BelowMinimalAmount")));

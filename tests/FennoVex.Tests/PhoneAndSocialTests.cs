@@ -98,12 +98,18 @@ namespace FennoVex.Tests
         {
             await using var harness = await Harness.StartAsync();
             harness.SignUp("sms@example.com");
+            var left = TypePhone(harness, "+7 912 345-67-89");
+            Assert.True(harness.Screen.WaitUntil(() => left.IsSendCodeEnabled));
+            harness.Type("do RequestCodeCommand");
+            Assert.True(harness.Screen.WaitUntil(() => left.IsCodeWaiting));
+            harness.Type("back");
             var phone = TypePhone(harness, "+49 1512 3456789");
             Assert.True(harness.Screen.WaitUntil(() => phone.IsSendCodeEnabled));
             harness.Type("do RequestCodeCommand");
             harness.Screen.WaitUntil(() => phone.IsCodeWaiting);
 
             Mvx.Resolve<IVerificationsMessageHandler>().Handle(harness.State.SentSms.Last().Text);
+            Assert.Null(left.SmsCode);
 
             Assert.True(harness.Screen.WaitUntil(() => phone.IsPhoneNumberVerified));
             Assert.Equal("4915123456789", harness.State.FindUserByEmail("sms@example.com").Phone);

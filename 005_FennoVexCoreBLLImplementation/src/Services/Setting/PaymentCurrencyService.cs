@@ -44,9 +44,8 @@ namespace FennoVex.Core.BLL.Implementation.Services.Setting
                 // refreshed.
                 IEnumerable<ISettingUpdater> settingUpdaters = new List<ISettingUpdater>() { _paymentCurrencySettingsUpdater };
 
-                // Not awaited. The getters read whatever limit is stored at that moment, which for
-                // a newly seen currency is read before this fetch completes.
-                _settingsService.UpdateSettingsAsync(appCurrency, paymentCurrency, settingUpdaters);
+                // Waited for off the calling thread, so the getters read the limits it stores.
+                Task.Run(() => _settingsService.UpdateSettingsAsync(appCurrency, paymentCurrency, settingUpdaters)).Wait();
             }
         }
 

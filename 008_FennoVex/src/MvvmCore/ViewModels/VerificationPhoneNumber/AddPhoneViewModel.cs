@@ -122,12 +122,9 @@ namespace MvvmCore.ViewModels.VerificationPhoneNumber
             try
             {
                 var phoneNumberE164Format = await FormatToE164Async(PhoneNumber);
-                // A new handler is added on each request, so repeated requests call OnSmsRetrieved
-                // several times per settings change.
-                _settingsService.SettingsChanged += (sender, e) =>
-                {
-                    OnSmsRetrieved();
-                };
+                // One handler however often a code is requested; ReleaseResources removes it.
+                _settingsService.SettingsChanged -= OnSettingsChanged;
+                _settingsService.SettingsChanged += OnSettingsChanged;
                 // Substring(1) drops the leading "+" of the E.164 form, e.g. "+441234" becomes
                 // "441234".
                 await _phoneNumberVerificationService.SendCodeAsync(phoneNumberE164Format.Substring(1));
@@ -181,6 +178,11 @@ namespace MvvmCore.ViewModels.VerificationPhoneNumber
                 }
             }
             CountryWasSelected?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void OnSettingsChanged(object sender, EventArgs e)
+        {
+            OnSmsRetrieved();
         }
 
         public void OnSmsRetrieved()
@@ -493,6 +495,7 @@ namespace MvvmCore.ViewModels.VerificationPhoneNumber
             {
                 base.ReleaseResources();                
                 StopVerificationTimer();
+                _settingsService.SettingsChanged -= OnSettingsChanged;
             }
             finally
             {
