@@ -6,8 +6,8 @@ using FennoVex.Core.MvvmCore;
 namespace FennoVex.Droid
 {
     /// <summary>
-    /// Passes each URL the WebView navigates to on to the view model's redirect command. The base result
-    /// is always returned, so this client never stops a load itself.
+    /// Passes each URL the WebView navigates to on to the view model's redirect command. The base
+    /// result is always returned, so this client never stops a load itself.
     /// </summary>
     public class Web3DsViewClient : WebViewClient
     {
